@@ -1,0 +1,54 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// From http://answers.unity3d.com/questions/1379789/simple-asynchronous-non-theaded-lerp.html
+/// </summary>
+public class AsyncVector3Lerp
+{
+    private bool running = false;
+    private Vector3 value = Vector3.zero;
+    private Coroutine coroutine;
+
+    public bool Running
+    {
+        get
+        {
+            return running;
+        }
+    }
+
+    public Vector3 Value
+    {
+        get
+        {
+            return value;
+        }
+    }
+
+    public void StartLerp(MonoBehaviour _m, Vector3 _from, Vector3 _to, float _duration)
+    {
+        running = true;
+        coroutine = _m.StartCoroutine(LerpCoroutine(_from, _to, _duration));
+    }
+
+    public void StopLerp(MonoBehaviour _m)
+    {
+        if (coroutine != null)
+            _m.StopCoroutine(coroutine);
+        running = false;
+    }
+
+    IEnumerator LerpCoroutine(Vector3 _from, Vector3 _to, float _duration)
+    {
+        float timer = 0;
+        while (timer <= _duration)
+        {
+            value = Vector3.Lerp(_from, _to, timer / _duration);
+            timer += Time.deltaTime;
+            yield return 0;
+        }
+        value = _to;
+        running = false;
+    }
+}

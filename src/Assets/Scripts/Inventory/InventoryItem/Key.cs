@@ -1,0 +1,16 @@
+using UnityEngine;
+
+[System.Serializable]
+public class Key {
+
+    public int nbrFragment;
+    public int nbrMaxFragment;
+    public string name;
+
+    public Key(string _name, int _nbrFragment)
+    {
+        name = _name;
+        nbrFragment = 1;
+        nbrMaxFragment = _nbrFragment;
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class RotateObject : MonoBehaviour
+{
+    public float speed;
+
+    private void Update()
+    {
+        transform.Rotate(new Vector3(0, speed * Time.deltaTime, 0));
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class ActionAI : ScriptableObject
+{
+    public abstract void Act(StateController controller);
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class Decision : ScriptableObject
+{
+    public abstract bool Decide(StateController controller);
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+public interface ISaveable
+{
+    bool AutoSave { get; }
+
+    void Save();
+    void Load();
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class Totems : MonoBehaviour
+{
+    GameObject goChild;
+
+    public bool isOn;
+    // Start is called before the first frame update
+    void Start()
+    {
+        goChild = transform.GetChild(0).gameObject;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (goChild.active)
+        {
+            isOn = true;
+        }
+        else
+        {
+            isOn = false;
+        }
+    }
+    private void OnTriggerEnter(Collider other)
+    {
+        if (other.CompareTag("FireBall"))
+        {
+            goChild.SetActive(true);
+        }
+    }
+}

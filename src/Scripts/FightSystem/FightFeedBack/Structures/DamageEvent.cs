@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace FightFeedBack
+{
+    public class DamageFeedBack
+    {
+        public AttackerControler attacker;
+        public ProtectorControler protector;
+        public int damage;
+    }
+}

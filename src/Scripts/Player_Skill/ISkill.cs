@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public interface ISkill
+{
+    bool IsActive { get; }
+    Sprite Sprite { get; }
+
+    void Activate();
+    void Deactivate();
+}

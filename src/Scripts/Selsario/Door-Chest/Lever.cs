@@ -1,0 +1,101 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Lever : MonoBehaviour, IInteractable, ISaveable
+{
+    Animator anim;
+    [SerializeField]
+    List<Animator> Door;
+
+
+    AudioSource audio;
+
+    bool OneAudioUnan = false;
+    bool OneAudioDaou = false;
+
+    private bool isActivate = false;
+    private bool activateStateSave = false;
+
+    private void Start()
+    {
+        for (int i = Door.Count, j = 0; j < i; j++)
+        {
+            anim = GetComponent<Animator>();
+            isActivate = false;
+            Door[j].SetBool("Open", false);
+        }
+    }
+
+    private void Awake()
+    {
+        audio = transform.GetComponentInChildren<AudioSource>();
+    }
+
+    void Update()
+    {
+        int DoorLenght = Door.Count;
+
+        if (isActivate == true)
+        {
+            for (int i = 0; i < DoorLenght; i++)
+            {
+                Door[i].SetBool("Open", true);
+                OneAudioUnan = false;
+            }
+        }
+        else if (isActivate == false)
+        {
+            for (int i = 0; i < DoorLenght; i++)
+            {
+                Door[i].SetBool("Open", false);
+                OneAudioDaou = false;
+            }
+        }
+
+    }
+
+
+
+
+    void IInteractable.Interact()
+    {
+        if (isActivate == false)
+        {
+            isActivate = true;
+            anim.SetBool("IsActivated", true);
+            if (!OneAudioUnan)
+            {
+                audio.Play();
+            }
+            OneAudioUnan = true;
+        }
+        else if (isActivate == true)
+        {
+            isActivate = false;
+            anim.SetBool("IsActivated", false);
+            if(!OneAudioDaou)
+            {
+                audio.Play();
+            }
+            OneAudioDaou = true;
+        }
+    }
+
+    #region ISaveable
+    //Properties
+    bool ISaveable.AutoSave => false;
+
+    //Methods
+    void ISaveable.Save() 
+    {
+        activateStateSave = isActivate;
+    }
+
+    void ISaveable.Load()
+    {
+        isActivate = activateStateSave;
+        GetComponent<Animator>().SetBool("IsActivated", isActivate);
+    }
+
+    #endregion
+}

@@ -1,0 +1,3 @@
+public static class Globals {
+    public const string MONEY_NAME = " tuil";
+}

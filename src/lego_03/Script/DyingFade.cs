@@ -1,0 +1,43 @@
+using UnityEngine;
+
+public class DyingFade : MonoBehaviour
+{
+    private float Timer;
+    private Material[] m;
+    // Start is called before the first frame update
+    void Start()
+    {
+        if (GetComponent<MeshRenderer>() != null)
+        {
+            m = GetComponent<MeshRenderer>().materials;
+        }
+        else
+        {
+            m = GetComponentInChildren<SkinnedMeshRenderer>().materials;
+        }
+    }
+
+    // Update is called once per frame
+    void LateUpdate()
+    {
+        if(Timer < 3)
+        {
+            foreach (var item in m)
+            {
+                item.SetFloat("_Fade", Timer * 0.75f);
+            }
+            Timer += Time.deltaTime;
+        }
+        else
+        {
+            gameObject.SetActive(false);
+        }
+    }
+
+    void OnEnable()
+    {
+        Timer = 0;
+        transform.localPosition = Vector3.zero;
+    }
+
+}
