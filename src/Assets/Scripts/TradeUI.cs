@@ -2,6 +2,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
+// PLAYER : le joueur achète ce que le PNJ possède ; PNJ : le joueur vend au PNJ
+public enum TARGET { PLAYER, PNJ }
+
 public class TradeUI : MonoBehaviour {
 
     [SerializeField]

@@ -269,7 +269,7 @@ public class DialogManager : MonoBehaviour
     public static void WriteXml(string fileName, Phrase p)
     {
         XmlSerializer xs = new XmlSerializer(typeof(Phrase));
-        using (StreamWriter wr = new StreamWriter(new FileStream(fileName, FileMode.Open)))
+        using (StreamWriter wr = new StreamWriter(new FileStream(fileName, FileMode.Create)))
         {
             xs.Serialize(wr, p);
             wr.Dispose();

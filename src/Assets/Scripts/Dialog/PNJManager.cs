@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+public enum Status { Talking, Quest, Idle, Walk }
+
 [RequireComponent(typeof(Inventory))]
 [RequireComponent(typeof(UnityEngine.AI.NavMeshAgent))]
 public class PNJManager : MonoBehaviour, IInteractable

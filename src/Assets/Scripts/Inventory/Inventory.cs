@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Markers;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
-using UnityEngine.Timeline;
 using UnityEngine.UI;
 
 [Serializable]

@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public enum QuestObjectiveType { GetItem, KillEnemy, GoToZone }
+
 public class QuestPhysicalObjective : MonoBehaviour
 {
     public QuestObjectiveType objectiveType;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using static GameDataManager;
 using UnityEngine.UI;
 
 public class UISkillSwap : MonoBehaviour

@@ -2,6 +2,8 @@ using UnityEngine;
 
 namespace FightFeedBack
 {
+    public delegate void HitFeedBackFunction(HitFeedBack _hitFeedBack);
+
     public class HitFeedBack
     {
         public ProtectorControler protector;

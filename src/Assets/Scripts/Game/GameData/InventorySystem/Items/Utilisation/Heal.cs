@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public enum Stat { Health, Mana, Stamina }
+
 /// <summary>
 /// Script pour utiliser les item de guérison
 /// </summary>
