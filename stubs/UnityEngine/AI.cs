@@ -24,8 +24,8 @@ namespace UnityEngine.AI
 
     public class NavMeshAgent : Behaviour
     {
-        private Vector3 m_destination;
-        private bool m_hasPath;
+        [System.NonSerialized] private Vector3 m_destination;
+        [System.NonSerialized] private bool m_hasPath;
         public float speed = 3.5f;
         public float angularSpeed = 120f;
         public float acceleration = 8f;

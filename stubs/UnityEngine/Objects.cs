@@ -71,7 +71,7 @@ namespace UnityEngine
                     found.Add(go);
                 foreach (Component c in go.m_components)
                 {
-                    if (_type.IsInstanceOfType(c) && !(c is Behaviour b && !b.enabled))
+                    if (_type.IsInstanceOfType(c))
                         found.Add(c);
                 }
             }
@@ -153,7 +153,7 @@ namespace UnityEngine
             {
                 foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                 {
-                    if (t != null && GetComponent(t) == null)
+                    if (t != null && !t.IsAbstract && GetComponent(t) == null)
                         AddComponent(t);
                 }
             }

@@ -98,7 +98,7 @@ namespace UnityEngine
     public class Renderer : Component
     {
         private Material[] m_materials = new Material[0];
-        private bool m_ownMaterials;
+        [NonSerialized] private bool m_ownMaterials;
         public bool enabled = true;
 
         // material : la copie propre à cet objet (créée à la première lecture) ; sharedMaterial : le matériau commun
@@ -250,10 +250,12 @@ namespace UnityEngine
         public static void Blit(Texture _source, RenderTexture _dest, Material _material) { }
     }
 
+    // Joue dès sa création (playOnAwake), le temps de sa durée s'il ne boucle pas ; vivant ensuite le temps de vie des particules
     public class ParticleSystem : Component
     {
-        private bool m_playing;
-        private float m_stopTime = float.NegativeInfinity;
+        [NonSerialized] private bool? m_playing;
+        [NonSerialized] private float m_playTime = Time.time;
+        [NonSerialized] private float m_stopTime = float.NegativeInfinity;
         private MainModule m_main = new MainModule { duration = 5f, startLifetime = 5f, startSize = 1f, startSpeed = 5f, startColor = Color.white, loop = true, playOnAwake = true };
         private EmissionModule m_emission = new EmissionModule { enabled = true, rateOverTime = 10f };
         private ShapeModule m_shape = new ShapeModule { enabled = true, radius = 1f, angle = 25f };
@@ -292,24 +294,37 @@ namespace UnityEngine
         public EmissionModule emission { get { return m_emission; } }
         public ShapeModule shape { get { return m_shape; } }
 
-        public bool isPlaying { get { return m_playing; } }
         public bool loop { get { return m_main.loop; } set { m_main.loop = value; } }
 
-        public void Play() { m_playing = true; }
+        public bool isPlaying
+        {
+            get { return (m_playing ?? m_main.playOnAwake) && (m_main.loop || Time.time < m_playTime + m_main.duration); }
+        }
+
+        public void Play()
+        {
+            if (!isPlaying)
+                m_playTime = Time.time;
+            m_playing = true;
+        }
+
         public void Play(bool _withChildren) { Play(); }
         public void Pause() { m_playing = false; }
 
         public void Stop()
         {
-            if (m_playing)
+            if (isPlaying)
                 m_stopTime = Time.time;
             m_playing = false;
         }
 
         public void Stop(bool _withChildren) { Stop(); }
 
-        // Vivant tant qu'il joue, et le temps de vie des dernières particules après l'arrêt
-        public bool IsAlive() { return m_playing || Time.time < m_stopTime + m_main.startLifetime.constant; }
+        public bool IsAlive()
+        {
+            float end = isPlaying ? Time.time : Mathf.Max(m_stopTime, (m_playing ?? m_main.playOnAwake) ? m_playTime + m_main.duration : float.NegativeInfinity);
+            return isPlaying || Time.time < end + m_main.startLifetime.constant;
+        }
         public bool IsAlive(bool _withChildren) { return IsAlive(); }
     }
 
@@ -336,7 +351,7 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        private bool m_playing;
+        [NonSerialized] private bool m_playing;
         public AudioClip clip;
         public bool loop;
         public bool playOnAwake = true;

@@ -241,6 +241,8 @@ namespace UnityEngine
 
         public static Object Clone(Object _original, Transform _parent, Vector3? _pos, Quaternion? _rot)
         {
+            if (_original == null)
+                throw new ArgumentException("The Object you want to instantiate is null.");
             if (_original is ScriptableObject so)
             {
                 ScriptableObject copy = ScriptableObject.CreateInstance(so.GetType());
@@ -378,7 +380,7 @@ namespace UnityEngine
             }
             RunStarts();
             Broadcast("Update");
-            foreach (AI.NavMeshAgent agent in Object.FindObjectsOfType<AI.NavMeshAgent>())
+            foreach (AI.NavMeshAgent agent in Object.FindObjectsOfType<AI.NavMeshAgent>().Where(a => a.enabled))
                 agent.Move(Time.deltaTime);
             RunCoroutines(Coroutine.Wait.Frame);
             Broadcast("LateUpdate");

@@ -121,7 +121,7 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         public static EventSystem current;
-        private GameObject m_selected;
+        [NonSerialized] private GameObject m_selected;
 
         public GameObject currentSelectedGameObject { get { return m_selected; } }
         public GameObject firstSelectedGameObject;
