@@ -428,9 +428,9 @@ namespace UnityEngine
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider a = all[i], b = all[j];
-                    if (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody)
-                        continue;
                     if (a.gameObject == b.gameObject || !Overlap(a, b, out Vector3 point))
+                        continue;
+                    if (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody)
                         continue;
                     now.Add((a, b));
                     messages.Add((a, b, point, s_contacts.Contains((a, b)) ? "Stay" : "Enter"));
