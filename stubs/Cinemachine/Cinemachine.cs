@@ -13,7 +13,6 @@ namespace Cinemachine
         public float m_MinValue;
         public float m_MaxValue;
         public bool m_Wrap;
-        public string m_InputAxisName;
         public float m_InputAxisValue;
 
         // Ramène la valeur dans ses bornes
@@ -28,39 +27,19 @@ namespace Cinemachine
         }
     }
 
-    public class CinemachineComponentBase : MonoBehaviour { }
-
-    public class CinemachinePOV : CinemachineComponentBase
+    public class CinemachinePOV : MonoBehaviour
     {
         public AxisState m_VerticalAxis = new AxisState { m_MinValue = -70f, m_MaxValue = 70f, m_MaxSpeed = 300f };
         public AxisState m_HorizontalAxis = new AxisState { m_MinValue = -180f, m_MaxValue = 180f, m_MaxSpeed = 300f, m_Wrap = true };
     }
 
-    [Serializable]
-    public struct LensSettings
-    {
-        public float FieldOfView;
-    }
-
     public class CinemachineVirtualCameraBase : MonoBehaviour
     {
-        public int m_Priority = 10;
         public Transform Follow;
         public Transform LookAt;
-
-        public int Priority { get { return m_Priority; } set { m_Priority = value; } }
     }
 
-    public class CinemachineVirtualCamera : CinemachineVirtualCameraBase
-    {
-        public LensSettings m_Lens = new LensSettings { FieldOfView = 60f };
-
-        // Les composants du pipeline : ceux de la caméra ou de ses enfants
-        public T GetCinemachineComponent<T>() where T : CinemachineComponentBase
-        {
-            return GetComponentInChildren<T>(true);
-        }
-    }
+    public class CinemachineVirtualCamera : CinemachineVirtualCameraBase { }
 
     public class CinemachineFreeLook : CinemachineVirtualCameraBase
     {
@@ -77,30 +56,12 @@ namespace Cinemachine
             }
         }
 
-        public AxisState m_XAxis = new AxisState { m_MinValue = -180f, m_MaxValue = 180f, m_MaxSpeed = 300f, m_Wrap = true, m_InputAxisName = "Mouse X" };
-        public AxisState m_YAxis = new AxisState { m_MinValue = 0f, m_MaxValue = 1f, m_MaxSpeed = 2f, Value = 0.5f, m_InputAxisName = "Mouse Y" };
+        public AxisState m_XAxis = new AxisState { m_MinValue = -180f, m_MaxValue = 180f, m_MaxSpeed = 300f, m_Wrap = true };
+        public AxisState m_YAxis = new AxisState { m_MinValue = 0f, m_MaxValue = 1f, m_MaxSpeed = 2f, Value = 0.5f };
         public Orbit[] m_Orbits = new Orbit[] { new Orbit(4.5f, 1.75f), new Orbit(2.5f, 3f), new Orbit(0.4f, 1.3f) };
-        public LensSettings m_Lens = new LensSettings { FieldOfView = 40f };
     }
 
-    public class CinemachineMixingCamera : CinemachineVirtualCameraBase
-    {
-        public float m_Weight0 = 1f;
-        public float m_Weight1;
-        public float m_Weight2;
-
-        public float GetWeight(int _index) { return _index == 0 ? m_Weight0 : (_index == 1 ? m_Weight1 : m_Weight2); }
-
-        public void SetWeight(int _index, float _weight)
-        {
-            if (_index == 0)
-                m_Weight0 = _weight;
-            else if (_index == 1)
-                m_Weight1 = _weight;
-            else
-                m_Weight2 = _weight;
-        }
-    }
+    public class CinemachineMixingCamera : CinemachineVirtualCameraBase { }
 
     public class CinemachineTargetGroup : MonoBehaviour
     {
@@ -108,20 +69,13 @@ namespace Cinemachine
         public struct Target
         {
             public Transform target;
-            public float weight;
-            public float radius;
         }
 
         public Target[] m_Targets = new Target[0];
     }
 
-    public class CinemachineExtension : MonoBehaviour { }
-
-    public class CinemachineCollider : CinemachineExtension
+    public class CinemachineCollider : MonoBehaviour
     {
-        public LayerMask m_CollideAgainst = 1;
         public Transform m_OverridingLookAt;
     }
-
-    public class CinemachineBrain : MonoBehaviour { }
 }

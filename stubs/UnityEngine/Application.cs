@@ -7,12 +7,7 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None, Space, Return, Escape, Tab, Backspace, Delete,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        F1, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-        UpArrow, DownArrow, LeftArrow, RightArrow, LeftShift, RightShift, LeftControl, RightControl,
-        Mouse0, Mouse1, Mouse2
+        None, Alpha1, Alpha2, Alpha3, F1, F5
     }
 
     // Les boutons, axes et touches sont posés par l'hôte (Press, Hold, Release, SetAxis)
@@ -30,13 +25,9 @@ namespace UnityEngine
         public static bool GetButtonDown(string _name) { return s_down.Contains(_name); }
         public static bool GetButtonUp(string _name) { return s_up.Contains(_name); }
         public static float GetAxis(string _name) { return s_axes.TryGetValue(_name, out float v) ? v : 0f; }
-        public static float GetAxisRaw(string _name) { return GetAxis(_name); }
         public static bool GetKey(KeyCode _key) { return GetButton(_key.ToString()); }
         public static bool GetKey(string _name) { return GetButton(_name); }
         public static bool GetKeyDown(KeyCode _key) { return GetButtonDown(_key.ToString()); }
-        public static bool GetKeyUp(KeyCode _key) { return GetButtonUp(_key.ToString()); }
-        public static bool GetMouseButtonDown(int _button) { return GetKeyDown(KeyCode.Mouse0 + _button); }
-        public static bool GetMouseButton(int _button) { return GetKey(KeyCode.Mouse0 + _button); }
 
         // Pour l'hôte : un bouton (ou une touche, par le nom de son KeyCode) enfoncé pour la frame suivante
         public static void Hold(string _name)
@@ -88,24 +79,18 @@ namespace UnityEngine
     {
         private static readonly Dictionary<string, object> s_values = new Dictionary<string, object>();
 
-        public static bool HasKey(string _key) { return s_values.ContainsKey(_key); }
         public static void DeleteKey(string _key) { s_values.Remove(_key); }
         public static void DeleteAll() { s_values.Clear(); }
         public static void Save() { }
         public static void SetString(string _key, string _value) { s_values[_key] = _value; }
         public static void SetFloat(string _key, float _value) { s_values[_key] = _value; }
-        public static void SetInt(string _key, int _value) { s_values[_key] = _value; }
         public static string GetString(string _key, string _default = "") { return s_values.TryGetValue(_key, out object v) && v is string s ? s : _default; }
         public static float GetFloat(string _key, float _default = 0f) { return s_values.TryGetValue(_key, out object v) && v is float f ? f : _default; }
-        public static int GetInt(string _key, int _default = 0) { return s_values.TryGetValue(_key, out object v) && v is int i ? i : _default; }
     }
 
     public static class Application
     {
         private static string s_dataPath;
-
-        public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
 
         // Le dossier des fichiers de données du jeu (Save/, ProjectSettings/), copiés à côté du programme
         public static string dataPath
@@ -114,7 +99,6 @@ namespace UnityEngine
             set { s_dataPath = value; }
         }
 
-        public static string persistentDataPath { get { return dataPath; } }
         public static bool HasQuit { get; private set; }
 
         public static void Quit() { HasQuit = true; }
@@ -145,6 +129,5 @@ namespace UnityEngine
         public static void DrawSphere(Vector3 _c, float _r) { }
         public static void DrawWireSphere(Vector3 _c, float _r) { }
         public static void DrawCube(Vector3 _c, Vector3 _s) { }
-        public static void DrawWireCube(Vector3 _c, Vector3 _s) { }
     }
 }

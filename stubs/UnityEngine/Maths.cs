@@ -10,7 +10,6 @@ namespace UnityEngine
         public const float Rad2Deg = 180f / PI;
         public const float Infinity = float.PositiveInfinity;
         public const float NegativeInfinity = float.NegativeInfinity;
-        public const float Epsilon = float.Epsilon;
 
         public static float Abs(float _f) { return Math.Abs(_f); }
         public static int Abs(int _i) { return Math.Abs(_i); }
@@ -23,7 +22,6 @@ namespace UnityEngine
         public static float Sqrt(float _f) { return (float)Math.Sqrt(_f); }
         public static float Pow(float _f, float _p) { return (float)Math.Pow(_f, _p); }
         public static float Floor(float _f) { return (float)Math.Floor(_f); }
-        public static float Ceil(float _f) { return (float)Math.Ceiling(_f); }
         public static float Round(float _f) { return (float)Math.Round(_f, MidpointRounding.ToEven); }
         public static int RoundToInt(float _f) { return (int)Math.Round(_f, MidpointRounding.ToEven); }
         public static int FloorToInt(float _f) { return (int)Math.Floor(_f); }
@@ -40,37 +38,6 @@ namespace UnityEngine
         public static float LerpUnclamped(float _a, float _b, float _t) { return _a + (_b - _a) * _t; }
         public static float InverseLerp(float _a, float _b, float _v) { return _a != _b ? Clamp01((_v - _a) / (_b - _a)) : 0f; }
         public static float Repeat(float _t, float _length) { return Clamp(_t - Floor(_t / _length) * _length, 0f, _length); }
-        public static bool Approximately(float _a, float _b) { return Abs(_b - _a) < Max(1e-6f * Max(Abs(_a), Abs(_b)), 1e-5f); }
-
-        public static float MoveTowards(float _current, float _target, float _maxDelta)
-        {
-            if (Abs(_target - _current) <= _maxDelta)
-                return _target;
-            return _current + Sign(_target - _current) * _maxDelta;
-        }
-
-        public static float DeltaAngle(float _current, float _target)
-        {
-            float delta = Repeat(_target - _current, 360f);
-            return delta > 180f ? delta - 360f : delta;
-        }
-
-        public static float LerpAngle(float _a, float _b, float _t)
-        {
-            return _a + DeltaAngle(_a, _b) * Clamp01(_t);
-        }
-
-        public static float SmoothDamp(float _current, float _target, ref float _velocity, float _smoothTime)
-        {
-            _smoothTime = Max(0.0001f, _smoothTime);
-            float omega = 2f / _smoothTime;
-            float x = omega * Time.deltaTime;
-            float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-            float change = _current - _target;
-            float temp = (_velocity + omega * change) * Time.deltaTime;
-            _velocity = (_velocity - omega * temp) * exp;
-            return _target + (change + temp) * exp;
-        }
 
         // Bruit lisse dans [0, 1] : interpolation de valeurs pseudo-aléatoires sur une grille
         public static float PerlinNoise(float _x, float _y)
@@ -112,20 +79,6 @@ namespace UnityEngine
             }
         }
 
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                Vector2 v;
-                do
-                {
-                    v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-                } while (v.sqrMagnitude > 1f);
-                return v;
-            }
-        }
-
-        public static void InitState(int _seed) { s_random = new System.Random(_seed); }
     }
 
     [Serializable]
@@ -137,11 +90,7 @@ namespace UnityEngine
         public Vector2(float _x, float _y) { x = _x; y = _y; }
 
         public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-        public static Vector2 one { get { return new Vector2(1f, 1f); } }
         public static Vector2 up { get { return new Vector2(0f, 1f); } }
-        public static Vector2 down { get { return new Vector2(0f, -1f); } }
-        public static Vector2 right { get { return new Vector2(1f, 0f); } }
-        public static Vector2 left { get { return new Vector2(-1f, 0f); } }
 
         public float sqrMagnitude { get { return x * x + y * y; } }
         public float magnitude { get { return Mathf.Sqrt(sqrMagnitude); } }
@@ -150,8 +99,6 @@ namespace UnityEngine
 
         public static float Dot(Vector2 _a, Vector2 _b) { return _a.x * _b.x + _a.y * _b.y; }
         public static float Distance(Vector2 _a, Vector2 _b) { return (_a - _b).magnitude; }
-        public static Vector2 Lerp(Vector2 _a, Vector2 _b, float _t) { _t = Mathf.Clamp01(_t); return _a + (_b - _a) * _t; }
-        public static Vector2 ClampMagnitude(Vector2 _v, float _max) { return _v.sqrMagnitude > _max * _max ? _v.normalized * _max : _v; }
 
         public static float Angle(Vector2 _from, Vector2 _to)
         {
@@ -195,44 +142,23 @@ namespace UnityEngine
         public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
         public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
         public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
-        public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
         public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-        public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
-
-        public float this[int _i]
-        {
-            get { return _i == 0 ? x : (_i == 1 ? y : z); }
-            set { if (_i == 0) x = value; else if (_i == 1) y = value; else z = value; }
-        }
 
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
         public float magnitude { get { return Mathf.Sqrt(sqrMagnitude); } }
         public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
         public void Normalize() { this = normalized; }
-        public void Set(float _x, float _y, float _z) { x = _x; y = _y; z = _z; }
 
         public static float Magnitude(Vector3 _v) { return _v.magnitude; }
         public static float SqrMagnitude(Vector3 _v) { return _v.sqrMagnitude; }
-        public static Vector3 Normalize(Vector3 _v) { return _v.normalized; }
         public static float Dot(Vector3 _a, Vector3 _b) { return _a.x * _b.x + _a.y * _b.y + _a.z * _b.z; }
         public static Vector3 Cross(Vector3 _a, Vector3 _b) { return new Vector3(_a.y * _b.z - _a.z * _b.y, _a.z * _b.x - _a.x * _b.z, _a.x * _b.y - _a.y * _b.x); }
         public static Vector3 Scale(Vector3 _a, Vector3 _b) { return new Vector3(_a.x * _b.x, _a.y * _b.y, _a.z * _b.z); }
         public static float Distance(Vector3 _a, Vector3 _b) { return (_a - _b).magnitude; }
         public static Vector3 Lerp(Vector3 _a, Vector3 _b, float _t) { _t = Mathf.Clamp01(_t); return _a + (_b - _a) * _t; }
-        public static Vector3 LerpUnclamped(Vector3 _a, Vector3 _b, float _t) { return _a + (_b - _a) * _t; }
-        public static Vector3 Min(Vector3 _a, Vector3 _b) { return new Vector3(Mathf.Min(_a.x, _b.x), Mathf.Min(_a.y, _b.y), Mathf.Min(_a.z, _b.z)); }
-        public static Vector3 Max(Vector3 _a, Vector3 _b) { return new Vector3(Mathf.Max(_a.x, _b.x), Mathf.Max(_a.y, _b.y), Mathf.Max(_a.z, _b.z)); }
         public static Vector3 ClampMagnitude(Vector3 _v, float _max) { return _v.sqrMagnitude > _max * _max ? _v.normalized * _max : _v; }
         public static Vector3 Project(Vector3 _v, Vector3 _n) { float s = Dot(_n, _n); return s < 1e-15f ? zero : _n * (Dot(_v, _n) / s); }
         public static Vector3 ProjectOnPlane(Vector3 _v, Vector3 _n) { return _v - Project(_v, _n); }
-        public static Vector3 Reflect(Vector3 _v, Vector3 _n) { return _v - 2f * Dot(_v, _n) * _n; }
-
-        public static Vector3 MoveTowards(Vector3 _current, Vector3 _target, float _maxDelta)
-        {
-            Vector3 d = _target - _current;
-            float m = d.magnitude;
-            return (m <= _maxDelta || m < 1e-6f) ? _target : _current + d / m * _maxDelta;
-        }
 
         public static float Angle(Vector3 _from, Vector3 _to)
         {
@@ -243,36 +169,6 @@ namespace UnityEngine
         public static float SignedAngle(Vector3 _from, Vector3 _to, Vector3 _axis)
         {
             return Angle(_from, _to) * Mathf.Sign(Dot(_axis, Cross(_from, _to)));
-        }
-
-        public static Vector3 RotateTowards(Vector3 _current, Vector3 _target, float _maxRadians, float _maxMagnitude)
-        {
-            float angle = Angle(_current, _target) * Mathf.Deg2Rad;
-            float mag = Mathf.MoveTowards(_current.magnitude, _target.magnitude, _maxMagnitude);
-            if (angle < 1e-6f)
-                return _target.normalized * mag;
-            Vector3 axis = Cross(_current, _target);
-            if (axis.sqrMagnitude < 1e-12f)
-                axis = Cross(_current, Mathf.Abs(_current.normalized.y) < 0.99f ? up : right);
-            Quaternion q = Quaternion.AngleAxis(Mathf.Min(angle, _maxRadians) * Mathf.Rad2Deg, axis);
-            return (q * _current).normalized * mag;
-        }
-
-        public static Vector3 Slerp(Vector3 _a, Vector3 _b, float _t)
-        {
-            _t = Mathf.Clamp01(_t);
-            float mag = Mathf.Lerp(_a.magnitude, _b.magnitude, _t);
-            return RotateTowards(_a, _b, Angle(_a, _b) * Mathf.Deg2Rad * _t, float.MaxValue).normalized * mag;
-        }
-
-        public static Vector3 SmoothDamp(Vector3 _current, Vector3 _target, ref Vector3 _velocity, float _smoothTime)
-        {
-            float vx = _velocity.x, vy = _velocity.y, vz = _velocity.z;
-            Vector3 r = new Vector3(Mathf.SmoothDamp(_current.x, _target.x, ref vx, _smoothTime),
-                Mathf.SmoothDamp(_current.y, _target.y, ref vy, _smoothTime),
-                Mathf.SmoothDamp(_current.z, _target.z, ref vz, _smoothTime));
-            _velocity = new Vector3(vx, vy, vz);
-            return r;
         }
 
         public static Vector3 operator +(Vector3 _a, Vector3 _b) { return new Vector3(_a.x + _b.x, _a.y + _b.y, _a.z + _b.z); }
@@ -298,9 +194,6 @@ namespace UnityEngine
 
         public Vector4(float _x, float _y, float _z, float _w) { x = _x; y = _y; z = _z; w = _w; }
 
-        public static implicit operator Vector4(Vector3 _v) { return new Vector4(_v.x, _v.y, _v.z, 0f); }
-        public static implicit operator Vector3(Vector4 _v) { return new Vector3(_v.x, _v.y, _v.z); }
-        public static implicit operator Vector4(Vector2 _v) { return new Vector4(_v.x, _v.y, 0f, 0f); }
     }
 
     [Serializable]
@@ -437,37 +330,6 @@ namespace UnityEngine
             }
             return AngleAxis(angle, axis);
         }
-
-        public static float Angle(Quaternion _a, Quaternion _b)
-        {
-            float d = Mathf.Min(Mathf.Abs(Dot(_a.normalized, _b.normalized)), 1f);
-            return d > 0.999999f ? 0f : Mathf.Acos(d) * 2f * Mathf.Rad2Deg;
-        }
-
-        public static Quaternion SlerpUnclamped(Quaternion _a, Quaternion _b, float _t)
-        {
-            float d = Dot(_a, _b);
-            if (d < 0f)
-            {
-                _b = new Quaternion(-_b.x, -_b.y, -_b.z, -_b.w);
-                d = -d;
-            }
-            if (d > 0.9995f)
-                return new Quaternion(_a.x + (_b.x - _a.x) * _t, _a.y + (_b.y - _a.y) * _t, _a.z + (_b.z - _a.z) * _t, _a.w + (_b.w - _a.w) * _t).normalized;
-            float theta = Mathf.Acos(d);
-            float sa = Mathf.Sin((1f - _t) * theta) / Mathf.Sin(theta);
-            float sb = Mathf.Sin(_t * theta) / Mathf.Sin(theta);
-            return new Quaternion(_a.x * sa + _b.x * sb, _a.y * sa + _b.y * sb, _a.z * sa + _b.z * sb, _a.w * sa + _b.w * sb).normalized;
-        }
-
-        public static Quaternion Slerp(Quaternion _a, Quaternion _b, float _t) { return SlerpUnclamped(_a, _b, Mathf.Clamp01(_t)); }
-        public static Quaternion Lerp(Quaternion _a, Quaternion _b, float _t) { return SlerpUnclamped(_a, _b, Mathf.Clamp01(_t)); }
-
-        public static Quaternion RotateTowards(Quaternion _from, Quaternion _to, float _maxDegrees)
-        {
-            float angle = Angle(_from, _to);
-            return angle < 1e-4f ? _to : SlerpUnclamped(_from, _to, Mathf.Min(1f, _maxDegrees / angle));
-        }
     }
 
     [Serializable]
@@ -484,13 +346,10 @@ namespace UnityEngine
         public static Color white { get { return new Color(1f, 1f, 1f); } }
         public static Color black { get { return new Color(0f, 0f, 0f); } }
         public static Color red { get { return new Color(1f, 0f, 0f); } }
-        public static Color green { get { return new Color(0f, 1f, 0f); } }
         public static Color blue { get { return new Color(0f, 0f, 1f); } }
         public static Color yellow { get { return new Color(1f, 0.92f, 0.016f); } }
         public static Color cyan { get { return new Color(0f, 1f, 1f); } }
         public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f); } }
-        public static Color gray { get { return grey; } }
-        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
         public static Color Lerp(Color _a, Color _b, float _t)
         {
@@ -499,13 +358,10 @@ namespace UnityEngine
         }
 
         public static Color operator *(Color _c, float _f) { return new Color(_c.r * _f, _c.g * _f, _c.b * _f, _c.a * _f); }
-        public static Color operator *(Color _a, Color _b) { return new Color(_a.r * _b.r, _a.g * _b.g, _a.b * _b.b, _a.a * _b.a); }
-        public static Color operator +(Color _a, Color _b) { return new Color(_a.r + _b.r, _a.g + _b.g, _a.b + _b.b, _a.a + _b.a); }
         public static bool operator ==(Color _a, Color _b) { return _a.r == _b.r && _a.g == _b.g && _a.b == _b.b && _a.a == _b.a; }
         public static bool operator !=(Color _a, Color _b) { return !(_a == _b); }
         public override bool Equals(object _o) { return _o is Color c && c == this; }
         public override int GetHashCode() { return HashCode.Combine(r, g, b, a); }
-        public static implicit operator Vector4(Color _c) { return new Vector4(_c.r, _c.g, _c.b, _c.a); }
     }
 
     [Serializable]
@@ -518,10 +374,6 @@ namespace UnityEngine
 
         public Rect(float _x, float _y, float _width, float _height) { x = _x; y = _y; width = _width; height = _height; }
 
-        public Vector2 position { get { return new Vector2(x, y); } set { x = value.x; y = value.y; } }
-        public Vector2 size { get { return new Vector2(width, height); } set { width = value.x; height = value.y; } }
-        public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
-        public bool Contains(Vector2 _p) { return _p.x >= x && _p.x < x + width && _p.y >= y && _p.y < y + height; }
     }
 
     [Serializable]
@@ -533,21 +385,6 @@ namespace UnityEngine
         public Bounds(Vector3 _center, Vector3 _size) { center = _center; extents = _size * 0.5f; }
 
         public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
-        public Vector3 min { get { return center - extents; } }
-        public Vector3 max { get { return center + extents; } }
-
-        public bool Contains(Vector3 _p)
-        {
-            Vector3 a = min, b = max;
-            return _p.x >= a.x && _p.x <= b.x && _p.y >= a.y && _p.y <= b.y && _p.z >= a.z && _p.z <= b.z;
-        }
-
-        public void Encapsulate(Vector3 _p)
-        {
-            Vector3 a = Vector3.Min(min, _p), b = Vector3.Max(max, _p);
-            center = (a + b) * 0.5f;
-            extents = (b - a) * 0.5f;
-        }
     }
 
     public struct Ray
@@ -556,8 +393,6 @@ namespace UnityEngine
         public Vector3 direction;
 
         public Ray(Vector3 _origin, Vector3 _direction) { origin = _origin; direction = _direction.normalized; }
-
-        public Vector3 GetPoint(float _distance) { return origin + direction * _distance; }
     }
 
     public struct Matrix4x4
@@ -566,13 +401,9 @@ namespace UnityEngine
         public Quaternion rotation;
         public Vector3 scale;
 
-        public static Matrix4x4 identity { get { return TRS(Vector3.zero, Quaternion.identity, Vector3.one); } }
-
         public static Matrix4x4 TRS(Vector3 _pos, Quaternion _rot, Vector3 _scale)
         {
             return new Matrix4x4 { position = _pos, rotation = _rot, scale = _scale };
         }
-
-        public Vector3 MultiplyPoint3x4(Vector3 _p) { return position + rotation * Vector3.Scale(scale, _p); }
     }
 }

@@ -32,12 +32,10 @@ namespace UnityEngine
         public static implicit operator bool(Object _o) { return _o != null; }
         public override bool Equals(object _o) { return _o is Object o ? this == o : (_o == null && m_destroyed); }
         public override int GetHashCode() { return RuntimeHelpers.GetHashCode(this); }
-        public int GetInstanceID() { return RuntimeHelpers.GetHashCode(this); }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         public static void Destroy(Object _o) { Destroy(_o, 0f); }
         public static void Destroy(Object _o, float _t) { if (_o != null) Runtime.ScheduleDestroy(_o, _t); }
-        public static void DestroyImmediate(Object _o) { if (_o != null) Runtime.DestroyNow(_o); }
 
         public static void DontDestroyOnLoad(Object _o)
         {
@@ -50,11 +48,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T _original) where T : Object { return (T)Runtime.Clone(_original, null, null, null); }
         public static T Instantiate<T>(T _original, Transform _parent) where T : Object { return (T)Runtime.Clone(_original, _parent, null, null); }
-        public static T Instantiate<T>(T _original, Transform _parent, bool _worldStays) where T : Object { return (T)Runtime.Clone(_original, _parent, null, null); }
         public static T Instantiate<T>(T _original, Vector3 _pos, Quaternion _rot) where T : Object { return (T)Runtime.Clone(_original, null, _pos, _rot); }
-        public static T Instantiate<T>(T _original, Vector3 _pos, Quaternion _rot, Transform _parent) where T : Object { return (T)Runtime.Clone(_original, _parent, _pos, _rot); }
-        public static Object Instantiate(Object _original) { return Runtime.Clone(_original, null, null, null); }
-        public static Object Instantiate(Object _original, Vector3 _pos, Quaternion _rot) { return Runtime.Clone(_original, null, _pos, _rot); }
 
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
@@ -78,8 +72,6 @@ namespace UnityEngine
             return found.ToArray();
         }
     }
-
-    public enum HideFlags { None }
 
     public class ScriptableObject : Object
     {
@@ -129,7 +121,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return m_activeSelf; } }
         public bool activeInHierarchy { get { return !m_destroyed && m_activeSelf && (m_transform.parent == null || m_transform.parent.gameObject.activeInHierarchy); } }
-        public SceneManagement.Scene scene { get { return transform.root.gameObject.m_scene.Handle; } }
 
         public void SetActive(bool _value)
         {
@@ -151,7 +142,7 @@ namespace UnityEngine
         {
             foreach (RequireComponent req in _type.GetCustomAttributes<RequireComponent>(true))
             {
-                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                foreach (Type t in new[] { req.m_Type0, req.m_Type1 })
                 {
                     if (t != null && !t.IsAbstract && GetComponent(t) == null)
                         AddComponent(t);
@@ -233,13 +224,6 @@ namespace UnityEngine
         {
             return Runtime.GameObjects.FirstOrDefault(g => g.activeInHierarchy && g.name == _name);
         }
-
-        public static GameObject FindWithTag(string _tag)
-        {
-            return Runtime.GameObjects.FirstOrDefault(g => g.activeInHierarchy && g.tag == _tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string _tag) { return FindWithTag(_tag); }
 
         internal override void OnDestroyed()
         {
@@ -340,17 +324,6 @@ namespace UnityEngine
         public int childCount { get { return m_children.Count; } }
         public Transform GetChild(int _index) { return m_children[_index]; }
         public IEnumerator GetEnumerator() { return m_children.ToList().GetEnumerator(); }
-        public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.m_children.IndexOf(this); }
-
-        public void SetAsLastSibling()
-        {
-            if (m_parent != null)
-            {
-                m_parent.m_children.Remove(this);
-                m_parent.m_children.Add(this);
-            }
-        }
-
         // Cherche par nom parmi les enfants, ou par chemin "a/b"
         public Transform Find(string _name)
         {
@@ -362,20 +335,9 @@ namespace UnityEngine
             return current;
         }
 
-        public bool IsChildOf(Transform _parent)
-        {
-            for (Transform t = this; t != null; t = t.m_parent)
-            {
-                if (t == _parent)
-                    return true;
-            }
-            return false;
-        }
-
         public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
         public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value.normalized; } }
         public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }
-        public Vector3 localEulerAngles { get { return m_localRotation.eulerAngles; } set { m_localRotation = Quaternion.Euler(value); } }
 
         public Vector3 lossyScale
         {
@@ -418,8 +380,6 @@ namespace UnityEngine
 
         public Vector3 TransformPoint(Vector3 _p) { return position + rotation * Vector3.Scale(lossyScale, _p); }
         public Vector3 TransformDirection(Vector3 _d) { return rotation * _d; }
-        public Vector3 TransformVector(Vector3 _v) { return rotation * Vector3.Scale(lossyScale, _v); }
-        public Vector3 InverseTransformDirection(Vector3 _d) { return Quaternion.Inverse(rotation) * _d; }
 
         public Vector3 InverseTransformPoint(Vector3 _p)
         {
@@ -428,20 +388,7 @@ namespace UnityEngine
             return new Vector3(s.x != 0f ? local.x / s.x : 0f, s.y != 0f ? local.y / s.y : 0f, s.z != 0f ? local.z / s.z : 0f);
         }
 
-        public void Translate(Vector3 _v) { Translate(_v, Space.Self); }
-        public void Translate(Vector3 _v, Space _space) { position += _space == Space.Self ? TransformDirection(_v) : _v; }
-        public void Rotate(Vector3 _euler) { Rotate(_euler, Space.Self); }
-        public void Rotate(float _x, float _y, float _z) { Rotate(new Vector3(_x, _y, _z), Space.Self); }
-
-        public void Rotate(Vector3 _euler, Space _space)
-        {
-            Quaternion q = Quaternion.Euler(_euler);
-            if (_space == Space.Self)
-                localRotation = m_localRotation * q;
-            else
-                rotation = q * rotation;
-        }
-
+        public void Rotate(Vector3 _euler) { localRotation = m_localRotation * Quaternion.Euler(_euler); }
         public void Rotate(Vector3 _axis, float _angle) { Rotate(_axis, _angle, Space.Self); }
 
         public void Rotate(Vector3 _axis, float _angle, Space _space)
@@ -462,13 +409,12 @@ namespace UnityEngine
         // Ancienne forme : autour d'un axe du monde passant par l'objet, angle en radians
         public void RotateAround(Vector3 _axis, float _angle) { Rotate(_axis, _angle * Mathf.Rad2Deg, Space.World); }
 
-        public void LookAt(Transform _target) { LookAt(_target.position, Vector3.up); }
-        public void LookAt(Vector3 _target) { LookAt(_target, Vector3.up); }
+        public void LookAt(Transform _target) { LookAt(_target.position); }
 
-        public void LookAt(Vector3 _target, Vector3 _up)
+        public void LookAt(Vector3 _target)
         {
             if ((_target - position).sqrMagnitude > 1e-10f)
-                rotation = Quaternion.LookRotation(_target - position, _up);
+                rotation = Quaternion.LookRotation(_target - position);
         }
     }
 
@@ -501,8 +447,6 @@ namespace UnityEngine
         internal bool m_started;
         internal bool m_live;
         internal readonly List<Coroutine> m_coroutines = new List<Coroutine>();
-
-        public static void print(object _message) { Debug.Log(_message); }
 
         public Coroutine StartCoroutine(IEnumerator _routine)
         {
@@ -539,17 +483,6 @@ namespace UnityEngine
             foreach (Coroutine co in m_coroutines.ToArray())
                 co.Stop();
         }
-
-        public void Invoke(string _method, float _time)
-        {
-            StartCoroutine(InvokeLater(_method, _time));
-        }
-
-        private IEnumerator InvokeLater(string _method, float _time)
-        {
-            yield return new WaitForSeconds(_time);
-            Runtime.Call(this, _method);
-        }
     }
 
     // Les attributs de l'éditeur : sans effet à l'exécution
@@ -557,12 +490,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.All)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string _header) { } }
     [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string _tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute(float _height = 8f) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float _min, float _max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class MinAttribute : Attribute { public MinAttribute(float _min) { } }
     [AttributeUsage(AttributeTargets.All)] public class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
 
     [AttributeUsage(AttributeTargets.Class)]
     public class CreateAssetMenuAttribute : Attribute
@@ -577,10 +506,8 @@ namespace UnityEngine
     {
         public Type m_Type0;
         public Type m_Type1;
-        public Type m_Type2;
 
         public RequireComponent(Type _type) { m_Type0 = _type; }
         public RequireComponent(Type _type0, Type _type1) { m_Type0 = _type0; m_Type1 = _type1; }
-        public RequireComponent(Type _type0, Type _type1, Type _type2) { m_Type0 = _type0; m_Type1 = _type1; m_Type2 = _type2; }
     }
 }

@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
     public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-    public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic, ContinuousSpeculative }
+    public enum CollisionDetectionMode { Discrete, Continuous }
 
     [Flags]
     public enum RigidbodyConstraints
@@ -18,12 +18,7 @@ namespace UnityEngine
         FreezePositionX = 2,
         FreezePositionY = 4,
         FreezePositionZ = 8,
-        FreezeRotationX = 16,
-        FreezeRotationY = 32,
-        FreezeRotationZ = 64,
-        FreezePosition = 14,
-        FreezeRotation = 112,
-        FreezeAll = 126
+        FreezePosition = 14
     }
 
     [Serializable]
@@ -58,7 +53,6 @@ namespace UnityEngine
         }
 
         public static int NameToLayer(string _name) { return Layers.TryGetValue(_name, out int layer) ? layer : -1; }
-        public static string LayerToName(int _layer) { return Layers.FirstOrDefault(p => p.Value == _layer).Key ?? ""; }
 
         public static int GetMask(params string[] _names)
         {
@@ -79,46 +73,31 @@ namespace UnityEngine
         public Vector3 normal;
         public float distance;
         public Collider collider;
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 
     public struct ContactPoint
     {
         public Vector3 point;
         public Vector3 normal;
-        public Collider thisCollider;
-        public Collider otherCollider;
     }
 
     public class Collision
     {
         public Collider collider;
-        public Vector3 relativeVelocity;
         public ContactPoint[] contacts;
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
         public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
-        public ContactPoint GetContact(int _index) { return contacts[_index]; }
-        public int contactCount { get { return contacts.Length; } }
     }
 
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public Vector3 angularVelocity;
         public float mass = 1f;
-        public float drag;
-        public float angularDrag = 0.05f;
         public bool useGravity = true;
         public bool isKinematic;
-        public bool detectCollisions = true;
-        public bool freezeRotation;
         public RigidbodyConstraints constraints;
         public CollisionDetectionMode collisionDetectionMode;
-
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
         public void AddForce(Vector3 _force) { AddForce(_force, ForceMode.Force); }
 
@@ -143,21 +122,9 @@ namespace UnityEngine
             float falloff = _radius > 0f ? Mathf.Clamp01(1f - dir.magnitude / _radius) : 1f;
             AddForce((dir.normalized + Vector3.up * _upwards).normalized * _force * falloff, _mode);
         }
-
-        public void AddTorque(Vector3 _torque, ForceMode _mode = ForceMode.Force) { angularVelocity += _torque / mass; }
-        public void MovePosition(Vector3 _position) { transform.position = _position; }
-        public void MoveRotation(Quaternion _rotation) { transform.rotation = _rotation; }
-        public void Sleep() { velocity = angularVelocity = Vector3.zero; }
-        public void WakeUp() { }
     }
 
-    public class Joint : Component
-    {
-        public Rigidbody connectedBody;
-        public float breakForce = float.PositiveInfinity;
-    }
-
-    public class ConfigurableJoint : Joint { }
+    public class ConfigurableJoint : Component { }
 
     public abstract class Collider : Component
     {
@@ -172,18 +139,6 @@ namespace UnityEngine
 
         internal abstract Vector3 WorldCenter { get; }
         internal abstract float BoundingRadius { get; }
-
-        public Bounds bounds
-        {
-            get
-            {
-                Vector3 c = WorldCenter;
-                Bounds b = new Bounds(c, Vector3.zero);
-                foreach (Vector3 axis in new[] { Vector3.right, Vector3.left, Vector3.up, Vector3.down, Vector3.forward, Vector3.back })
-                    b.Encapsulate(ClosestPoint(c + axis * (BoundingRadius + 1f)));
-                return b;
-            }
-        }
 
         internal bool Live
         {
@@ -215,7 +170,6 @@ namespace UnityEngine
     public class MeshCollider : BoxCollider
     {
         public Mesh sharedMesh;
-        public bool convex;
 
         internal override Vector3 LocalCenter { get { return sharedMesh != null ? sharedMesh.bounds.center : Vector3.zero; } }
         internal override Vector3 LocalSize { get { return sharedMesh != null ? sharedMesh.bounds.size : Vector3.one; } }
@@ -287,19 +241,17 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~(1 << 2);
         public const int AllLayers = ~0;
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
-        public static bool queriesHitTriggers = true;
         private static HashSet<(Collider, Collider)> s_contacts = new HashSet<(Collider, Collider)>();
 
         internal static void Reset()
         {
             gravity = new Vector3(0f, -9.81f, 0f);
-            queriesHitTriggers = true;
             s_contacts = new HashSet<(Collider, Collider)>();
         }
 
         private static IEnumerable<Collider> Colliders(int _mask, QueryTriggerInteraction _query)
         {
-            bool triggers = _query == QueryTriggerInteraction.Collide || (_query == QueryTriggerInteraction.UseGlobal && queriesHitTriggers);
+            bool triggers = _query != QueryTriggerInteraction.Ignore;
             foreach (GameObject go in Runtime.GameObjects.ToArray())
             {
                 if (!go.activeInHierarchy || ((1 << go.layer) & _mask) == 0)
@@ -360,11 +312,6 @@ namespace UnityEngine
             return CastAll(_ray.origin, _ray.direction, 0f, _max, _mask, _query);
         }
 
-        public static RaycastHit[] RaycastAll(Vector3 _origin, Vector3 _dir, float _max = Mathf.Infinity, int _mask = DefaultRaycastLayers, QueryTriggerInteraction _query = QueryTriggerInteraction.UseGlobal)
-        {
-            return CastAll(_origin, _dir, 0f, _max, _mask, _query);
-        }
-
         public static RaycastHit[] SphereCastAll(Ray _ray, float _radius, float _max = Mathf.Infinity, int _mask = DefaultRaycastLayers, QueryTriggerInteraction _query = QueryTriggerInteraction.UseGlobal)
         {
             return CastAll(_ray.origin, _ray.direction, _radius, _max, _mask, _query);
@@ -382,19 +329,9 @@ namespace UnityEngine
             return Raycast(_ray.origin, _ray.direction, out _hit, _max, _mask, _query);
         }
 
-        public static bool Raycast(Vector3 _origin, Vector3 _dir, float _max = Mathf.Infinity, int _mask = DefaultRaycastLayers, QueryTriggerInteraction _query = QueryTriggerInteraction.UseGlobal)
+        public static bool Linecast(Vector3 _start, Vector3 _end)
         {
-            return Raycast(_origin, _dir, out _, _max, _mask, _query);
-        }
-
-        public static bool Linecast(Vector3 _start, Vector3 _end, int _mask = DefaultRaycastLayers, QueryTriggerInteraction _query = QueryTriggerInteraction.UseGlobal)
-        {
-            return Raycast(_start, _end - _start, out _, (_end - _start).magnitude, _mask, _query);
-        }
-
-        public static bool Linecast(Vector3 _start, Vector3 _end, out RaycastHit _hit, int _mask = DefaultRaycastLayers)
-        {
-            return Raycast(_start, _end - _start, out _hit, (_end - _start).magnitude, _mask);
+            return Raycast(_start, _end - _start, out _, (_end - _start).magnitude);
         }
 
         // Deux volumes convexes se touchent si les projections alternées de l'un sur l'autre se rejoignent
@@ -458,12 +395,10 @@ namespace UnityEngine
             if (!trigger)
             {
                 Vector3 normal = (_self.WorldCenter - _point).normalized;
-                Rigidbody rs = _self.attachedRigidbody, ro = _other.attachedRigidbody;
                 arg = new Collision
                 {
                     collider = _other,
-                    relativeVelocity = (ro != null ? ro.velocity : Vector3.zero) - (rs != null ? rs.velocity : Vector3.zero),
-                    contacts = new[] { new ContactPoint { point = _point, normal = normal, thisCollider = _self, otherCollider = _other } }
+                    contacts = new[] { new ContactPoint { point = _point, normal = normal } }
                 };
             }
             string message = (trigger ? "OnTrigger" : "OnCollision") + _phase;

@@ -11,7 +11,6 @@ namespace UnityEngine
     internal class SceneData
     {
         public string name;
-        public int buildIndex;
         public SceneManagement.Scene Handle { get { return new SceneManagement.Scene(this); } }
     }
 
@@ -24,7 +23,7 @@ namespace UnityEngine
         public static List<Component> Deferred = new List<Component>();
         public static int DeferDepth;
         public static SceneData ActiveScene = new SceneData { name = "" };
-        public static SceneData DontDestroyScene = new SceneData { name = "DontDestroyOnLoad", buildIndex = -1 };
+        public static SceneData DontDestroyScene = new SceneData { name = "DontDestroyOnLoad" };
         public static bool InFixedStep;
         public static int Frame;
         private static float s_fixedAccumulator;
@@ -384,7 +383,6 @@ namespace UnityEngine
                 agent.Move(Time.deltaTime);
             RunCoroutines(Coroutine.Wait.Frame);
             Broadcast("LateUpdate");
-            RunCoroutines(Coroutine.Wait.EndOfFrame);
             foreach ((Object obj, float due) in Destroys.ToArray())
             {
                 if (due <= Time.time + 1e-5f)
@@ -446,23 +444,10 @@ namespace UnityEngine
     }
 
     public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class WaitUntil : YieldInstruction
-    {
-        internal Func<bool> m_predicate;
-        public WaitUntil(Func<bool> _predicate) { m_predicate = _predicate; }
-    }
-
-    public sealed class WaitWhile : YieldInstruction
-    {
-        internal Func<bool> m_predicate;
-        public WaitWhile(Func<bool> _predicate) { m_predicate = _predicate; }
-    }
 
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Wait { Frame, FixedUpdate, EndOfFrame }
+        internal enum Wait { Frame, FixedUpdate }
 
         internal readonly MonoBehaviour m_owner;
         internal readonly IEnumerator m_root;
@@ -492,16 +477,10 @@ namespace UnityEngine
             {
                 case WaitForFixedUpdate _:
                     return _phase == Wait.FixedUpdate;
-                case WaitForEndOfFrame _:
-                    return _phase == Wait.EndOfFrame;
                 case WaitForSeconds _:
                     return _phase == Wait.Frame && Time.time >= m_resumeTime - 1e-5f;
                 case WaitForSecondsRealtime _:
                     return _phase == Wait.Frame && Time.unscaledTime >= m_resumeTime - 1e-5f;
-                case WaitUntil w:
-                    return _phase == Wait.Frame && w.m_predicate();
-                case WaitWhile w:
-                    return _phase == Wait.Frame && !w.m_predicate();
                 case Coroutine c:
                     return _phase == Wait.Frame && c.m_done;
                 case AsyncOperation op:
@@ -565,19 +544,14 @@ namespace UnityEngine
 
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static float fixedTime { get; internal set; }
         public static float timeScale = 1f;
-        public static int frameCount { get { return Runtime.Frame; } }
 
         public static float deltaTime { get { return Runtime.InFixedStep ? s_fixedDeltaTime : s_deltaTime; } }
         public static float fixedDeltaTime { get { return s_fixedDeltaTime; } set { s_fixedDeltaTime = value; } }
 
         internal static void Advance(float _dt)
         {
-            unscaledDeltaTime = _dt;
             unscaledTime += _dt;
             s_deltaTime = _dt * timeScale;
             time += s_deltaTime;
@@ -585,7 +559,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time = unscaledTime = unscaledDeltaTime = fixedTime = s_deltaTime = 0f;
+            time = unscaledTime = fixedTime = s_deltaTime = 0f;
             timeScale = 1f;
             s_fixedDeltaTime = 0.02f;
         }
@@ -593,7 +567,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
         public static void Log(object _message) { Console.WriteLine(_message); }
         public static void LogWarning(object _message) { Console.WriteLine("Warning: " + _message); }
         public static void LogError(object _message) { Console.WriteLine("Error: " + _message); }

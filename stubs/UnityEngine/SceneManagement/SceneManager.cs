@@ -14,7 +14,6 @@ namespace UnityEngine
 
         public bool allowSceneActivation = true;
         public bool isDone { get { return m_activated; } }
-        public float progress { get { return m_activated ? 1f : (Runtime.Frame >= m_readyFrame ? 0.9f : 0f); } }
 
         internal bool TryActivate()
         {
@@ -37,8 +36,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData _data) { m_data = _data; }
 
         public string name { get { return m_data?.name; } }
-        public int buildIndex { get { return m_data != null ? m_data.buildIndex : -1; } }
-        public bool isLoaded { get { return m_data != null; } }
 
         public GameObject[] GetRootGameObjects()
         {
@@ -56,20 +53,9 @@ namespace UnityEngine.SceneManagement
     {
         private static readonly List<AsyncOperation> s_loads = new List<AsyncOperation>();
 
-        // Les noms des scènes dans l'ordre du build (buildIndex) ; posés par l'hôte
-        public static List<string> BuildScenes = new List<string>();
-
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static event Action<Scene> sceneUnloaded;
 
         public static Scene GetActiveScene() { return Runtime.ActiveScene.Handle; }
-
-        public static void LoadScene(string _name)
-        {
-            s_loads.Add(new AsyncOperation { m_scene = _name, m_readyFrame = Runtime.Frame });
-        }
-
-        public static void LoadScene(int _index) { LoadScene(BuildScenes[_index]); }
 
         public static AsyncOperation LoadSceneAsync(string _name)
         {
@@ -77,8 +63,6 @@ namespace UnityEngine.SceneManagement
             s_loads.Add(op);
             return op;
         }
-
-        public static AsyncOperation LoadSceneAsync(int _index) { return LoadSceneAsync(BuildScenes[_index]); }
 
         internal static void EndOfFrame()
         {
@@ -99,8 +83,7 @@ namespace UnityEngine.SceneManagement
             foreach (GameObject go in old.GetRootGameObjects())
                 Runtime.DestroyNow(go);
             Runtime.Destroys.RemoveAll(d => d.obj.m_destroyed);
-            sceneUnloaded?.Invoke(old);
-            Runtime.ActiveScene = new SceneData { name = _name, buildIndex = BuildScenes.IndexOf(_name) };
+            Runtime.ActiveScene = new SceneData { name = _name };
             sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single);
         }
 
@@ -108,7 +91,6 @@ namespace UnityEngine.SceneManagement
         {
             s_loads.Clear();
             sceneLoaded = null;
-            sceneUnloaded = null;
         }
     }
 }

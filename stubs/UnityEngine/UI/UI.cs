@@ -11,8 +11,6 @@ namespace UnityEngine
     {
         public Vector2 anchoredPosition;
         public Vector2 sizeDelta = new Vector2(100f, 100f);
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
 
         public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
@@ -24,43 +22,20 @@ namespace UnityEngine
             {
                 anchoredPosition = r.anchoredPosition;
                 sizeDelta = r.sizeDelta;
-                anchorMin = r.anchorMin;
-                anchorMax = r.anchorMax;
                 pivot = r.pivot;
             }
         }
-
-        public void SetSizeWithCurrentAnchors(Axis _axis, float _size)
-        {
-            if (_axis == Axis.Horizontal)
-                sizeDelta.x = _size;
-            else
-                sizeDelta.y = _size;
-        }
-
-        public enum Axis { Horizontal, Vertical }
     }
-
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
     public class Canvas : Behaviour
     {
         public int sortingOrder;
-        public RenderMode renderMode;
-        public Camera worldCamera;
     }
 
     public class CanvasGroup : Component
     {
         public float alpha = 1f;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
-
-    public class Font : Object { }
-
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 }
 
 namespace UnityEngine.Events
@@ -73,7 +48,6 @@ namespace UnityEngine.Events
         private readonly List<UnityAction> m_listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction _call) { m_listeners.Add(_call); }
-        public void RemoveListener(UnityAction _call) { m_listeners.Remove(_call); }
         public void RemoveAllListeners() { m_listeners.Clear(); }
 
         public void Invoke()
@@ -88,7 +62,6 @@ namespace UnityEngine.Events
         private readonly List<UnityAction<T0>> m_listeners = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> _call) { m_listeners.Add(_call); }
-        public void RemoveListener(UnityAction<T0> _call) { m_listeners.Remove(_call); }
         public void RemoveAllListeners() { m_listeners.Clear(); }
 
         public void Invoke(T0 _arg)
@@ -101,30 +74,19 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
-    public class BaseEventData
-    {
-        public EventSystem currentInputModule;
-        public GameObject selectedObject;
-    }
+    public class BaseEventData { }
 
-    public class PointerEventData : BaseEventData { }
-
-    public interface IEventSystemHandler { }
-    public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData _eventData); }
-    public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData _eventData); }
-    public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData _eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData _eventData); }
+    public interface ISelectHandler { void OnSelect(BaseEventData _eventData); }
 
     public class UIBehaviour : MonoBehaviour { }
 
-    // Garde la sélection, prévient l'ancien et le nouvel objet sélectionnés
+    // Garde la sélection et prévient l'objet nouvellement sélectionné
     public class EventSystem : UIBehaviour
     {
         public static EventSystem current;
         [NonSerialized] private GameObject m_selected;
 
         public GameObject currentSelectedGameObject { get { return m_selected; } }
-        public GameObject firstSelectedGameObject;
 
         protected void OnEnable()
         {
@@ -136,21 +98,13 @@ namespace UnityEngine.EventSystems
         {
             if (_selected == m_selected)
                 return;
-            BaseEventData data = new BaseEventData { currentInputModule = this, selectedObject = _selected };
-            if (m_selected != null)
-            {
-                foreach (IDeselectHandler h in m_selected.GetComponents<IDeselectHandler>())
-                    h.OnDeselect(data);
-            }
             m_selected = _selected;
             if (_selected != null)
             {
                 foreach (ISelectHandler h in _selected.GetComponents<ISelectHandler>())
-                    h.OnSelect(data);
+                    h.OnSelect(new BaseEventData());
             }
         }
-
-        public void SetSelectedGameObject(GameObject _selected, BaseEventData _data) { SetSelectedGameObject(_selected); }
     }
 }
 
@@ -162,54 +116,26 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public Material material;
-        public bool raycastTarget = true;
 
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
-        public void CrossFadeAlpha(float _alpha, float _duration, bool _ignoreTimeScale) { color.a = _alpha; }
     }
 
-    public class MaskableGraphic : Graphic { }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
-        public Font font;
-        public FontStyle fontStyle;
-        public TextAnchor alignment;
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-
         public Sprite sprite;
-        public Sprite overrideSprite;
         public float fillAmount = 1f;
-        public Type type;
-        public bool preserveAspect;
     }
 
-    public class RawImage : MaskableGraphic
-    {
-        public Texture texture;
-        public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
-    }
+    public class RawImage : Graphic { }
 
-    public class Selectable : UIBehaviour, ISelectHandler
+    public class Selectable : UIBehaviour
     {
         public bool interactable = true;
-        public Graphic targetGraphic;
-        public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
-
-        public void Select()
-        {
-            if (EventSystem.current != null)
-                EventSystem.current.SetSelectedGameObject(gameObject);
-        }
-
-        public virtual void OnSelect(BaseEventData _eventData) { }
     }
 
     public class Button : Selectable
@@ -233,7 +159,6 @@ namespace UnityEngine.UI
         private float m_value;
         public float minValue;
         public float maxValue = 1f;
-        public bool wholeNumbers;
         public SliderEvent onValueChanged = new SliderEvent();
 
         public float value
@@ -242,16 +167,12 @@ namespace UnityEngine.UI
             set
             {
                 float v = Mathf.Clamp(value, minValue, maxValue);
-                if (wholeNumbers)
-                    v = Mathf.Round(v);
                 if (v == m_value)
                     return;
                 m_value = v;
                 onValueChanged.Invoke(v);
             }
         }
-
-        public float normalizedValue { get { return Mathf.InverseLerp(minValue, maxValue, m_value); } }
     }
 
     public class Dropdown : Selectable
@@ -259,8 +180,6 @@ namespace UnityEngine.UI
         public class OptionData
         {
             public string text;
-            public Sprite image;
-            public OptionData() { }
             public OptionData(string _text) { text = _text; }
         }
 
@@ -269,7 +188,6 @@ namespace UnityEngine.UI
         private int m_value;
         public List<OptionData> options = new List<OptionData>();
         public DropdownEvent onValueChanged = new DropdownEvent();
-        public Text captionText;
 
         public int value
         {
@@ -280,54 +198,21 @@ namespace UnityEngine.UI
                 if (v == m_value)
                     return;
                 m_value = v;
-                RefreshShownValue();
                 onValueChanged.Invoke(v);
             }
         }
 
         public void AddOptions(List<OptionData> _options) { options.AddRange(_options); }
-        public void AddOptions(List<string> _options) { options.AddRange(_options.Select(o => new OptionData(o))); }
-        public void ClearOptions() { options.Clear(); m_value = 0; }
-
-        public void RefreshShownValue()
-        {
-            if (captionText != null && m_value < options.Count)
-                captionText.text = options[m_value].text;
-        }
-    }
-
-    public class Toggle : Selectable
-    {
-        public bool isOn;
-    }
-
-    public class Scrollbar : Selectable
-    {
-        public float value;
     }
 
     public class ScrollRect : UIBehaviour
     {
-        public RectTransform content;
-        public RectTransform viewport;
         public float verticalNormalizedPosition = 1f;
-        public float horizontalNormalizedPosition;
-        public Scrollbar verticalScrollbar;
     }
 
     public class LayoutElement : UIBehaviour
     {
-        public float minHeight = -1f;
-        public float minWidth = -1f;
         public float preferredHeight = -1f;
         public float preferredWidth = -1f;
-        public float flexibleHeight = -1f;
-        public float flexibleWidth = -1f;
-        public bool ignoreLayout;
     }
-
-    public class LayoutGroup : UIBehaviour { }
-    public class VerticalLayoutGroup : LayoutGroup { }
-    public class HorizontalLayoutGroup : LayoutGroup { }
-    public class GridLayoutGroup : LayoutGroup { }
 }
