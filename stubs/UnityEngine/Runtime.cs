@@ -20,7 +20,7 @@ namespace UnityEngine
         public static List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
         public static List<Coroutine> Coroutines = new List<Coroutine>();
         public static List<(Object obj, float due)> Destroys = new List<(Object, float)>();
-        public static List<Component> Deferred = new List<Component>();
+        public static List<MonoBehaviour> Deferred = new List<MonoBehaviour>();
         public static int DeferDepth;
         public static SceneData ActiveScene = new SceneData { name = "" };
         public static SceneData DontDestroyScene = new SceneData { name = "DontDestroyOnLoad" };
@@ -40,7 +40,7 @@ namespace UnityEngine
             Behaviours = new List<MonoBehaviour>();
             Coroutines = new List<Coroutine>();
             Destroys = new List<(Object, float)>();
-            Deferred = new List<Component>();
+            Deferred = new List<MonoBehaviour>();
             DeferDepth = 0;
             ActiveScene = new SceneData { name = "" };
             s_fixedAccumulator = 0f;
@@ -97,12 +97,16 @@ namespace UnityEngine
         public static void ComponentAdded(Component _c)
         {
             if (_c is MonoBehaviour mb)
-            {
-                if (DeferDepth > 0)
-                    Deferred.Add(mb);
-                else
-                    Wake(mb);
-            }
+                WakeOrDefer(mb);
+        }
+
+        // Pendant une construction (EngineHost.Build, Instantiate), l'éveil attend la fin
+        private static void WakeOrDefer(MonoBehaviour _mb)
+        {
+            if (DeferDepth > 0)
+                Deferred.Add(_mb);
+            else
+                Wake(_mb);
         }
 
         public static void Wake(MonoBehaviour _mb)
@@ -151,16 +155,9 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in all)
             {
                 if (_nowActive)
-                {
-                    if (DeferDepth > 0)
-                        Deferred.Add(mb);
-                    else
-                        Wake(mb);
-                }
+                    WakeOrDefer(mb);
                 else
-                {
                     Sleep(mb, true);
-                }
             }
         }
 
@@ -178,13 +175,10 @@ namespace UnityEngine
         {
             if (--DeferDepth > 0)
                 return;
-            List<Component> list = Deferred;
-            Deferred = new List<Component>();
-            foreach (Component c in list)
-            {
-                if (c is MonoBehaviour mb)
-                    Wake(mb);
-            }
+            List<MonoBehaviour> list = Deferred;
+            Deferred = new List<MonoBehaviour>();
+            foreach (MonoBehaviour mb in list)
+                Wake(mb);
         }
 
         // ---- Destruction ----
@@ -202,17 +196,8 @@ namespace UnityEngine
             {
                 foreach (Transform child in go.transform.m_children.ToArray())
                     DestroyNow(child.gameObject);
-                bool active = go.activeInHierarchy;
                 foreach (Component c in go.m_components.ToArray())
-                {
-                    if (c is MonoBehaviour mb && mb.m_awoken)
-                    {
-                        Sleep(mb, true);
-                        Call(mb, "OnDestroy");
-                        Behaviours.Remove(mb);
-                    }
-                    c.OnDestroyed();
-                }
+                    Retire(c);
                 go.transform.m_parent?.m_children.Remove(go.transform);
                 go.OnDestroyed();
             }
@@ -220,20 +205,24 @@ namespace UnityEngine
             {
                 if (c is Transform)
                     return;
-                if (c is MonoBehaviour mb && mb.m_awoken)
-                {
-                    Sleep(mb, true);
-                    Call(mb, "OnDestroy");
-                }
                 c.gameObject.m_components.Remove(c);
-                c.OnDestroyed();
+                Retire(c);
             }
             else
             {
                 _o.OnDestroyed();
             }
-            if (_o is MonoBehaviour dead)
-                Behaviours.Remove(dead);
+        }
+
+        private static void Retire(Component _c)
+        {
+            if (_c is MonoBehaviour mb && mb.m_awoken)
+            {
+                Sleep(mb, true);
+                Call(mb, "OnDestroy");
+                Behaviours.Remove(mb);
+            }
+            _c.OnDestroyed();
         }
 
         // ---- Copie (Instantiate) ----
