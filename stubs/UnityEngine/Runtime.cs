@@ -314,7 +314,7 @@ namespace UnityEngine
             Type type = _value.GetType();
             if (_value is Object)
                 return _map.TryGetValue(_value, out object mapped) ? mapped : _value;
-            if (type.IsPrimitive || type.IsEnum || _value is string || type.IsValueType)
+            if (type.IsPrimitive || type.IsEnum || _value is string)
                 return _value;
             if (_value is Array array)
             {
