@@ -339,9 +339,14 @@ namespace UnityEngine
             }
             if (type.IsSerializable && !(_value is Delegate))
             {
-                object copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+                // Ce qui n'est pas sérialisé (les écouteurs ajoutés en jeu d'un UnityEvent) repart de son état initial
+                object copy = type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type)
+                    : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                    f.SetValue(copy, CopyValue(f.GetValue(_value), _map));
+                {
+                    if (!f.IsNotSerialized)
+                        f.SetValue(copy, CopyValue(f.GetValue(_value), _map));
+                }
                 return copy;
             }
             return _value;
@@ -556,14 +561,14 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object _message) { Console.WriteLine(_message); }
-        public static void LogWarning(object _message) { Console.WriteLine("Warning: " + _message); }
-        public static void LogError(object _message) { Console.WriteLine("Error: " + _message); }
+        public static void Log(object _message) { Console.Error.WriteLine(_message); }
+        public static void LogWarning(object _message) { Console.Error.WriteLine("Warning: " + _message); }
+        public static void LogError(object _message) { Console.Error.WriteLine("Error: " + _message); }
 
         public static void LogException(Exception _e)
         {
             EngineHost.Errors.Add(_e);
-            Console.WriteLine("Exception: " + _e);
+            Console.Error.WriteLine("Exception: " + _e);
         }
 
         public static void DrawLine(Vector3 _a, Vector3 _b, Color _c = default(Color), float _duration = 0f) { }

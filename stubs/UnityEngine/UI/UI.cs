@@ -43,9 +43,10 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 _arg0);
 
+    [Serializable]
     public class UnityEvent
     {
-        private readonly List<UnityAction> m_listeners = new List<UnityAction>();
+        [NonSerialized] private readonly List<UnityAction> m_listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction _call) { m_listeners.Add(_call); }
         public void RemoveAllListeners() { m_listeners.Clear(); }
@@ -57,9 +58,10 @@ namespace UnityEngine.Events
         }
     }
 
+    [Serializable]
     public class UnityEvent<T0>
     {
-        private readonly List<UnityAction<T0>> m_listeners = new List<UnityAction<T0>>();
+        [NonSerialized] private readonly List<UnityAction<T0>> m_listeners = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> _call) { m_listeners.Add(_call); }
         public void RemoveAllListeners() { m_listeners.Clear(); }
@@ -140,21 +142,25 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        public class ButtonClickedEvent : UnityEvent { }
+        [Serializable] public class ButtonClickedEvent : UnityEvent { }
 
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
 
         // Pour l'hôte : le clic d'un joueur
+        // Un clic de l'hôte : le pointeur sélectionne le bouton, puis le déclenche
         public void Click()
         {
             if (isActiveAndEnabled && interactable)
+            {
+                EventSystem.current?.SetSelectedGameObject(gameObject);
                 onClick.Invoke();
+            }
         }
     }
 
     public class Slider : Selectable
     {
-        public class SliderEvent : UnityEvent<float> { }
+        [Serializable] public class SliderEvent : UnityEvent<float> { }
 
         private float m_value;
         public float minValue;
@@ -183,7 +189,7 @@ namespace UnityEngine.UI
             public OptionData(string _text) { text = _text; }
         }
 
-        public class DropdownEvent : UnityEvent<int> { }
+        [Serializable] public class DropdownEvent : UnityEvent<int> { }
 
         private int m_value;
         public List<OptionData> options = new List<OptionData>();

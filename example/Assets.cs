@@ -1,0 +1,86 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+namespace Example
+{
+    /// <summary>
+    /// Les assets ScriptableObject du jeu (objets, armes, boucliers, quêtes), avec les valeurs de leurs fichiers
+    /// </summary>
+    public class Assets
+    {
+        public readonly List<ItemData> Items = new List<ItemData>();
+        public readonly QuestInfo[] Quests;
+        public readonly Sprite KeySprite = new Sprite { name = "Key" };
+        public readonly Sprite MoneySprite = new Sprite { name = "Money" };
+
+        public Assets()
+        {
+            Item("Khopesh", "Khopesh", "Une épée courbe en bronze.", "A curved bronze sword.", 40, ItemData.ItemType.WEAPON, 3f,
+                Build.Asset<WeaponObject>("Khopesh", ("normalDamage", 10), ("maxDamage", 25), ("castSpeed", 1.5f), ("attackSpeed", 1f)));
+            Item("Aegis", "Aegis", "Un bouclier de bois cerclé de fer.", "A wooden shield rimmed with iron.", 30, ItemData.ItemType.SHIELD, 4f,
+                Build.Asset<ShieldObject>("Aegis", ("protection", 5), ("speed", 1f)));
+            Item("Sabre", "Sabre", "Une lame légère et rapide.", "A light and quick blade.", 60, ItemData.ItemType.WEAPON, 2f,
+                Build.Asset<WeaponObject>("Sabre", ("normalDamage", 15), ("maxDamage", 30), ("castSpeed", 2f), ("attackSpeed", 1.2f)));
+            Item("Potion", "Potion", "Rend 30 points de vie.", "Gives back 30 health points.", 10, ItemData.ItemType.CONSOMABLE, 0.5f,
+                null, Build.Asset<Heal>("HealthPotion", ("stat", Stat.Health), ("healValue", 30), ("usedItems", 1)));
+            Item("Eau", "Water", "Rend 20 points de mana.", "Gives back 20 mana points.", 5, ItemData.ItemType.CONSOMABLE, 1f,
+                null, Build.Asset<Heal>("Water", ("stat", Stat.Mana), ("healValue", 20), ("usedItems", 1)));
+            Item("Scarabée", "Scarab", "Un scarabée d'or.", "A golden scarab.", 0, ItemData.ItemType.QUEST, 0.1f);
+
+            Quests = new QuestInfo[]
+            {
+                Quest("Le scarabée perdu", "The lost scarab", "Le sage a perdu son scarabée d'or.", "The elder lost his golden scarab.",
+                    Objective("Trouver le scarabée", "Find the scarab", 1, false),
+                    Objective("Vaincre un gardien", "Defeat a guardian", 1, true)),
+            };
+        }
+
+        public ItemData Get(string _name)
+        {
+            return Items.Find(i => i.nom.ToString() == _name || i.name == _name);
+        }
+
+        public static LocalisedString L(string _fr, string _en)
+        {
+            return new LocalisedString(new List<string> { _fr, _en });
+        }
+
+        private void Item(string _fr, string _en, string _descFr, string _descEn, int _price, ItemData.ItemType _type, float _weight,
+            Equipement _equipement = null, ItemUtilisation _utilisation = null)
+        {
+            ItemData item = Build.Asset<ItemData>(_en, ("m_name", L(_fr, _en)), ("m_description", L(_descFr, _descEn)),
+                ("m_itemPrice", _price), ("m_itemType", _type), ("m_weight", _weight),
+                ("m_mesh", new Mesh { name = _en }), ("m_Materials", new[] { new Material(Shader.Find("Standard")) }),
+                ("m_sprite", new Sprite { name = _en }));
+            item.equipement = _equipement;
+            item.utilisation = _utilisation;
+            if (_equipement != null)
+            {
+                Build.Set(_equipement, "itemData", item);
+                item.utilisation = Build.Asset<Equip>("Equip");
+            }
+            Items.Add(item);
+        }
+
+        private static QuestInfo Quest(string _fr, string _en, string _descFr, string _descEn, params Objective[] _objectives)
+        {
+            QuestInfo quest = ScriptableObject.CreateInstance<QuestInfo>();
+            quest.name = _en;
+            quest.nom = L(_fr, _en);
+            quest.description = L(_descFr, _descEn);
+            quest.objectives = new List<Objective>(_objectives);
+            return quest;
+        }
+
+        // Objective n'a qu'un constructeur de copie : l'asset est désérialisé champ par champ
+        private static Objective Objective(string _fr, string _en, int _max, bool _waiting)
+        {
+            Objective o = (Objective)RuntimeHelpers.GetUninitializedObject(typeof(Objective));
+            o.description = L(_fr, _en);
+            o.maxProgress = _max;
+            o.WaitingPreviousObjective = _waiting;
+            return o;
+        }
+    }
+}

@@ -1,0 +1,127 @@
+using System.Collections.Generic;
+using Cinemachine;
+using UnityEngine;
+using UnityEngine.UI;
+using static Example.Build;
+
+namespace Example
+{
+    /// <summary>
+    /// Le joueur, sa caméra et ses compétences comme leurs prefabs les décrivent
+    /// </summary>
+    public static partial class Scenes
+    {
+        private static GameObject Player(Image _moneyImage)
+        {
+            GameObject player = Obj("Player", null, new Vector3(0f, 2f, -20f));
+            player.tag = "Player";
+            player.layer = LayerMask.NameToLayer("Player");
+
+            // L'ordre des enfants est celui que les scripts lisent (GetChild(8) : les sons)
+            Transform fixedPoint = Obj("Fixed Point", player.transform).transform;
+            fixedPoint.localPosition = new Vector3(0f, 1.5f, 0f);
+            Obj("Center", player.transform);
+            GameObject trails = Obj("Trails", player.transform);
+            trails.SetActive(false);
+            GameObject chargedTrails = Obj("ChargedTrails", player.transform);
+            chargedTrails.SetActive(false);
+
+            GameObject sword = Obj("Sword", player.transform, typeof(MeshFilter), typeof(MeshRenderer));
+            sword.transform.localPosition = new Vector3(0.5f, 0f, 1f);
+            Box(sword, Vector3.zero, new Vector3(0.3f, 0.3f, 1.5f), true);
+            AttackerControler attacker = Add<AttackerControler>(sword, ("checkTrigger", true));
+            GameObject shield = Obj("Shield", player.transform, typeof(MeshFilter), typeof(MeshRenderer));
+            shield.transform.localPosition = new Vector3(-0.5f, 0f, 0.8f);
+            Box(shield, Vector3.zero, new Vector3(1f, 1.5f, 0.3f), true);
+            ProtectorControler protector = Add<ProtectorControler>(shield, ("protectedGameObject", player));
+            GameObject kick = Obj("Kick", player.transform);
+            kick.transform.localPosition = new Vector3(0f, -1.5f, 0.8f);
+            Box(kick, Vector3.zero, new Vector3(0.5f, 0.5f, 1f), true);
+            AttackerControler kicker = Add<AttackerControler>(kick, ("checkTrigger", true), ("damage", 5), ("damageType", AttackerControler.DAMAGE_TYPE.STUN));
+            Obj("Body", player.transform);
+            GameObject sounds = Obj("Sounds", player.transform);
+            foreach (string sound in new[] { "Step", "Hit", "Lock", "Jump", "Fall", "Dash" })
+            {
+                Obj(sound, sounds.transform, typeof(AudioSource));
+            }
+
+            // PlayerManager ajoute ses composants requis, qui s'éveillent avant lui
+            PlayerManager manager = Add<PlayerManager>(player, ("Trails", trails), ("ChargedTrails", chargedTrails));
+            Set(player.GetComponent<PlayerMoveControler>(), "jumpForce", 6f);
+            Set(player.GetComponent<PlayerMoveControler>(), "jumpAddingForceFactor", 0.5f);
+            Set(player.GetComponent<PlayerMoveControler>(), "jumpAddingForceDuration", 0.3f);
+            Set(player.GetComponent<PlayerMoveControler>(), "jumpingDuration", 0.5f);
+            Set(player.GetComponent<PlayerMoveControler>(), "airForce", 4f);
+            Set(player.GetComponent<PlayerMoveControler>(), "fallingGravityScale", 2f);
+            Set(player.GetComponent<PlayerMoveControler>(), "groundCheckRadius", 0.3f);
+            Set(player.GetComponent<PlayerMoveControler>(), "onJumpGroundCheckRadius", 0.4f);
+            Set(player.GetComponent<PlayerMoveControler>(), "dashCouldown", 1f);
+            Set(player.GetComponent<PlayerMoveControler>(), "groundCheckShift", new Vector3(0f, -2f, 0f));
+            Set(player.GetComponent<PlayerMoveControler>(), "onJumpGroundCheckShift", new Vector3(0f, -2.2f, 0f));
+            Set(player.GetComponent<PlayerMoveControler>(), "groundLayers", (LayerMask)LayerMask.GetMask("Ground"));
+
+            PlayerFightControler fight = player.GetComponent<PlayerFightControler>();
+            Set(fight, "weapon", s_assets.Get("Khopesh").equipement);
+            Set(fight, "shield", s_assets.Get("Aegis").equipement);
+            Set(fight, "weaponObject", sword);
+            Set(fight, "shieldObject", shield);
+            Set(fight, "attackerControler", attacker);
+            Set(fight, "protectorControler", protector);
+            Set(fight, "kickControler", kicker);
+
+            EnemyLocker locker = player.GetComponent<EnemyLocker>();
+            Set(locker, "enemyCheckMask", (LayerMask)~LayerMask.GetMask("Player", "IgnoreCamera"));
+            Set(locker, "maxLockDistance", 25f);
+            Set(locker, "worldDistanceFitnessWeight", 1f);
+            Set(locker, "screenAngleFitnessWeight", 1f);
+            Set(locker, "screenDistanceFitnessWeight", 1f);
+
+            PlayerInfo info = player.GetComponent<PlayerInfo>();
+            Set(info, "maxHealth", 100);
+            Set(info, "maxStamina", 100);
+            Set(info, "maxMana", 50);
+            Set(info, "invincibleDuration", 1f);
+
+            Add<Inventory>(player, ("m_items", new List<Item>
+            {
+                new Item(s_assets.Get("Khopesh"), 1), new Item(s_assets.Get("Aegis"), 1), new Item(s_assets.Get("Potion"), 2),
+            }), ("m_WeightMax", 50f), ("m_money", 20f), ("m_imageMoney", _moneyImage));
+            Add<PlayerInteraction>(player, ("mask", (LayerMask)LayerMask.GetMask("Interactable")));
+            CapsuleCollider body = player.AddComponent<CapsuleCollider>();
+            body.height = 4f;
+            player.AddComponent<Animations>();
+            return player;
+        }
+
+        private static GameObject CameraRig()
+        {
+            GameObject rig = Obj("CameraRig", null, new Vector3(0f, 2f, -20f), typeof(Animator));
+            GameObject mixing = Obj("Mixing Camera", rig.transform, typeof(CinemachineMixingCamera), typeof(CinemachineCollider));
+            Obj("Camera FreeLook", mixing.transform, new Vector3(0f, 4.5f, -26f), typeof(CinemachineFreeLook));
+            Obj("Camera LockedLook", mixing.transform, new Vector3(0f, 4.5f, -26f), typeof(CinemachineVirtualCamera));
+            Add<CinemachineTargetGroup>(Obj("Target Group", rig.transform), ("m_Targets", new CinemachineTargetGroup.Target[2]));
+            Obj("Lock Target", rig.transform);
+            GameObject camera = Obj("Main Camera", rig.transform, new Vector3(0f, 4.5f, -26f), typeof(Camera));
+            camera.tag = "MainCamera";
+            Add<PlayerCameraControler>(rig, ("lockLerpDuration", 0.3f), ("defaultTargetIndex", 0), ("defaultYAxisValue", 0.5f));
+            return rig;
+        }
+
+        private static void Skills()
+        {
+            GameObject skills = Obj("SkillManager", null, typeof(LineRenderer));
+            Obj("BreathSound", skills.transform, typeof(AudioSource));
+
+            GameObject fireball = Obj("FireBall", null, typeof(Rigidbody), typeof(FireBall));
+            fireball.AddComponent<SphereCollider>().radius = 0.3f;
+            GameObject breath = Obj("AreaBreath", null, typeof(ExplosiveBreathTrigger));
+            breath.AddComponent<SphereCollider>().isTrigger = true;
+            GameObject particles = Obj("AreaBreathParticles", null, typeof(ParticleSystem));
+
+            Add<SkillManager>(skills);
+            Add<SkillFireball>(skills, ("sprite", new Sprite { name = "Fireball" }), ("FireBallPrefab", EngineHost.MakePrefab(fireball)));
+            Add<SkillExplosiveBreath>(skills, ("sprite", new Sprite { name = "Breath" }), ("AreaBreathPrefab", EngineHost.MakePrefab(breath)),
+                ("AreaBreathParticles", EngineHost.MakePrefab(particles)));
+        }
+    }
+}

@@ -1,0 +1,209 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Example
+{
+    /// <summary>
+    /// L'hôte : lance le jeu, lit les entrées du joueur ligne à ligne et affiche ce que montre l'écran après chacune
+    /// </summary>
+    public static class Program
+    {
+        public const string Help =
+            "frames N | seconds S | press B | hold B | release B | axis A V | key K | click NAME | goto NAME | anim EVENT";
+
+        public static void Main()
+        {
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            Scenes.Start();
+            Console.WriteLine(Help);
+            Console.WriteLine(Screen());
+
+            string line;
+            while (!Application.HasQuit && (line = Console.ReadLine()) != null)
+            {
+                if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#"))
+                {
+                    continue;
+                }
+                Console.WriteLine("> " + line);
+                string error = Run(line);
+                Console.WriteLine(error ?? Screen());
+            }
+        }
+
+        // Joue une ligne d'entrée ; renvoie l'erreur de saisie s'il y en a une
+        public static string Run(string _line)
+        {
+            string[] words = _line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            string arg = words.Length > 1 ? words[1].Trim() : "";
+            switch (words[0])
+            {
+                case "frames":
+                    EngineHost.Step(int.Parse(arg));
+                    return null;
+                case "seconds":
+                    EngineHost.Seconds(float.Parse(arg, CultureInfo.InvariantCulture));
+                    return null;
+                case "press":
+                case "key":
+                    Input.Press(arg);
+                    break;
+                case "hold":
+                    Input.Hold(arg);
+                    break;
+                case "release":
+                    Input.Release(arg);
+                    break;
+                case "axis":
+                    string[] axis = arg.Split(' ');
+                    Input.SetAxis(axis[0], float.Parse(axis[1], CultureInfo.InvariantCulture));
+                    break;
+                case "click":
+                    Button button = FindButton(arg);
+                    if (button == null)
+                    {
+                        return "no button \"" + arg + "\" on screen";
+                    }
+                    button.Click();
+                    break;
+                case "goto":
+                    GameObject target = GameObject.Find(arg);
+                    if (target == null || PlayerManager.Instance == null)
+                    {
+                        return "nothing named \"" + arg + "\" here";
+                    }
+                    Animations.MoveTo(target.transform);
+                    break;
+                case "anim":
+                    if (!Animations.Play(arg))
+                    {
+                        return "no animation event \"" + arg + "\"";
+                    }
+                    break;
+                default:
+                    return "unknown input: " + Help;
+            }
+            EngineHost.Step();
+            return null;
+        }
+
+        // Le bouton visible qui porte ce nom ou ce libellé
+        public static Button FindButton(string _name)
+        {
+            Button[] buttons = UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.isActiveAndEnabled).ToArray();
+            return buttons.FirstOrDefault(b => b.name == _name) ?? buttons.FirstOrDefault(b => Label(b.transform) == _name);
+        }
+
+        private static string Label(Transform _t)
+        {
+            Text text = _t.GetComponentInChildren<Text>();
+            return text != null ? text.text : "";
+        }
+
+        // Ce que montre l'écran : la scène, le HUD, les notifications, l'interface ouverte et son contenu
+        public static string Screen()
+        {
+            StringBuilder sb = new StringBuilder();
+            sb.Append("scene: " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            PlayerManager player = PlayerManager.Instance;
+            if (player != null && player.gameObject.activeInHierarchy)
+            {
+                Vector3 p = player.transform.position;
+                sb.Append(string.Format(CultureInfo.InvariantCulture, "  player at ({0:0.#}, {1:0.#}, {2:0.#})", p.x, p.y, p.z));
+                if (player.Animator.GetBool("dead"))
+                {
+                    sb.Append("  DEAD");
+                }
+            }
+            if (GameObject.Find("LoadingLogo") != null)
+            {
+                sb.Append("\nloading...");
+            }
+            GUIManager gui = GUIManager.instance;
+            if (gui != null && gui.PlayerInfos.activeInHierarchy && player != null)
+            {
+                sb.Append("\nhud: hp " + player.Info.Health + "/" + player.Info.HealthMax + "  mana " + player.Info.Mana + "/" + player.Info.ManaMax
+                    + "  gold " + gui.PlayerInfos.GetComponent<PlayerUIInfos>().GetComponentsInChildren<Text>().First(t => t.name == "Golds").text);
+                Text prompt = gui.PlayerInfos.transform.Find("InteractFeedback").GetComponentInChildren<Text>(true);
+                if (prompt != null && prompt.text.Length > 0)
+                {
+                    sb.Append("\nprompt: " + prompt.text);
+                }
+            }
+            if (gui != null && gui.Notifications.activeInHierarchy)
+            {
+                foreach (Transform n in NotificationSystemViewport())
+                {
+                    sb.Append("\nnotification: " + Label(n));
+                }
+            }
+            GameObject menu = GameObject.Find("StartMenu");
+            if (menu != null)
+            {
+                sb.Append("\nmenu: " + Buttons(menu.transform));
+            }
+            if (gui != null)
+            {
+                for (INTERFACE i = INTERFACE.INVENTORY; i < INTERFACE.nmbInterfaces; i++)
+                {
+                    if (gui.IsOpen(i))
+                    {
+                        sb.Append("\nopen: " + i + Interface(i, gui.getInterfaceGO(i).transform));
+                    }
+                }
+            }
+            return sb.ToString();
+        }
+
+        private static IEnumerable<Transform> NotificationSystemViewport()
+        {
+            Transform viewport = (Transform)Build.Get(NotificationSystem.instance, "Viewport");
+            return viewport.Cast<Transform>().Where(t => t.gameObject.activeInHierarchy);
+        }
+
+        private static string Buttons(Transform _root)
+        {
+            return string.Join(" | ", _root.GetComponentsInChildren<Button>().Select(b => Label(b.transform)));
+        }
+
+        private static string Texts(Transform _root)
+        {
+            return string.Join(" | ", _root.GetComponentsInChildren<Text>().Where(t => t.text.Length > 0).Select(t => t.text.Replace("\n", " ")));
+        }
+
+        private static string Interface(INTERFACE _i, Transform _ui)
+        {
+            switch (_i)
+            {
+                case INTERFACE.DIALOG:
+                    return "\n  " + _ui.Find("UI_PNJ_Name").GetComponent<Text>().text + ": " + _ui.Find("UI_Dialog_Text").GetComponent<Text>().text
+                        + "\n  answers: " + Buttons(_ui.Find("AnswersScroll"));
+                case INTERFACE.TRADE:
+                    return "\n  " + _ui.Find("PNJName").GetComponent<Text>().text + " " + _ui.Find("PNJMoney").GetComponent<Text>().text + ": "
+                        + Lines(_ui.Find("PNJInventory")) + "\n  you " + _ui.Find("PlayerMoney").GetComponent<Text>().text + ": "
+                        + Lines(_ui.Find("PlayerInventory")) + "\n  box: " + Texts(_ui.Find("TradeBox"));
+                case INTERFACE.INVENTORY:
+                    return "\n  items: " + Texts(_ui.Find("ItemList")) + "\n  selected: " + Texts(_ui.Find("MainInventoryPanel"));
+                case INTERFACE.QUESTBOOK:
+                    return "\n  quests: " + Texts(_ui.Find("QuestList")) + "\n  details: " + Texts(_ui.Find("Details"));
+                case INTERFACE.OPTION:
+                    Dropdown language = _ui.GetComponentInChildren<Dropdown>();
+                    return "\n  " + string.Join("  ", _ui.GetComponentsInChildren<Slider>().Select(s => s.name + " " + s.value))
+                        + "  language " + (language.options.Count > language.value ? language.options[language.value].text : "");
+                default:
+                    return ": " + Buttons(_ui);
+            }
+        }
+
+        private static string Lines(Transform _list)
+        {
+            return string.Join(" | ", _list.GetComponentsInChildren<TradingButton>().Select(b => string.Join(" ", b.GetComponentsInChildren<Text>().Select(t => t.text))));
+        }
+    }
+}

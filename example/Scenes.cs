@@ -1,0 +1,93 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using static Example.Build;
+
+namespace Example
+{
+    /// <summary>
+    /// Construit le contenu de chaque scène quand le moteur la charge, comme ses fichiers de scène et de prefab
+    /// </summary>
+    public static partial class Scenes
+    {
+        private static Assets s_assets;
+
+        public static Assets GameAssets { get { return s_assets; } }
+
+        // Le moteur charge la première scène du jeu ; chaque scène chargée est construite ici
+        public static void Start()
+        {
+            s_assets = new Assets();
+            SceneManager.sceneLoaded += (_scene, _mode) => EngineHost.Build(() => Load(_scene.name));
+            SceneManager.LoadSceneAsync(LoadSceneManager.LobbyScene);
+            EngineHost.Step(2);
+        }
+
+        private static void Load(string _scene)
+        {
+            switch (_scene)
+            {
+                case LoadSceneManager.LobbyScene:
+                    StartMenu();
+                    break;
+                case LoadSceneManager.StartScene:
+                    IntroScene();
+                    break;
+                case "Village":
+                    Village();
+                    break;
+                case "Pyramide":
+                    Pyramide();
+                    break;
+                case "OutroScene":
+                    Label("TheEnd", Obj("Credits", null, typeof(RectTransform)).transform, "The end");
+                    break;
+            }
+        }
+
+        // L'arrivée du village : les habitants et le passage vers le village
+        private static void IntroScene()
+        {
+            Ground("Ground", new Vector3(0f, -0.5f, 0f), new Vector3(200f, 1f, 200f));
+            Pnj("Merchant", new Vector3(0f, 0f, 6f), PNJType.Interactable, new List<int> { 1 }, 200f,
+                new Item(s_assets.Get("Potion"), 5), new Item(s_assets.Get("Water"), 5), new Item(s_assets.Get("Sabre"), 1));
+            Pnj("Elder", new Vector3(6f, 0f, 6f), PNJType.Interactable, new List<int> { 0 }, 0f);
+            Pnj("Villager", new Vector3(-6f, 0f, 6f), PNJType.Random, new List<int>(), 0f);
+            Pnj("Peddler", new Vector3(-12f, 0f, 6f), PNJType.Interactable, new List<int>(), 50f, new Item(s_assets.Get("Water"), 3));
+            Pnj("Beggar", new Vector3(12f, 0f, 6f), PNJType.Interactable, new List<int>(), 0f);
+            PNJManager walker = Pnj("Walker", new Vector3(-20f, 0f, 20f), PNJType.Useless, new List<int>(), 0f);
+            walker.canWalk = true;
+            walker.wayPointList = new List<Vector3> { new Vector3(-20f, 0f, 20f), new Vector3(-20f, 0f, 30f) };
+            PNJManager stalker = Pnj("Stalker", new Vector3(20f, 0f, 20f), PNJType.Stalker, new List<int> { 2 }, 0f);
+            SphereCollider zone = stalker.gameObject.AddComponent<SphereCollider>();
+            zone.isTrigger = true;
+            zone.radius = 8f;
+
+            GameObject toVillage = Obj("ToVillage", null, new Vector3(0f, 2f, 60f));
+            Box(toVillage, Vector3.zero, new Vector3(10f, 4f, 2f), true);
+            Add<LoadSceneTrigger>(toVillage, ("loadSceneName", "Village"));
+        }
+
+        private static void Village()
+        {
+            Ground("Ground", new Vector3(0f, -0.5f, 0f), new Vector3(300f, 1f, 300f));
+        }
+
+        private static void Pyramide()
+        {
+            Ground("Ground", new Vector3(0f, -0.5f, 0f), new Vector3(300f, 1f, 300f));
+        }
+
+        // Un habitant : son animator, son agent, son inventaire et les textes qu'il dit
+        private static PNJManager Pnj(string _name, Vector3 _position, PNJType _type, List<int> _phrases, float _money, params Item[] _items)
+        {
+            GameObject go = Obj(_name, null, _position, typeof(Animator));
+            Box(go, new Vector3(0f, 1f, 0f), new Vector3(1f, 2f, 1f));
+            PNJManager pnj = Add<PNJManager>(go, ("type", _type), ("phrasesIndexes", _phrases), ("wayPointList", new List<Vector3>()));
+            Set(go.GetComponent<Inventory>(), "m_items", new List<Item>(_items));
+            Set(go.GetComponent<Inventory>(), "m_money", _money);
+            Set(go.GetComponent<Inventory>(), "m_WeightMax", 100f);
+            return pnj;
+        }
+    }
+}
