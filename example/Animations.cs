@@ -12,7 +12,7 @@ namespace Example
         private Animator m_animator;
         private bool m_shield;
 
-        // Le root motion amène le joueur devant l'objet, tourné vers lui, à portée d'interaction
+        // Le root motion amène le joueur, sur le même sol, devant l'objet, tourné vers lui, à portée d'interaction
         public static void MoveTo(Transform _target)
         {
             Transform player = PlayerManager.Instance.transform;
@@ -23,7 +23,9 @@ namespace Example
                 toTarget = player.forward;
             }
             player.rotation = Quaternion.LookRotation(toTarget.normalized, Vector3.up);
-            player.position = _target.position - player.forward * 1.5f + Vector3.up * 2f;
+            Vector3 position = _target.position - player.forward * 1.5f;
+            position.y = player.position.y;
+            player.position = position;
         }
 
         // Un événement d'animation : la méthode publique du même nom sur l'objet animé
@@ -111,6 +113,46 @@ namespace Example
         private static T Behaviour<T>(params (string field, object value)[] _fields) where T : StateMachineBehaviour
         {
             return Build.Asset<T>(typeof(T).Name, _fields);
+        }
+    }
+}
+
+namespace Example
+{
+    /// <summary>
+    /// L'attaque d'un ennemi : l'animation ouvre puis ferme sa zone de dégâts (événements et DisableAttackOnEndAnimation)
+    /// </summary>
+    public class EnemyAnimations : MonoBehaviour
+    {
+        private Animator m_animator;
+
+        private void Awake()
+        {
+            m_animator = GetComponent<Animator>();
+        }
+
+        private void LateUpdate()
+        {
+            if (m_animator.GetBool("attack"))
+            {
+                m_animator.SetBool("attack", false);
+                StartCoroutine(Attack());
+            }
+        }
+
+        private IEnumerator Attack()
+        {
+            yield return new WaitForSeconds(0.2f);
+            SendMessage("EnableDamageCollider");
+            yield return new WaitForSeconds(0.3f);
+            if (GetComponent<Fighter>() != null)
+            {
+                Build.Asset<DisableAttackOnEndAnimation>("DisableAttackOnEndAnimation").OnStateExit(m_animator, new AnimatorStateInfo(), 0);
+            }
+            else
+            {
+                SendMessage("DisableDamageCollider");
+            }
         }
     }
 }

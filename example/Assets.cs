@@ -11,6 +11,8 @@ namespace Example
     {
         public readonly List<ItemData> Items = new List<ItemData>();
         public readonly QuestInfo[] Quests;
+        public readonly State Patrol, Chase, Fight, Stunned, Dead;
+        public readonly ScriptableEnnemy Fighter, EarthBoss;
         public readonly Sprite KeySprite = new Sprite { name = "Key" };
         public readonly Sprite MoneySprite = new Sprite { name = "Money" };
 
@@ -34,6 +36,39 @@ namespace Example
                     Objective("Trouver le scarabée", "Find the scarab", 1, false),
                     Objective("Vaincre un gardien", "Defeat a guardian", 1, true)),
             };
+
+            // Les états de l'IA et leurs transitions : la dernière décision vraie l'emporte, la mort en dernier
+            Patrol = Build.Asset<State>("Patrol", ("actualState", "Patrol"));
+            Chase = Build.Asset<State>("Chase", ("actualState", "Chase"));
+            Fight = Build.Asset<State>("Attack", ("actualState", "Attack"));
+            Stunned = Build.Asset<State>("Stunned", ("actualState", "Stunned"));
+            Dead = Build.Asset<State>("Dead", ("actualState", "Dead"));
+            Decision dying = Build.Asset<DyingDecision>("isDying");
+            Decision stun = Build.Asset<GetStuned>("GetStuned");
+            StateOf(Patrol, Build.Asset<PatrolAction>("Patrol"),
+                (Build.Asset<PlayerSpotted>("PlayerSpotted"), Chase), (stun, Stunned), (dying, Dead));
+            StateOf(Chase, Build.Asset<ChaseAction>("ChasePlayer"),
+                (Build.Asset<AtRangeForAttack>("AtRangeForAttack"), Fight), (Build.Asset<PlayerOutOfSight>("PlayerOutOfSight"), Patrol),
+                (Build.Asset<FarFromPos>("FarFromPos"), Patrol), (stun, Stunned), (dying, Dead));
+            StateOf(Fight, Build.Asset<Attack>("Attack"),
+                (Build.Asset<PlayerOutOfRange>("OutOfRangePlayer"), Chase), (stun, Stunned), (dying, Dead));
+            StateOf(Stunned, Build.Asset<StunnedAction>("Stunned"), (Build.Asset<EndOfStun>("EndOfStun"), Chase), (dying, Dead));
+            StateOf(Dead, Build.Asset<DyingAction>("Dying"));
+
+            Fighter = Build.Asset<ScriptableEnnemy>("Fighter", ("ennemyName", "Gardien"), ("healthPoint", 40), ("defense", 2), ("attack", 10),
+                ("attackSpeed", 1.5f), ("patrolSpeed", 2f), ("chaseSpeed", 4f), ("attackRange", 2f), ("TriggeredDistance", 4f), ("rangeUntilPatrol", 25f));
+            EarthBoss = Build.Asset<ScriptableEnnemy>("EarthBoss", ("ennemyName", "Golem"), ("healthPoint", 300), ("defense", 5), ("attack", 30),
+                ("attackSpeed", 6f), ("patrolSpeed", 3f), ("chaseSpeed", 6f), ("attackRange", 20f), ("TriggeredDistance", 15f), ("rangeUntilPatrol", 60f));
+        }
+
+        private static void StateOf(State _state, ActionAI _action, params (Decision decision, State next)[] _transitions)
+        {
+            _state.actions = new[] { _action };
+            _state.transitions = new Transition[_transitions.Length];
+            for (int i = 0; i < _transitions.Length; i++)
+            {
+                _state.transitions[i] = new Transition { decision = _transitions[i].decision, trueState = _transitions[i].next };
+            }
         }
 
         public ItemData Get(string _name)

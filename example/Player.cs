@@ -13,34 +13,34 @@ namespace Example
     {
         private static GameObject Player(Image _moneyImage)
         {
-            GameObject player = Obj("Player", null, new Vector3(0f, 2f, -20f));
+            GameObject player = Obj("Player", null, new Vector3(0f, 0f, -20f));
             player.tag = "Player";
             player.layer = LayerMask.NameToLayer("Player");
 
             // L'ordre des enfants est celui que les scripts lisent (GetChild(8) : les sons)
             Transform fixedPoint = Obj("Fixed Point", player.transform).transform;
-            fixedPoint.localPosition = new Vector3(0f, 1.5f, 0f);
-            Obj("Center", player.transform);
+            fixedPoint.localPosition = new Vector3(0f, 1.6f, 0f);
+            Obj("Center", player.transform).transform.localPosition = new Vector3(0f, 1f, 0f);
             GameObject trails = Obj("Trails", player.transform);
             trails.SetActive(false);
             GameObject chargedTrails = Obj("ChargedTrails", player.transform);
             chargedTrails.SetActive(false);
 
             GameObject sword = Obj("Sword", player.transform, typeof(MeshFilter), typeof(MeshRenderer));
-            sword.transform.localPosition = new Vector3(0.5f, 0f, 1f);
+            sword.transform.localPosition = new Vector3(0.4f, 1f, 1f);
             Box(sword, Vector3.zero, new Vector3(0.3f, 0.3f, 1.5f), true);
             AttackerControler attacker = Add<AttackerControler>(sword, ("checkTrigger", true));
             GameObject shield = Obj("Shield", player.transform, typeof(MeshFilter), typeof(MeshRenderer));
-            shield.transform.localPosition = new Vector3(-0.5f, 0f, 0.8f);
+            shield.transform.localPosition = new Vector3(-0.5f, 1f, 0.8f);
             Box(shield, Vector3.zero, new Vector3(1f, 1.5f, 0.3f), true);
             ProtectorControler protector = Add<ProtectorControler>(shield, ("protectedGameObject", player));
             GameObject kick = Obj("Kick", player.transform);
-            kick.transform.localPosition = new Vector3(0f, -1.5f, 0.8f);
+            kick.transform.localPosition = new Vector3(0f, 0.5f, 0.8f);
             Box(kick, Vector3.zero, new Vector3(0.5f, 0.5f, 1f), true);
             AttackerControler kicker = Add<AttackerControler>(kick, ("checkTrigger", true), ("damage", 5), ("damageType", AttackerControler.DAMAGE_TYPE.STUN));
             Obj("Body", player.transform);
             GameObject sounds = Obj("Sounds", player.transform);
-            foreach (string sound in new[] { "Step", "Hit", "Lock", "Jump", "Fall", "Dash" })
+            foreach (string sound in new[] { "StepSound", "HitSound", "LockSound", "JumpSound", "FallSound", "DashSound" })
             {
                 Obj(sound, sounds.transform, typeof(AudioSource));
             }
@@ -56,8 +56,8 @@ namespace Example
             Set(player.GetComponent<PlayerMoveControler>(), "groundCheckRadius", 0.3f);
             Set(player.GetComponent<PlayerMoveControler>(), "onJumpGroundCheckRadius", 0.4f);
             Set(player.GetComponent<PlayerMoveControler>(), "dashCouldown", 1f);
-            Set(player.GetComponent<PlayerMoveControler>(), "groundCheckShift", new Vector3(0f, -2f, 0f));
-            Set(player.GetComponent<PlayerMoveControler>(), "onJumpGroundCheckShift", new Vector3(0f, -2.2f, 0f));
+            Set(player.GetComponent<PlayerMoveControler>(), "groundCheckShift", Vector3.zero);
+            Set(player.GetComponent<PlayerMoveControler>(), "onJumpGroundCheckShift", new Vector3(0f, -0.2f, 0f));
             Set(player.GetComponent<PlayerMoveControler>(), "groundLayers", (LayerMask)LayerMask.GetMask("Ground"));
 
             PlayerFightControler fight = player.GetComponent<PlayerFightControler>();
@@ -86,22 +86,23 @@ namespace Example
             {
                 new Item(s_assets.Get("Khopesh"), 1), new Item(s_assets.Get("Aegis"), 1), new Item(s_assets.Get("Potion"), 2),
             }), ("m_WeightMax", 50f), ("m_money", 20f), ("m_imageMoney", _moneyImage));
-            Add<PlayerInteraction>(player, ("mask", (LayerMask)LayerMask.GetMask("Interactable")));
+            Add<PlayerInteraction>(player, ("mask", (LayerMask)LayerMask.GetMask("Interactable")), ("offset", new Vector2(1.5f, -1f)));
             CapsuleCollider body = player.AddComponent<CapsuleCollider>();
-            body.height = 4f;
+            body.center = new Vector3(0f, 1f, 0f);
+            body.height = 2f;
             player.AddComponent<Animations>();
             return player;
         }
 
         private static GameObject CameraRig()
         {
-            GameObject rig = Obj("CameraRig", null, new Vector3(0f, 2f, -20f), typeof(Animator));
+            GameObject rig = Obj("CameraRig", null, new Vector3(0f, 0f, -20f), typeof(Animator));
             GameObject mixing = Obj("Mixing Camera", rig.transform, typeof(CinemachineMixingCamera), typeof(CinemachineCollider));
-            Obj("Camera FreeLook", mixing.transform, new Vector3(0f, 4.5f, -26f), typeof(CinemachineFreeLook));
-            Obj("Camera LockedLook", mixing.transform, new Vector3(0f, 4.5f, -26f), typeof(CinemachineVirtualCamera));
+            Obj("Camera FreeLook", mixing.transform, new Vector3(0f, 3f, -26f), typeof(CinemachineFreeLook));
+            Obj("Camera LockedLook", mixing.transform, new Vector3(0f, 3f, -26f), typeof(CinemachineVirtualCamera));
             Add<CinemachineTargetGroup>(Obj("Target Group", rig.transform), ("m_Targets", new CinemachineTargetGroup.Target[2]));
             Obj("Lock Target", rig.transform);
-            GameObject camera = Obj("Main Camera", rig.transform, new Vector3(0f, 4.5f, -26f), typeof(Camera));
+            GameObject camera = Obj("Main Camera", rig.transform, new Vector3(0f, 3f, -26f), typeof(Camera));
             camera.tag = "MainCamera";
             Add<PlayerCameraControler>(rig, ("lockLerpDuration", 0.3f), ("defaultTargetIndex", 0), ("defaultYAxisValue", 0.5f));
             return rig;

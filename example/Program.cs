@@ -143,6 +143,16 @@ namespace Example
                     sb.Append("\nnotification: " + Label(n));
                 }
             }
+            foreach (EnnemyHealthUI bar in UnityEngine.Object.FindObjectsOfType<EnnemyHealthUI>())
+            {
+                if (player != null && Vector3.Distance(bar.transform.position, player.transform.position) < 30f)
+                {
+                    Image fill = (Image)Build.Get(bar, "healthBar");
+                    Image locked = (Image)Build.Get(bar, "lockFeedback");
+                    sb.Append("\nenemy: " + bar.transform.parent.GetComponentInChildren<TextMesh>().text + " " + Mathf.Round(fill.fillAmount * 100f) + "%"
+                        + (locked.gameObject.activeSelf ? " (locked)" : ""));
+                }
+            }
             GameObject menu = GameObject.Find("StartMenu");
             if (menu != null)
             {

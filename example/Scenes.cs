@@ -64,18 +64,8 @@ namespace Example
             zone.radius = 8f;
 
             GameObject toVillage = Obj("ToVillage", null, new Vector3(0f, 2f, 60f));
-            Box(toVillage, Vector3.zero, new Vector3(10f, 4f, 2f), true);
+            Box(toVillage, Vector3.zero, new Vector3(10f, 4f, 4f), true);
             Add<LoadSceneTrigger>(toVillage, ("loadSceneName", "Village"));
-        }
-
-        private static void Village()
-        {
-            Ground("Ground", new Vector3(0f, -0.5f, 0f), new Vector3(300f, 1f, 300f));
-        }
-
-        private static void Pyramide()
-        {
-            Ground("Ground", new Vector3(0f, -0.5f, 0f), new Vector3(300f, 1f, 300f));
         }
 
         // Un habitant : son animator, son agent, son inventaire et les textes qu'il dit

@@ -20,7 +20,7 @@ namespace Tests
             Assert.Null(Program.Run("click Play"));
             EngineHost.Seconds(2f);
             Assert.Equal("IntroScene", SceneManager.GetActiveScene().name);
-            Assert.Equal(new Vector3(0f, 2f, 0f), PlayerManager.Instance.transform.position);
+            Assert.Equal(Vector3.zero, PlayerManager.Instance.transform.position);
 
             Program.Run("goto Merchant");
             Program.Run("press Interact");

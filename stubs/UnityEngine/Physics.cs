@@ -367,7 +367,8 @@ namespace UnityEngine
                     Collider a = all[i], b = all[j];
                     if (a.gameObject == b.gameObject || !Overlap(a, b, out Vector3 point))
                         continue;
-                    if (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody)
+                    // Comme dans le moteur : il faut un rigidbody dans la paire, et pas le même des deux côtés
+                    if (a.attachedRigidbody == b.attachedRigidbody)
                         continue;
                     now.Add((a, b));
                     messages.Add((a, b, point, s_contacts.Contains((a, b)) ? "Stay" : "Enter"));

@@ -1,0 +1,80 @@
+using System.Collections.Generic;
+using UnityEngine;
+using static Example.Build;
+
+namespace Example
+{
+    /// <summary>
+    /// Le village et la pyramide : ennemis, objets au sol, coffre, clé et porte, levier, fontaine, point de sauvegarde, portail
+    /// </summary>
+    public static partial class Scenes
+    {
+        private static void Village()
+        {
+            Ground("Ground", new Vector3(0f, -0.5f, 0f), new Vector3(300f, 1f, 300f));
+            Pnj("Elder", new Vector3(-6f, 0f, -30f), PNJType.Interactable, new List<int> { 0 }, 0f);
+
+            GameObject checkPoint = Obj("CheckPoint", null, new Vector3(0f, 2f, -25f));
+            Box(checkPoint, Vector3.zero, new Vector3(4f, 4f, 4f), true);
+            checkPoint.AddComponent<CheckPoint>();
+            GameObject autoSave = Obj("AutoSave", null, new Vector3(0f, 2f, -15f));
+            Box(autoSave, Vector3.zero, new Vector3(10f, 4f, 4f), true);
+            autoSave.AddComponent<AutoSave>();
+
+            GameObject fountain = Interactable("Fountain", new Vector3(-12f, 0f, -20f), typeof(MeshRenderer));
+            Obj("Water", fountain.transform, typeof(ParticleSystem));
+            Obj("Sound", fountain.transform, typeof(AudioSource));
+            Add<Fontaine>(fountain, ("IfAllFountain", true));
+
+            GameObject chest = Interactable("ChestStone", new Vector3(12f, 0f, -20f), typeof(Animator));
+            Obj("Sound", chest.transform, typeof(AudioSource));
+            Add<Inventory>(chest, ("m_items", new List<Item> { new Item(s_assets.Get("Water"), 2), new Item(s_assets.Get("Scarab"), 1) }),
+                ("m_money", 30f), ("m_WeightMax", 100f));
+            Add<Chest>(chest, ("dropDelay", 1f));
+
+            // Un objet tombé au sol, comme Inventory en lâche
+            GameObject potion = Object.Instantiate(ItemManager.Instance.ItemObject, new Vector3(4f, 0.5f, -20f), Quaternion.identity);
+            potion.GetComponent<ItemObject>().data = s_assets.Get("Potion");
+
+            GameObject key = Interactable("KR3", new Vector3(20f, 0f, -10f));
+            key.AddComponent<GiveKey>();
+            GameObject keyDoor = Obj("KeyDoor", null, new Vector3(30f, 0f, 0f), typeof(Animator));
+            GameObject doorLock = Interactable("Serrure", new Vector3(30f, 0f, 0f), typeof(Animator));
+            doorLock.transform.SetParent(keyDoor.transform);
+            GameObject unlocked = Obj("Unlocked", doorLock.transform);
+            unlocked.SetActive(false);
+            Obj("OpenSound", doorLock.transform, typeof(AudioSource));
+            Obj("LockSound", doorLock.transform, typeof(AudioSource));
+            Add<DoorWithKey>(doorLock, ("Key", key));
+
+            GameObject leverDoor = Obj("LeverDoor", null, new Vector3(-30f, 0f, 0f), typeof(Animator), typeof(Door));
+            GameObject lever = Interactable("LeverWall", new Vector3(-25f, 0f, -5f), typeof(Animator));
+            Obj("Sound", lever.transform, typeof(AudioSource));
+            Add<Lever>(lever, ("Door", new List<Animator> { leverDoor.GetComponent<Animator>() }));
+
+            Fighter("Guardian", new Vector3(0f, 0f, 20f), new List<Vector3> { new Vector3(-6f, 0f, 20f), new Vector3(6f, 0f, 20f) },
+                new Item(s_assets.Get("Potion"), 1));
+
+            GameObject toPyramid = Obj("ToPyramid", null, new Vector3(0f, 2f, 100f));
+            Box(toPyramid, Vector3.zero, new Vector3(10f, 4f, 4f), true);
+            Add<LoadSceneTrigger>(toPyramid, ("loadSceneName", "Pyramide"));
+        }
+
+        private static void Pyramide()
+        {
+            Ground("Ground", new Vector3(0f, -0.5f, 0f), new Vector3(300f, 1f, 300f));
+            EarthBoss(new Vector3(0f, 0f, 40f), new List<Vector3> { new Vector3(-20f, 0f, 40f), new Vector3(20f, 0f, 40f) });
+            GameObject portal = Interactable("Portal", new Vector3(0f, 0f, -50f));
+            Add<Portal>(portal, ("sceneName", "Village"));
+        }
+
+        // Un objet du calque Interactable, à portée de la zone d'interaction du joueur
+        private static GameObject Interactable(string _name, Vector3 _position, params System.Type[] _components)
+        {
+            GameObject go = Obj(_name, null, _position, _components);
+            go.layer = LayerMask.NameToLayer("Interactable");
+            Box(go, new Vector3(0f, 1f, 0f), new Vector3(1.5f, 2f, 1.5f));
+            return go;
+        }
+    }
+}
