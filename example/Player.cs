@@ -102,10 +102,17 @@ namespace Example
             Obj("Camera LockedLook", mixing.transform, new Vector3(0f, 3f, -26f), typeof(CinemachineVirtualCamera));
             Add<CinemachineTargetGroup>(Obj("Target Group", rig.transform), ("m_Targets", new CinemachineTargetGroup.Target[2]));
             Obj("Lock Target", rig.transform);
-            GameObject camera = Obj("Main Camera", rig.transform, new Vector3(0f, 3f, -26f), typeof(Camera));
-            camera.tag = "MainCamera";
             Add<PlayerCameraControler>(rig, ("lockLerpDuration", 0.3f), ("defaultTargetIndex", 0), ("defaultYAxisValue", 0.5f));
             return rig;
+        }
+
+        // La caméra de chaque scène, avec le rendu de la mort (DeadRenderer) ; hors du rig que Block désactive
+        private static void MainCamera(Vector3 _position)
+        {
+            GameObject camera = Obj("Main Camera", null, _position, typeof(Camera));
+            camera.tag = "MainCamera";
+            Add<DeadRenderer>(camera, ("deathCamera", camera), ("FXMaterial", new Material(Shader.Find("FX/Death"))),
+                ("Displayed_UI", GameObject.Find("YouAreDead").GetComponent<CanvasGroup>()));
         }
 
         private static void Skills()

@@ -40,6 +40,7 @@ namespace Example
                     Pyramide();
                     break;
                 case "OutroScene":
+                    MainCamera(new Vector3(0f, 3f, -6f));
                     Label("TheEnd", Obj("Credits", null, typeof(RectTransform)).transform, "The end");
                     break;
             }
@@ -48,6 +49,7 @@ namespace Example
         // L'arrivée du village : les habitants et le passage vers le village
         private static void IntroScene()
         {
+            MainCamera(new Vector3(0f, 3f, -6f));
             Ground("Ground", new Vector3(0f, -0.5f, 0f), new Vector3(200f, 1f, 200f));
             Pnj("Merchant", new Vector3(0f, 0f, 6f), PNJType.Interactable, new List<int> { 1 }, 200f,
                 new Item(s_assets.Get("Potion"), 5), new Item(s_assets.Get("Water"), 5), new Item(s_assets.Get("Sabre"), 1));

@@ -44,11 +44,9 @@ namespace Example
             Label("Text", youAreDead.transform, "You are dead");
 
             GameObject player = Player(moneyImage);
-            GameObject camera = CameraRig();
-            DeadRenderer dead = Add<DeadRenderer>(camera.transform.Find("Main Camera").gameObject,
-                ("deathCamera", camera.transform.Find("Main Camera").gameObject),
-                ("FXMaterial", new Material(Shader.Find("FX/Death"))), ("Displayed_UI", youAreDead));
-            Set(player.GetComponent<PlayerManager>(), "deadRenderer", dead);
+            CameraRig();
+            MainCamera(new Vector3(0f, 3f, -26f));
+            Set(player.GetComponent<PlayerManager>(), "deadRenderer", Object.FindObjectOfType<DeadRenderer>());
             Skills();
 
             GameObject menu = Obj("StartMenu", null, typeof(RectTransform));

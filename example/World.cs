@@ -11,6 +11,7 @@ namespace Example
     {
         private static void Village()
         {
+            MainCamera(new Vector3(0f, 3f, -46f));
             Ground("Ground", new Vector3(0f, -0.5f, 0f), new Vector3(300f, 1f, 300f));
             Pnj("Elder", new Vector3(-6f, 0f, -30f), PNJType.Interactable, new List<int> { 0 }, 0f);
 
@@ -62,6 +63,7 @@ namespace Example
 
         private static void Pyramide()
         {
+            MainCamera(new Vector3(0f, 3f, -46f));
             Ground("Ground", new Vector3(0f, -0.5f, 0f), new Vector3(300f, 1f, 300f));
             EarthBoss(new Vector3(0f, 0f, 40f), new List<Vector3> { new Vector3(-20f, 0f, 40f), new Vector3(20f, 0f, 40f) });
             GameObject portal = Interactable("Portal", new Vector3(0f, 0f, -50f));
