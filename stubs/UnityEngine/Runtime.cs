@@ -377,6 +377,8 @@ namespace UnityEngine
                 agent.Move(Time.deltaTime);
             RunCoroutines(Coroutine.Wait.Frame);
             Broadcast("LateUpdate");
+            // La scène chargée s'active avant les destructions : ce qu'un Awake détruit part avant la frame suivante
+            SceneManagement.SceneManager.EndOfFrame();
             foreach ((Object obj, float due) in Destroys.ToArray())
             {
                 if (due <= Time.time + 1e-5f)
@@ -385,7 +387,6 @@ namespace UnityEngine
                     DestroyNow(obj);
                 }
             }
-            SceneManagement.SceneManager.EndOfFrame();
             Input.EndOfFrame();
         }
 
