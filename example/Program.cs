@@ -14,7 +14,7 @@ namespace Example
     public static class Program
     {
         public const string Help =
-            "frames N | seconds S | press B | hold B | release B | axis A V | key K | click NAME | goto NAME | anim EVENT";
+            "frames N | seconds S | press B | hold B | release B | axis A V | key K | click NAME | set NAME VALUE | goto NAME | anim EVENT";
 
         public static void Main()
         {
@@ -72,6 +72,22 @@ namespace Example
                     }
                     button.Click();
                     break;
+                case "set":
+                    string[] control = arg.Split(' ');
+                    Selectable selectable = UnityEngine.Object.FindObjectsOfType<Selectable>().FirstOrDefault(c => c.isActiveAndEnabled && c.name == control[0]);
+                    if (selectable is Slider slider)
+                    {
+                        slider.value = float.Parse(control[1], CultureInfo.InvariantCulture);
+                    }
+                    else if (selectable is Dropdown dropdown)
+                    {
+                        dropdown.value = dropdown.options.FindIndex(o => o.text == control[1]);
+                    }
+                    else
+                    {
+                        return "no slider or list \"" + control[0] + "\" on screen";
+                    }
+                    break;
                 case "goto":
                     GameObject target = GameObject.Find(arg);
                     if (target == null || PlayerManager.Instance == null)
@@ -94,7 +110,7 @@ namespace Example
         }
 
         // Le bouton visible qui porte ce nom ou ce libellé
-        public static Button FindButton(string _name)
+        private static Button FindButton(string _name)
         {
             Button[] buttons = UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.isActiveAndEnabled).ToArray();
             return buttons.FirstOrDefault(b => b.name == _name) ?? buttons.FirstOrDefault(b => Label(b.transform) == _name);

@@ -12,8 +12,6 @@ namespace Example
     {
         private static Assets s_assets;
 
-        public static Assets GameAssets { get { return s_assets; } }
-
         // Le moteur charge la première scène du jeu ; chaque scène chargée est construite ici
         public static void Start()
         {
