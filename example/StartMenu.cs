@@ -269,7 +269,7 @@ namespace Example
             ButtonObj("More", box, null, "+");
 
             GameObject line = Obj("TradeLine", null, typeof(RectTransform), typeof(Button));
-            TradingButton tradingButton = Add<TradingButton>(line, ("name", Label("Name", line.transform)),
+            Add<TradingButton>(line, ("name", Label("Name", line.transform)),
                 ("quantity", Label("Quantity", line.transform)), ("value", Label("Value", line.transform)));
             TradeUI tradeUI = Add<TradeUI>(trade, ("PlayerInventoryList", playerList), ("PNJInventoryList", pnjList),
                 ("textBoxPrefab", EngineHost.MakePrefab(line)), ("pnjName", pnjName.transform));
