@@ -50,11 +50,11 @@ namespace Example
 
         private void LateUpdate()
         {
-            if (Consume("attack"))
+            if (Consume(m_animator, "attack"))
             {
                 StartCoroutine(Attack());
             }
-            if (Consume("kick"))
+            if (Consume(m_animator, "kick"))
             {
                 StartCoroutine(Kick());
             }
@@ -72,10 +72,11 @@ namespace Example
             }
         }
 
-        private bool Consume(string _trigger)
+        // Un trigger posé est joué une fois : l'animator le consomme
+        public static bool Consume(Animator _animator, string _trigger)
         {
-            bool set = m_animator.GetBool(_trigger);
-            m_animator.SetBool(_trigger, false);
+            bool set = _animator.GetBool(_trigger);
+            _animator.SetBool(_trigger, false);
             return set;
         }
 
@@ -115,10 +116,7 @@ namespace Example
             return Build.Asset<T>(typeof(T).Name, _fields);
         }
     }
-}
 
-namespace Example
-{
     /// <summary>
     /// L'attaque d'un ennemi : l'animation ouvre puis ferme sa zone de dégâts (événements et DisableAttackOnEndAnimation)
     /// </summary>
@@ -133,9 +131,8 @@ namespace Example
 
         private void LateUpdate()
         {
-            if (m_animator.GetBool("attack"))
+            if (Animations.Consume(m_animator, "attack"))
             {
-                m_animator.SetBool("attack", false);
                 StartCoroutine(Attack());
             }
         }

@@ -146,8 +146,7 @@ namespace UnityEngine.UI
 
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
 
-        // Pour l'hôte : le clic d'un joueur
-        // Un clic de l'hôte : le pointeur sélectionne le bouton, puis le déclenche
+        // Pour l'hôte : le clic d'un joueur ; le pointeur sélectionne le bouton, puis le déclenche
         public void Click()
         {
             if (isActiveAndEnabled && interactable)
