@@ -11,7 +11,7 @@ namespace Example
     /// </summary>
     public static partial class Scenes
     {
-        private static GameObject Player(Image _moneyImage)
+        private static void Player(Image _moneyImage)
         {
             GameObject player = Obj("Player", null, new Vector3(0f, 0f, -20f));
             player.tag = "Player";
@@ -91,10 +91,9 @@ namespace Example
             body.center = new Vector3(0f, 1f, 0f);
             body.height = 2f;
             player.AddComponent<Animations>();
-            return player;
         }
 
-        private static GameObject CameraRig()
+        private static void CameraRig()
         {
             GameObject rig = Obj("CameraRig", null, new Vector3(0f, 0f, -20f), typeof(Animator));
             GameObject mixing = Obj("Mixing Camera", rig.transform, typeof(CinemachineMixingCamera), typeof(CinemachineCollider));
@@ -103,7 +102,6 @@ namespace Example
             Add<CinemachineTargetGroup>(Obj("Target Group", rig.transform), ("m_Targets", new CinemachineTargetGroup.Target[2]));
             Obj("Lock Target", rig.transform);
             Add<PlayerCameraControler>(rig, ("lockLerpDuration", 0.3f), ("defaultTargetIndex", 0), ("defaultYAxisValue", 0.5f));
-            return rig;
         }
 
         // La caméra de chaque scène, avec le rendu de la mort (DeadRenderer) ; hors du rig que Block désactive

@@ -42,10 +42,9 @@ namespace Example
             CanvasGroup youAreDead = Obj("YouAreDead", mainUI.transform, typeof(RectTransform)).AddComponent<CanvasGroup>();
             Label("Text", youAreDead.transform, "You are dead");
 
-            GameObject player = Player(moneyImage);
+            Player(moneyImage);
             CameraRig();
             MainCamera(new Vector3(0f, 3f, -26f));
-            Set(player.GetComponent<PlayerManager>(), "deadRenderer", Object.FindObjectOfType<DeadRenderer>());
             Skills();
 
             GameObject menu = Obj("StartMenu", null, typeof(RectTransform));
@@ -63,7 +62,7 @@ namespace Example
             Set(manager, "startButton", play.gameObject);
             Set(manager, "loadButton", load.gameObject);
             Set(lobby, "activObject", new List<GameObject> { play.gameObject, load.gameObject, quit.gameObject });
-            Set(explorer, "loadButton", load.gameObject);
+            Set(explorer, "loadButton", mainUI.transform.Find("SYSTEM").Find("LoadGame").gameObject);
         }
 
         // Les gestionnaires du jeu, sous l'interface pour la suivre d'une scène à l'autre
