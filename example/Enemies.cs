@@ -67,16 +67,9 @@ namespace Example
             GameObject stun = Obj("StunFeedBack", enemy.transform);
             stun.SetActive(false);
             Fighter fighter = enemy.GetComponent<Fighter>();
-            Set(fighter, "Desactivate", enemy.transform.Find("Body").gameObject);
-            Set(fighter, "Activate", broken);
-            Set(fighter, "Rb_Activation", new[] { piece });
-            Set(fighter, "WeaponToDestroy", weapon);
-            Set(fighter, "Weapon", droppedWeapon);
-            Set(fighter, "BallToDestroy", ball);
-            Set(fighter, "Ball", droppedBall);
-            Set(fighter, "stunFeedBack", stun);
-            Set(fighter, "FadingWithColor", Shader.Find("FadingWithColor"));
-            Set(fighter, "FadeTexture", new Texture());
+            Set(fighter, ("Desactivate", enemy.transform.Find("Body").gameObject), ("Activate", broken), ("Rb_Activation", new[] { piece }),
+                ("WeaponToDestroy", weapon), ("Weapon", droppedWeapon), ("BallToDestroy", ball), ("Ball", droppedBall), ("stunFeedBack", stun),
+                ("FadingWithColor", Shader.Find("FadingWithColor")), ("FadeTexture", new Texture()));
             return fighter;
         }
 
@@ -90,13 +83,9 @@ namespace Example
             GameObject mouth = Obj("JointMouth", boss.transform);
             ParticleSystem particle = Obj("Eboulement", null, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
             EarthBoss script = boss.GetComponent<EarthBoss>();
-            Set(script, "matBoss", new Material(Shader.Find("EarthBoss")));
-            Set(script, "BossAnim", boss.GetComponent<Animator>());
-            Set(script, "JointMouth", mouth.transform);
-            Set(script, "particle", particle);
-            Set(script, "eyesNeutral", Color.white);
-            Set(script, "eyesAggro", Color.red);
-            Set(script, "eyesCharge", Color.yellow);
+            Set(script, ("matBoss", new Material(Shader.Find("EarthBoss"))), ("BossAnim", boss.GetComponent<Animator>()),
+                ("JointMouth", mouth.transform), ("particle", particle), ("eyesNeutral", Color.white), ("eyesAggro", Color.red),
+                ("eyesCharge", Color.yellow));
             return script;
         }
     }

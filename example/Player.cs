@@ -46,41 +46,17 @@ namespace Example
             }
 
             // PlayerManager ajoute ses composants requis, qui s'éveillent avant lui
-            PlayerManager manager = Add<PlayerManager>(player, ("Trails", trails), ("ChargedTrails", chargedTrails));
-            Set(player.GetComponent<PlayerMoveControler>(), "jumpForce", 6f);
-            Set(player.GetComponent<PlayerMoveControler>(), "jumpAddingForceFactor", 0.5f);
-            Set(player.GetComponent<PlayerMoveControler>(), "jumpAddingForceDuration", 0.3f);
-            Set(player.GetComponent<PlayerMoveControler>(), "jumpingDuration", 0.5f);
-            Set(player.GetComponent<PlayerMoveControler>(), "airForce", 4f);
-            Set(player.GetComponent<PlayerMoveControler>(), "fallingGravityScale", 2f);
-            Set(player.GetComponent<PlayerMoveControler>(), "groundCheckRadius", 0.3f);
-            Set(player.GetComponent<PlayerMoveControler>(), "onJumpGroundCheckRadius", 0.4f);
-            Set(player.GetComponent<PlayerMoveControler>(), "dashCouldown", 1f);
-            Set(player.GetComponent<PlayerMoveControler>(), "groundCheckShift", Vector3.zero);
-            Set(player.GetComponent<PlayerMoveControler>(), "onJumpGroundCheckShift", new Vector3(0f, -0.2f, 0f));
-            Set(player.GetComponent<PlayerMoveControler>(), "groundLayers", (LayerMask)LayerMask.GetMask("Ground"));
-
-            PlayerFightControler fight = player.GetComponent<PlayerFightControler>();
-            Set(fight, "weapon", s_assets.Get("Khopesh").equipement);
-            Set(fight, "shield", s_assets.Get("Aegis").equipement);
-            Set(fight, "weaponObject", sword);
-            Set(fight, "shieldObject", shield);
-            Set(fight, "attackerControler", attacker);
-            Set(fight, "protectorControler", protector);
-            Set(fight, "kickControler", kicker);
-
-            EnemyLocker locker = player.GetComponent<EnemyLocker>();
-            Set(locker, "enemyCheckMask", (LayerMask)~LayerMask.GetMask("Player", "IgnoreCamera"));
-            Set(locker, "maxLockDistance", 25f);
-            Set(locker, "worldDistanceFitnessWeight", 1f);
-            Set(locker, "screenAngleFitnessWeight", 1f);
-            Set(locker, "screenDistanceFitnessWeight", 1f);
-
-            PlayerInfo info = player.GetComponent<PlayerInfo>();
-            Set(info, "maxHealth", 100);
-            Set(info, "maxStamina", 100);
-            Set(info, "maxMana", 50);
-            Set(info, "invincibleDuration", 1f);
+            Add<PlayerManager>(player, ("Trails", trails), ("ChargedTrails", chargedTrails));
+            Set(player.GetComponent<PlayerMoveControler>(), ("jumpForce", 6f), ("jumpAddingForceFactor", 0.5f), ("jumpAddingForceDuration", 0.3f),
+                ("jumpingDuration", 0.5f), ("airForce", 4f), ("fallingGravityScale", 2f), ("groundCheckRadius", 0.3f),
+                ("onJumpGroundCheckRadius", 0.4f), ("dashCouldown", 1f), ("groundCheckShift", Vector3.zero),
+                ("onJumpGroundCheckShift", new Vector3(0f, -0.2f, 0f)), ("groundLayers", (LayerMask)LayerMask.GetMask("Ground")));
+            Set(player.GetComponent<PlayerFightControler>(), ("weapon", s_assets.Get("Khopesh").equipement), ("shield", s_assets.Get("Aegis").equipement),
+                ("weaponObject", sword), ("shieldObject", shield), ("attackerControler", attacker), ("protectorControler", protector),
+                ("kickControler", kicker));
+            Set(player.GetComponent<EnemyLocker>(), ("enemyCheckMask", (LayerMask)~LayerMask.GetMask("Player", "IgnoreCamera")),
+                ("maxLockDistance", 25f), ("worldDistanceFitnessWeight", 1f), ("screenAngleFitnessWeight", 1f), ("screenDistanceFitnessWeight", 1f));
+            Set(player.GetComponent<PlayerInfo>(), ("maxHealth", 100), ("maxStamina", 100), ("maxMana", 50), ("invincibleDuration", 1f));
 
             Add<Inventory>(player, ("m_items", new List<Item>
             {

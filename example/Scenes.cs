@@ -74,9 +74,7 @@ namespace Example
             GameObject go = Obj(_name, null, _position, typeof(Animator));
             Box(go, new Vector3(0f, 1f, 0f), new Vector3(1f, 2f, 1f));
             PNJManager pnj = Add<PNJManager>(go, ("type", _type), ("phrasesIndexes", _phrases), ("wayPointList", new List<Vector3>()));
-            Set(go.GetComponent<Inventory>(), "m_items", new List<Item>(_items));
-            Set(go.GetComponent<Inventory>(), "m_money", _money);
-            Set(go.GetComponent<Inventory>(), "m_WeightMax", 100f);
+            Set(go.GetComponent<Inventory>(), ("m_items", new List<Item>(_items)), ("m_money", _money), ("m_WeightMax", 100f));
             return pnj;
         }
     }

@@ -30,8 +30,7 @@ namespace Example
 
             GameObject notifications = Notifications(mainUI.transform);
             GameObject playerInfos = PlayerInfos(mainUI.transform, out Image moneyImage);
-            Set(mainUI.GetComponent<GUIManager>(), "Notifications", notifications);
-            Set(mainUI.GetComponent<GUIManager>(), "PlayerInfos", playerInfos);
+            Set(mainUI.GetComponent<GUIManager>(), ("Notifications", notifications), ("PlayerInfos", playerInfos));
 
             Inventory(mainUI.transform);
             QuestBook(mainUI.transform);
@@ -59,8 +58,7 @@ namespace Example
             RectTransform credits = Panel("Credits", menu.transform);
             Label("Text", credits, "A desert action-adventure");
             ButtonObj("Back", credits, manager.ReturnToMenu);
-            Set(manager, "startButton", play.gameObject);
-            Set(manager, "loadButton", load.gameObject);
+            Set(manager, ("startButton", play.gameObject), ("loadButton", load.gameObject));
             Set(lobby, "activObject", new List<GameObject> { play.gameObject, load.gameObject, quit.gameObject });
             Set(explorer, "loadButton", mainUI.transform.Find("SYSTEM").Find("LoadGame").gameObject);
         }
@@ -210,9 +208,7 @@ namespace Example
             {
                 mixer.SetFloat(volume, 0f);
             }
-            Set(options, "mixer", mixer);
-            Set(options, "audioSliders", sliders.transform);
-            Set(options, "languageDropDown", language);
+            Set(options, ("mixer", mixer), ("audioSliders", sliders.transform), ("languageDropDown", language));
             ButtonObj("Back", option.transform, () => GUIManager.instance.HideInterface(INTERFACE.OPTION));
         }
 
