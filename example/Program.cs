@@ -14,7 +14,7 @@ namespace Example
     public static class Program
     {
         public const string Help =
-            "frames N | seconds S | press B | hold B | release B | axis A V | key K | click NAME | set NAME VALUE | goto NAME | anim EVENT";
+            "frames N | seconds S | press B | hold B | release B | axis A V | key K | scroll V | click NAME | set NAME VALUE | goto NAME | anim EVENT";
 
         public static void Main()
         {
@@ -63,6 +63,9 @@ namespace Example
                 case "axis":
                     string[] axis = arg.Split(' ');
                     Input.SetAxis(axis[0], float.Parse(axis[1], CultureInfo.InvariantCulture));
+                    break;
+                case "scroll":
+                    Input.mouseScrollDelta = new Vector2(0f, float.Parse(arg, CultureInfo.InvariantCulture));
                     break;
                 case "click":
                     Button button = FindButton(arg);
@@ -145,7 +148,8 @@ namespace Example
             if (gui != null && gui.PlayerInfos.activeInHierarchy && player != null)
             {
                 sb.Append("\nhud: hp " + player.Info.Health + "/" + player.Info.HealthMax + "  mana " + player.Info.Mana + "/" + player.Info.ManaMax
-                    + "  gold " + gui.PlayerInfos.GetComponent<PlayerUIInfos>().GetComponentsInChildren<Text>().First(t => t.name == "Golds").text);
+                    + "  gold " + gui.PlayerInfos.GetComponent<PlayerUIInfos>().GetComponentsInChildren<Text>().First(t => t.name == "Golds").text
+                    + "  keys " + gui.PlayerInfos.transform.Find("KeyFeedback").GetComponentInChildren<Text>().text);
                 Text prompt = gui.PlayerInfos.transform.Find("InteractFeedback").GetComponentInChildren<Text>(true);
                 if (prompt != null && prompt.text.Length > 0)
                 {
@@ -158,6 +162,11 @@ namespace Example
                 {
                     sb.Append("\nnotification: " + Label(n));
                 }
+            }
+            GameObject bigHpBar = gui != null ? gui.Notifications.transform.Find("BigHpBar").gameObject : null;
+            if (bigHpBar != null && bigHpBar.activeInHierarchy)
+            {
+                sb.Append("\nboss: " + bigHpBar.GetComponentInChildren<Text>().text + " " + Mathf.Round(bigHpBar.transform.GetChild(2).GetComponent<Image>().fillAmount * 100f) + "%");
             }
             foreach (EnnemyHealthUI bar in UnityEngine.Object.FindObjectsOfType<EnnemyHealthUI>())
             {
@@ -217,7 +226,11 @@ namespace Example
                 case INTERFACE.INVENTORY:
                     return "\n  items: " + Texts(_ui.Find("ItemList")) + "\n  selected: " + Texts(_ui.Find("MainInventoryPanel"));
                 case INTERFACE.QUESTBOOK:
-                    return "\n  quests: " + Texts(_ui.Find("QuestList")) + "\n  details: " + Texts(_ui.Find("Details"));
+                    RectTransform map = _ui.Find("WorldMap/Map") as RectTransform;
+                    Vector2 mark = ((RectTransform)map.Find("PlayerMark")).anchoredPosition;
+                    return "\n  quests: " + Texts(_ui.Find("QuestList")) + "\n  details: " + Texts(_ui.Find("Details"))
+                        + string.Format(CultureInfo.InvariantCulture, "\n  map: {0} {1:0.#}x{2:0.#} at ({3:0.#}, {4:0.#}), player mark at ({5:0.#}, {6:0.#})", map.GetComponent<Image>().sprite.name,
+                        map.sizeDelta.x, map.sizeDelta.y, map.anchoredPosition.x, map.anchoredPosition.y, mark.x, mark.y);
                 case INTERFACE.OPTION:
                     Dropdown language = _ui.GetComponentInChildren<Dropdown>();
                     return "\n  " + string.Join("  ", _ui.GetComponentsInChildren<Slider>().Select(s => s.name + " " + s.value))

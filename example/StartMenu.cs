@@ -185,6 +185,14 @@ namespace Example
             Label("Progress", Picture("Fill", bar).transform);
             Add<QuestsBookUI>(book, ("QuestList", questList), ("Details", details),
                 ("QuestItemPrefab", EngineHost.MakePrefab(questItem)), ("ObjectiveItemPrefab", EngineHost.MakePrefab(objectiveItem)));
+
+            // La carte du monde, dans le livre : une image par lieu (placeholders vides) et la marque du joueur
+            Image frame = Picture("WorldMap", book.transform);
+            Image map = Picture("Map", frame.transform);
+            RectTransform mark = (RectTransform)Picture("PlayerMark", map.transform).transform;
+            Add<WorldMapDisplay>(frame.gameObject, ("image", map), ("playerPosition", mark),
+                ("WorldMapSprite", new Sprite { name = "WorldMap", rect = new Rect(0f, 0f, 400f, 400f) }), ("sizeMapRelativeInWorld", new Vector3(200f, 1f, 200f)),
+                ("PyramideSprite", new Sprite { name = "PyramideMap", rect = new Rect(0f, 0f, 300f, 300f) }), ("sizeMapRelativeInPyramid", new Vector3(100f, 1f, 100f)));
         }
 
         private static void Options(Transform _parent)

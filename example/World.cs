@@ -39,6 +39,7 @@ namespace Example
 
             GameObject key = Interactable("KR3", new Vector3(20f, 0f, -10f));
             key.AddComponent<GiveKey>();
+            Interactable("Key(Clone)", new Vector3(-20f, 0f, -5f)).AddComponent<GiveKey>();
             GameObject keyDoor = Obj("KeyDoor", null, new Vector3(30f, 0f, 0f), typeof(Animator));
             GameObject doorLock = Interactable("Serrure", new Vector3(30f, 0f, 0f), typeof(Animator));
             doorLock.transform.SetParent(keyDoor.transform);

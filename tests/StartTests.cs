@@ -13,7 +13,6 @@ namespace Tests
         [Fact]
         public void PlayLeadsToIntroSceneWhereTheMerchantTalks()
         {
-            LocalizationManager.CurrentLangue = LocalizationManager.Language.English;
             Scenes.Start();
             Assert.Contains("menu: Play | Options | Credits | Quit", Program.Screen());
 

@@ -1,4 +1,5 @@
 using System;
+using Example;
 using UnityEngine;
 using Xunit;
 
@@ -15,6 +16,25 @@ namespace Tests
         protected WorldTest()
         {
             EngineHost.Reset();
+            LocalizationManager.CurrentLangue = LocalizationManager.Language.English;
+        }
+
+        // Joue les entrées comme tapées dans l'exemple ; renvoie l'écran qui suit
+        protected static string Play(params string[] _lines)
+        {
+            foreach (string line in _lines)
+            {
+                Assert.Null(Program.Run(line));
+            }
+            return Program.Screen();
+        }
+
+        // Du menu de départ jusqu'au village, par la scène d'arrivée
+        protected static string ToVillage(params string[] _lines)
+        {
+            Scenes.Start();
+            Play("click Play", "seconds 3", "goto ToVillage", "seconds 4");
+            return Play(_lines);
         }
 
         public void Dispose()

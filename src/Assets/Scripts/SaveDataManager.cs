@@ -68,6 +68,7 @@ public class SaveDataManager : MonoBehaviour {
     {
         foreach (ISaveable saveableObject in saveableObjects)
         {
+            saveableObject.Save();
         }
     }
 
@@ -76,6 +77,7 @@ public class SaveDataManager : MonoBehaviour {
 
         foreach (ISaveable saveableObject in saveableObjects)
         {
+            saveableObject.Load();
         }
     }
 

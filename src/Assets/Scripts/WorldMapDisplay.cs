@@ -59,6 +59,10 @@ public class WorldMapDisplay : MonoBehaviour
                 image.sprite = Donjon2Sprite;
                 sizeMapRelative = sizeMapRelativeInDonjon2;
                 break;
+            default:
+                image.sprite = WorldMapSprite;
+                sizeMapRelative = sizeMapRelativeInWorld;
+                break;
         }
     }
     void Update()

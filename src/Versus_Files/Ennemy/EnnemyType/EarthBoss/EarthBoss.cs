@@ -95,6 +95,7 @@ public class EarthBoss : Enemy, IDamageable
         {
             LineOfSight.GetComponent<SphereCollider>().radius = 50f;
             matBoss.SetColor("_Color_Emissive", eyesAggro);
+            NotificationSystem.instance.DisplayBigHPBar(stateController.ennemyData.ennemyName);
             asSeenBefore = true;
         }
        

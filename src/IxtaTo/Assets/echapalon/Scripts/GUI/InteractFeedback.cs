@@ -14,9 +14,8 @@ public class InteractFeedback : MonoBehaviour
         {
             interactZone = GameObject.FindObjectOfType<PlayerInteraction>();
             infoText = GetComponentInChildren<Text>(true);
-
-            InitTranslateObject();
         }
+        InitTranslateObject();
 
         LocalizationManager.setStringToLangue(LocalizationManager.Language.Francais, "Use", "Utiliser");
         LocalizationManager.setStringToLangue(LocalizationManager.Language.English, "Use", "Use");
