@@ -48,11 +48,39 @@ namespace Example
             m_animator = GetComponent<Animator>();
         }
 
+        // Le root motion de la course (m/s à pleine vitesse) ; le corps garde sa vitesse verticale (saut, méga saut) et
+        // toute sa vitesse quand le saut coupe le root motion
+        private void FixedUpdate()
+        {
+            if (m_animator.GetBool("dead"))
+            {
+                return;
+            }
+            Rigidbody body = PlayerManager.Instance.Rigidbody;
+            Vector3 velocity = body.velocity;
+            Vector3 run = Vector3.zero;
+            if (m_animator.applyRootMotion)
+            {
+                run = (transform.forward * m_animator.GetFloat("speed") + transform.right * m_animator.GetFloat("strafe")) * 6f;
+                velocity = new Vector3(0f, velocity.y, 0f);
+            }
+            body.velocity = Flight.Move(transform, velocity, true);
+            transform.position += run * Time.fixedDeltaTime;
+        }
+
         private void LateUpdate()
         {
             if (Consume(m_animator, "attack"))
             {
                 StartCoroutine(Attack());
+            }
+            if (Consume(m_animator, "breath"))
+            {
+                StartCoroutine(Breath());
+            }
+            if (Consume(m_animator, "dash"))
+            {
+                StartCoroutine(Dash(new Vector3(m_animator.GetFloat("dashHorizontal"), 0f, m_animator.GetFloat("dashVertical"))));
             }
             if (Consume(m_animator, "kick"))
             {
@@ -98,6 +126,24 @@ namespace Example
             state.OnStateExit(m_animator, new AnimatorStateInfo(), 0);
             yield return new WaitForSeconds(0.15f);
             Behaviour<ResetAttackStateBehaviour>().OnStateEnter(m_animator, new AnimatorStateInfo(), 0);
+        }
+
+        // Le dash : trois mètres en 0,2 s dans la direction donnée, relative au joueur
+        private IEnumerator Dash(Vector3 _direction)
+        {
+            Vector3 step = transform.TransformDirection(_direction) * 3f / 10f;
+            for (int i = 0; i < 10; i++)
+            {
+                transform.position += step;
+                yield return new WaitForFixedUpdate();
+            }
+        }
+
+        // Le souffle : l'animation appelle ActivateSkill quand la bouche s'ouvre
+        private IEnumerator Breath()
+        {
+            yield return new WaitForSeconds(0.3f);
+            PlayerManager.Instance.FightControler.ActivateSkill();
         }
 
         private IEnumerator Kick()
@@ -149,6 +195,59 @@ namespace Example
             else
             {
                 SendMessage("DisableDamageCollider");
+            }
+        }
+    }
+
+    /// <summary>
+    /// Le vol d'un corps lancé (boule de feu, souffle, boule du joueur) : la dynamique que le stand-in n'a pas, jusqu'au sol
+    /// </summary>
+    public class Flight : MonoBehaviour
+    {
+        private Rigidbody m_body;
+
+        private void Awake()
+        {
+            m_body = GetComponent<Rigidbody>();
+        }
+
+        private void FixedUpdate()
+        {
+            if (!m_body.isKinematic)
+            {
+                m_body.velocity = Move(transform, m_body.velocity, m_body.useGravity);
+            }
+        }
+
+        // Un pas de chute libre ; le sol des scènes est à hauteur 0 ; renvoie la nouvelle vitesse
+        public static Vector3 Move(Transform _body, Vector3 _velocity, bool _gravity)
+        {
+            if (_gravity && (_body.position.y > 0f || _velocity.y > 0f))
+            {
+                _velocity += Physics.gravity * Time.fixedDeltaTime;
+            }
+            Vector3 position = _body.position + _velocity * Time.fixedDeltaTime;
+            if (position.y < 0f)
+            {
+                position.y = 0f;
+                _velocity.y = 0f;
+            }
+            _body.position = position;
+            return _velocity;
+        }
+    }
+
+    /// <summary>
+    /// L'animation du changement de compétence du HUD : elle échange les icônes (Swap) puis rend la main (EndOfAnim)
+    /// </summary>
+    public class SkillSwapAnimation : MonoBehaviour
+    {
+        private void LateUpdate()
+        {
+            if (Animations.Consume(GetComponent<Animator>(), "Swap"))
+            {
+                GetComponent<UISkillSwap>().Swap();
+                GetComponent<UISkillSwap>().EndOfAnim();
             }
         }
     }

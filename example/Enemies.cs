@@ -25,6 +25,7 @@ namespace Example
 
             GameObject mesh = Obj("Body", enemy.transform, typeof(MeshRenderer));
             GameObject sight = Obj("Sight", enemy.transform);
+            sight.layer = LayerMask.NameToLayer("Ignore Raycast");
             sight.transform.localPosition = new Vector3(0f, 1f, 0f);
             SphereCollider zone = sight.AddComponent<SphereCollider>();
             zone.isTrigger = true;

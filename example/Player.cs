@@ -54,7 +54,7 @@ namespace Example
             Set(player.GetComponent<PlayerFightControler>(), ("weapon", s_assets.Get("Khopesh").equipement), ("shield", s_assets.Get("Aegis").equipement),
                 ("weaponObject", sword), ("shieldObject", shield), ("attackerControler", attacker), ("protectorControler", protector),
                 ("kickControler", kicker));
-            Set(player.GetComponent<EnemyLocker>(), ("enemyCheckMask", (LayerMask)~LayerMask.GetMask("Player", "IgnoreCamera")),
+            Set(player.GetComponent<EnemyLocker>(), ("enemyCheckMask", (LayerMask)~LayerMask.GetMask("Player", "IgnoreCamera", "Ignore Raycast")),
                 ("maxLockDistance", 25f), ("worldDistanceFitnessWeight", 1f), ("screenAngleFitnessWeight", 1f), ("screenDistanceFitnessWeight", 1f));
             Set(player.GetComponent<PlayerInfo>(), ("maxHealth", 100), ("maxStamina", 100), ("maxMana", 50), ("invincibleDuration", 1f));
 
@@ -67,6 +67,8 @@ namespace Example
             body.center = new Vector3(0f, 1f, 0f);
             body.height = 2f;
             player.AddComponent<Animations>();
+            Add<MegaJump>(player, ("sprite", new Sprite { name = "MegaJump" }), ("jumpSpeed", 8f));
+            Add<SkillMegaJump>(player, ("jumpSpeed", 8f));
         }
 
         private static void CameraRig()
@@ -81,12 +83,13 @@ namespace Example
         }
 
         // La caméra de chaque scène, avec le rendu de la mort (DeadRenderer) ; hors du rig que Block désactive
-        private static void MainCamera(Vector3 _position)
+        private static GameObject MainCamera(Vector3 _position)
         {
             GameObject camera = Obj("Main Camera", null, _position, typeof(Camera));
             camera.tag = "MainCamera";
             Add<DeadRenderer>(camera, ("deathCamera", camera), ("FXMaterial", new Material(Shader.Find("FX/Death"))),
                 ("Displayed_UI", GameObject.Find("YouAreDead").GetComponent<CanvasGroup>()));
+            return camera;
         }
 
         private static void Skills()
@@ -94,16 +97,35 @@ namespace Example
             GameObject skills = Obj("SkillManager", null, typeof(LineRenderer));
             Obj("BreathSound", skills.transform, typeof(AudioSource));
 
-            GameObject fireball = Obj("FireBall", null, typeof(Rigidbody), typeof(FireBall));
+            GameObject fireball = Obj("FireBall", null, typeof(Rigidbody), typeof(FireBall), typeof(Flight));
+            fireball.tag = "FireBall";
             fireball.AddComponent<SphereCollider>().radius = 0.3f;
-            GameObject breath = Obj("AreaBreath", null, typeof(ExplosiveBreathTrigger));
-            breath.AddComponent<SphereCollider>().isTrigger = true;
+            GameObject breath = Obj("AreaBreath", null, typeof(Flight));
+            breath.AddComponent<Rigidbody>().useGravity = false;
+            BoxCollider area = breath.AddComponent<BoxCollider>();
+            area.isTrigger = true;
+            area.center = new Vector3(0f, 0f, 1f);
+            area.size = new Vector3(3f, 2f, 2f);
+            Add<ExplosiveBreathTrigger>(breath, ("force", 10f), ("lifeDuration", 0.5f));
             GameObject particles = Obj("AreaBreathParticles", null, typeof(ParticleSystem));
+            GameObject ball = Obj("BallPlayer", null, typeof(Rigidbody), typeof(Flight));
+            ball.AddComponent<SphereCollider>().radius = 1f;
+            Add<BallSkillControler>(ball, ("speed", 1f), ("jumpSpeed", 1f), ("jumpForce", 300f), ("airControl", 0.5f), ("groundCheckRadius", 0.3f),
+                ("MaxSpeed", 20f), ("rayonCercleAppro", 1f), ("groundLayers", (LayerMask)LayerMask.GetMask("Ground")));
 
-            Add<SkillManager>(skills);
-            Add<SkillFireball>(skills, ("sprite", new Sprite { name = "Fireball" }), ("FireBallPrefab", EngineHost.MakePrefab(fireball)));
+            // Les ISkill dans l'ordre que lit UISkillSwap : le souffle (0), la boule de feu (1), puis la boule et les jumelles ;
+            // le SkillManager après elles, pour qu'une compétence lancée sur un appui ne lise cet appui qu'à la frame suivante
             Add<SkillExplosiveBreath>(skills, ("sprite", new Sprite { name = "Breath" }), ("AreaBreathPrefab", EngineHost.MakePrefab(breath)),
                 ("AreaBreathParticles", EngineHost.MakePrefab(particles)));
+            Add<SkillFireball>(skills, ("sprite", new Sprite { name = "Fireball" }), ("FireBallPrefab", EngineHost.MakePrefab(fireball)));
+            Add<SkillBall>(skills, ("sprite", new Sprite { name = "Ball" }), ("BallPlayer", EngineHost.MakePrefab(ball)));
+            GameObject firstPerson = Obj("Camera FirstPerson", skills.transform, typeof(CinemachineVirtualCamera), typeof(CinemachinePOV));
+            firstPerson.SetActive(false);
+            GameObject filter = Picture("BinocularFilter", GameObject.Find("MainUI").transform).gameObject;
+            filter.SetActive(false);
+            Add<SkillBinocular>(skills, ("sprite", new Sprite { name = "Binocular" }), ("firstPersonCamera", firstPerson.GetComponent<CinemachineVirtualCamera>()),
+                ("BinocularFilter", filter));
+            Add<SkillManager>(skills);
         }
     }
 }

@@ -150,6 +150,12 @@ namespace Example
                 sb.Append("\nhud: hp " + player.Info.Health + "/" + player.Info.HealthMax + "  mana " + player.Info.Mana + "/" + player.Info.ManaMax
                     + "  gold " + gui.PlayerInfos.GetComponent<PlayerUIInfos>().GetComponentsInChildren<Text>().First(t => t.name == "Golds").text
                     + "  keys " + gui.PlayerInfos.transform.Find("KeyFeedback").GetComponentInChildren<Text>().text);
+                SkillManager skills = SkillManager.Instance;
+                if (skills != null && skills.SelectedSkill != null)
+                {
+                    sb.Append("\nskill: " + skills.SelectedSkill.Sprite.name + (skills.SelectedSkill.IsActive ? " (active)" : "")
+                        + (skills.ExplosiveBreathLock ? "  breath unlocked" : "") + (skills.FireballLock ? "  fireball unlocked" : ""));
+                }
                 Text prompt = gui.PlayerInfos.transform.Find("InteractFeedback").GetComponentInChildren<Text>(true);
                 if (prompt != null && prompt.text.Length > 0)
                 {
@@ -163,6 +169,11 @@ namespace Example
                     sb.Append("\nnotification: " + Label(n));
                 }
             }
+            foreach (FireBall ball in UnityEngine.Object.FindObjectsOfType<FireBall>())
+            {
+                Vector3 b = ball.transform.position;
+                sb.Append(string.Format(CultureInfo.InvariantCulture, "\nfireball at ({0:0.#}, {1:0.#}, {2:0.#}){3}", b.x, b.y, b.z, ball.isTargeting ? " aiming" : ""));
+            }
             GameObject bigHpBar = gui != null ? gui.Notifications.transform.Find("BigHpBar").gameObject : null;
             if (bigHpBar != null && bigHpBar.activeInHierarchy)
             {
@@ -174,7 +185,7 @@ namespace Example
                 {
                     Image fill = (Image)Build.Get(bar, "healthBar");
                     Image locked = (Image)Build.Get(bar, "lockFeedback");
-                    sb.Append("\nenemy: " + bar.transform.parent.GetComponentInChildren<TextMesh>().text + " " + Mathf.Round(fill.fillAmount * 100f) + "%"
+                    sb.Append("\nenemy " + bar.transform.parent.name + ": " + bar.transform.parent.GetComponentInChildren<TextMesh>().text + " " + Mathf.Round(fill.fillAmount * 100f) + "%"
                         + (locked.gameObject.activeSelf ? " (locked)" : ""));
                 }
             }

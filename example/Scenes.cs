@@ -12,6 +12,12 @@ namespace Example
     {
         private static Assets s_assets;
 
+        // Les assets du projet (objets, quêtes, ennemis, états)
+        public static Assets Assets
+        {
+            get { return s_assets; }
+        }
+
         // Le moteur charge la première scène du jeu ; chaque scène chargée est construite ici
         public static void Start()
         {

@@ -45,6 +45,7 @@ namespace Example
             CameraRig();
             MainCamera(new Vector3(0f, 3f, -26f));
             Skills();
+            SkillHud(playerInfos.transform);
 
             GameObject menu = Obj("StartMenu", null, typeof(RectTransform));
             StartMenuManager manager = menu.AddComponent<StartMenuManager>();
@@ -140,6 +141,24 @@ namespace Example
             Label("Text", interact.transform);
             interact.AddComponent<InteractFeedback>();
             return infos;
+        }
+
+        // Le choix des compétences sur le HUD, construit après le SkillManager qu'il lit à son démarrage
+        private static void SkillHud(Transform _hud)
+        {
+            GameObject swap = Obj("SkillSwap", _hud, typeof(RectTransform), typeof(Animator), typeof(AudioSource), typeof(SkillSwapAnimation));
+            Image fusroda = Picture("Spell_Fusroda", swap.transform);
+            fusroda.gameObject.AddComponent<Canvas>().sortingOrder = 1;
+            Image fire = Picture("Spell_Fire", swap.transform);
+            fire.gameObject.AddComponent<Canvas>();
+            Add<UISkillSwap>(swap, ("firstStep", new[] { fusroda.gameObject }), ("secondStep", new[] { fire.gameObject }));
+
+            GameObject circle = Obj("SkillCircle", _hud, typeof(RectTransform));
+            RectTransform contain = Panel("Contain", circle.transform);
+            GameObject slot = Obj("SkillSlot", null, typeof(RectTransform), typeof(Image), typeof(LayoutElement));
+            Picture("Icon", slot.transform);
+            Add<UISkillCircle>(circle, ("circleSkillPrefabs", EngineHost.MakePrefab(slot)), ("contain", contain.gameObject),
+                ("Arrow", Panel("Arrow", circle.transform)), ("deadSensibility", 0.2f));
         }
 
         private static void Inventory(Transform _parent)

@@ -11,7 +11,21 @@ namespace Example
     {
         private static void Village()
         {
-            MainCamera(new Vector3(0f, 3f, -46f));
+            // La caméra du village est aussi celle du premier prototype : CameraControler suit le joueur, LastSkillManager
+            // échange le joueur et sa boule
+            GameObject camera = MainCamera(new Vector3(0f, 3f, -46f));
+            GameObject ball = Obj("BallSkill", null, typeof(Rigidbody), typeof(Flight));
+            ball.AddComponent<SphereCollider>().radius = 1f;
+            Add<BallSkillControler>(ball, ("rayonCercleAppro", 1f), ("groundCheckRadius", 0.3f), ("groundLayers", (LayerMask)LayerMask.GetMask("Ground")));
+            ball.SetActive(false);
+            Add<CameraControler>(camera, ("speed", new Vector2(2f, 2f)), ("distance", 6f), ("verticalMin", -30f), ("verticalMax", 60f),
+                ("initialPositionOffset", new Vector3(0f, 1.6f, 0f)), ("offsetReactionMinMagnitude", 0.1f), ("offsetReactionDuration", 0.5f),
+                ("offsetMagnitude", 5f), ("collisionLayers", (LayerMask)LayerMask.GetMask("Ground")), ("target", PlayerManager.Instance.transform));
+            Add<LastSkillManager>(camera, ("PlayerGo", PlayerManager.Instance.gameObject), ("BallSkillGo", ball));
+            Add<FadingObjectBeetweenCamPlayer>(camera, ("AlphaShader", Shader.Find("AlphaFade")), ("AlphaTex", new Texture()),
+                ("mask", (LayerMask)LayerMask.GetMask("Default")));
+            GameObject pillar = Obj("Pillar", null, new Vector3(0f, 1.5f, -43f), typeof(MeshRenderer));
+            Box(pillar, Vector3.zero, new Vector3(1f, 3f, 1f));
             Ground("Ground", new Vector3(0f, -0.5f, 0f), new Vector3(300f, 1f, 300f));
             Pnj("Elder", new Vector3(-6f, 0f, -30f), PNJType.Interactable, new List<int> { 0 }, 0f);
 
@@ -26,6 +40,7 @@ namespace Example
             Obj("Water", fountain.transform, typeof(ParticleSystem));
             Obj("Sound", fountain.transform, typeof(AudioSource));
             Add<Fontaine>(fountain, ("IfAllFountain", true));
+            Add<CameraFocusPoint>(fountain, ("maxRange", 15f), ("minRange", 1f));
 
             GameObject chest = Interactable("ChestStone", new Vector3(12f, 0f, -20f), typeof(Animator));
             Obj("Sound", chest.transform, typeof(AudioSource));
@@ -56,6 +71,14 @@ namespace Example
 
             Fighter("Guardian", new Vector3(0f, 0f, 20f), new List<Vector3> { new Vector3(-6f, 0f, 20f), new Vector3(6f, 0f, 20f) },
                 new Item(s_assets.Get("Potion"), 1));
+            Fighter("Sentinel", new Vector3(4f, 0f, 28f), new List<Vector3> { new Vector3(4f, 0f, 28f) });
+
+            Add<Spell_Add>(Interactable("Spell_Breath", new Vector3(0f, 0f, -36f)), ("explosiveBreath", true), ("notifyImage", new Sprite { name = "Breath" }));
+            GameObject flames = Obj("FlameThrower", null, new Vector3(20f, 0f, -30f), typeof(FlameThrower));
+            Box(flames, new Vector3(0f, 1f, 0f), new Vector3(2f, 2f, 4f), true);
+            GameObject torch = Obj("Torch", null, new Vector3(0f, 0f, -34f), typeof(TorcheFireball));
+            Box(torch, new Vector3(0f, 1f, 0f), new Vector3(1f, 2f, 1f), true);
+            Obj("Flame", torch.transform).SetActive(false);
 
             GameObject toPyramid = Obj("ToPyramid", null, new Vector3(0f, 2f, 100f));
             Box(toPyramid, Vector3.zero, new Vector3(10f, 4f, 4f), true);
@@ -66,7 +89,14 @@ namespace Example
         {
             MainCamera(new Vector3(0f, 3f, -46f));
             Ground("Ground", new Vector3(0f, -0.5f, 0f), new Vector3(300f, 1f, 300f));
-            EarthBoss(new Vector3(0f, 0f, 40f), new List<Vector3> { new Vector3(-20f, 0f, 40f), new Vector3(20f, 0f, 40f) });
+            // Le sort gardé par le boss : Spell_Ball montre la boule de feu (Spell_Add) quand son second enfant meurt
+            GameObject spell = Interactable("Spell_Fireball", new Vector3(0f, 0f, 30f));
+            Add<Spell_Add>(spell, ("fireBall", true), ("notifyImage", new Sprite { name = "Fireball" }));
+            spell.SetActive(false);
+            GameObject guarded = Obj("SpellBall", null, new Vector3(0f, 0f, 30f));
+            Add<Light>(Obj("VolumetricLight", guarded.transform), ("spotAngle", 30f));
+            EarthBoss(new Vector3(0f, 0f, 40f), new List<Vector3> { new Vector3(-20f, 0f, 40f), new Vector3(20f, 0f, 40f) }).transform.SetParent(guarded.transform);
+            Add<Spell_Ball>(guarded, ("Spell_Add", spell), ("VolumetricLight", guarded.GetComponentInChildren<Light>()));
             GameObject portal = Interactable("Portal", new Vector3(0f, 0f, -50f));
             Add<Portal>(portal, ("sceneName", "Village"));
         }

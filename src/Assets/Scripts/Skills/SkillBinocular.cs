@@ -31,7 +31,7 @@ public class SkillBinocular : MonoBehaviour, ISkill
 
     void Start()
     {
-        
+        cinePovFirstPErsonCamera = firstPersonCamera.GetComponentInChildren<CinemachinePOV>(true);
     }
 
     #region Implements
