@@ -32,9 +32,11 @@ namespace Example
 
             Quests = new QuestInfo[]
             {
-                Quest("Le scarabée perdu", "The lost scarab", "Le sage a perdu son scarabée d'or.", "The elder lost his golden scarab.",
-                    Objective("Trouver le scarabée", "Find the scarab", 1, false),
-                    Objective("Vaincre un gardien", "Defeat a guardian", 1, true)),
+                Quest("Le remède du sage", "The elder's remedy", "Le sage a besoin de potions pour soigner les siens.",
+                    "The elder needs potions to heal his people.",
+                    Objective("Rassembler 3 potions", "Gather 3 potions", 3, false),
+                    Objective("Vaincre un gardien", "Defeat a guardian", 1, true),
+                    Objective("Atteindre la pyramide", "Reach the pyramid", 1, true)),
             };
 
             // Les états de l'IA et leurs transitions : la dernière décision vraie l'emporte, la mort en dernier

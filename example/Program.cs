@@ -73,6 +73,9 @@ namespace Example
                     {
                         return "no button \"" + arg + "\" on screen";
                     }
+                    // Le pointeur enfoncé sélectionne le bouton ; relâché une frame plus tard, il clique
+                    UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(button.gameObject);
+                    EngineHost.Step();
                     button.Click();
                     break;
                 case "set":
@@ -112,11 +115,30 @@ namespace Example
             return null;
         }
 
-        // Le bouton visible qui porte ce nom ou ce libellé
+        // Le bouton visible qui porte ce nom ou ce libellé ; "PARENT/NAME" le cherche sous l'objet PARENT
         private static Button FindButton(string _name)
         {
             Button[] buttons = UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.isActiveAndEnabled).ToArray();
-            return buttons.FirstOrDefault(b => b.name == _name) ?? buttons.FirstOrDefault(b => Label(b.transform) == _name);
+            int slash = _name.IndexOf('/');
+            if (slash > 0)
+            {
+                string parent = _name.Substring(0, slash);
+                buttons = buttons.Where(b => Under(b.transform, parent)).ToArray();
+                _name = _name.Substring(slash + 1);
+            }
+            return buttons.FirstOrDefault(b => b.name == _name) ?? buttons.FirstOrDefault(b => Label(b.transform).Trim() == _name);
+        }
+
+        private static bool Under(Transform _t, string _parent)
+        {
+            for (Transform t = _t.parent; t != null; t = t.parent)
+            {
+                if (t.name == _parent)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         private static string Label(Transform _t)
@@ -235,7 +257,8 @@ namespace Example
                         + Lines(_ui.Find("PNJInventory")) + "\n  you " + _ui.Find("PlayerMoney").GetComponent<Text>().text + ": "
                         + Lines(_ui.Find("PlayerInventory")) + "\n  box: " + Texts(_ui.Find("TradeBox"));
                 case INTERFACE.INVENTORY:
-                    return "\n  items: " + Texts(_ui.Find("ItemList")) + "\n  selected: " + Texts(_ui.Find("MainInventoryPanel"));
+                    return "\n  items: " + string.Join(" | ", _ui.Find("ItemList/Content").Cast<Transform>().Select(b => Label(b)
+                        + (b.Find("Equiped").GetComponent<Image>().color.a > 0f ? " (equipped)" : ""))) + "\n  selected: " + Texts(_ui.Find("MainInventoryPanel"));
                 case INTERFACE.QUESTBOOK:
                     RectTransform map = _ui.Find("WorldMap/Map") as RectTransform;
                     Vector2 mark = ((RectTransform)map.Find("PlayerMark")).anchoredPosition;

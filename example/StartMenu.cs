@@ -168,7 +168,7 @@ namespace Example
             list.gameObject.AddComponent<ScrollRect>();
             RectTransform contain = Panel("Content", list);
 
-            GameObject textBox = Obj("ItemTextBox", null, typeof(RectTransform), typeof(Button));
+            GameObject textBox = Obj("ItemTextBox", null, typeof(RectTransform), typeof(Button), typeof(ItemBox));
             Picture("Equiped", textBox.transform);
             Label("Name", textBox.transform).gameObject.AddComponent<LocalisedText>().text = new LocalisedString(2);
             Add<UIItemListSorter>(inventory, ("textBoxPrefabs", EngineHost.MakePrefab(textBox)), ("contain", contain));

@@ -28,6 +28,17 @@ namespace Example
             Box(pillar, Vector3.zero, new Vector3(1f, 3f, 1f));
             Ground("Ground", new Vector3(0f, -0.5f, 0f), new Vector3(300f, 1f, 300f));
             Pnj("Elder", new Vector3(-6f, 0f, -30f), PNJType.Interactable, new List<int> { 0 }, 0f);
+            Pnj("Trader", new Vector3(6f, 0f, -30f), PNJType.Interactable, new List<int> { 1 }, 30f,
+                new Item(s_assets.Get("Potion"), 3), new Item(s_assets.Get("Sabre"), 1));
+            // Les objectifs de la quête du sage : les potions portées, le gardien vaincu, la zone devant la pyramide
+            QuestInfo remedy = s_assets.Quests[0];
+            Add<QuestPhysicalObjective>(GameObject.Find("Elder"), ("objectiveType", QuestObjectiveType.GetItem), ("item", new Item(s_assets.Get("Potion"), 3)),
+                ("targetQuest", remedy), ("objectiveIndex", 0));
+            GameObject zone = Obj("PyramidZone", null, new Vector3(0f, 2f, 90f));
+            Box(zone, Vector3.zero, new Vector3(20f, 4f, 4f), true);
+            Add<QuestPhysicalObjective>(zone, ("objectiveType", QuestObjectiveType.GoToZone), ("targetQuest", remedy), ("objectiveIndex", 2));
+            GameObject questDoor = Interactable("PyramidDoor", new Vector3(-20f, 0f, 60f), typeof(Animator));
+            Add<DoorWithQuest>(questDoor, ("questNeeded", remedy));
 
             GameObject checkPoint = Obj("CheckPoint", null, new Vector3(0f, 2f, -25f));
             Box(checkPoint, Vector3.zero, new Vector3(4f, 4f, 4f), true);
@@ -71,6 +82,8 @@ namespace Example
 
             Fighter("Guardian", new Vector3(0f, 0f, 20f), new List<Vector3> { new Vector3(-6f, 0f, 20f), new Vector3(6f, 0f, 20f) },
                 new Item(s_assets.Get("Potion"), 1));
+            Add<QuestPhysicalObjective>(GameObject.Find("Guardian"), ("objectiveType", QuestObjectiveType.KillEnemy), ("targetQuest", remedy),
+                ("objectiveIndex", 1));
             Fighter("Sentinel", new Vector3(4f, 0f, 28f), new List<Vector3> { new Vector3(4f, 0f, 28f) });
 
             Add<Spell_Add>(Interactable("Spell_Breath", new Vector3(0f, 0f, -36f)), ("explosiveBreath", true), ("notifyImage", new Sprite { name = "Breath" }));
