@@ -164,11 +164,14 @@ namespace Example
     }
 
     /// <summary>
-    /// L'attaque d'un ennemi : l'animation ouvre puis ferme sa zone de dégâts (événements et DisableAttackOnEndAnimation)
+    /// Les animations d'attaque des ennemis : la zone de dégâts ouverte puis fermée (EnableDamageCollider,
+    /// DisableAttackOnEndAnimation), la flèche tirée (ThrowArrow), l'attaque remise à zéro (SetBoolToFalse),
+    /// la zone du blop fermée à l'atterrissage (BlopCollider)
     /// </summary>
     public class EnemyAnimations : MonoBehaviour
     {
         private Animator m_animator;
+        private bool m_leaping;
 
         private void Awake()
         {
@@ -181,11 +184,29 @@ namespace Example
             {
                 StartCoroutine(Attack());
             }
+            BlopCollider blop = GetComponentInChildren<BlopCollider>();
+            if (blop != null && m_leaping != !GetComponent<Rigidbody>().isKinematic)
+            {
+                m_leaping = !m_leaping;
+                if (m_leaping)
+                {
+                    blop.EnableCol();
+                }
+                else
+                {
+                    blop.DisableCol();
+                }
+            }
         }
 
         private IEnumerator Attack()
         {
             yield return new WaitForSeconds(0.2f);
+            if (GetComponent<Archer>() != null)
+            {
+                SendMessage("ThrowArrow");
+                yield break;
+            }
             SendMessage("EnableDamageCollider");
             yield return new WaitForSeconds(0.3f);
             if (GetComponent<Fighter>() != null)
@@ -195,42 +216,44 @@ namespace Example
             else
             {
                 SendMessage("DisableDamageCollider");
+                SendMessage("SetBoolToFalse");
             }
         }
     }
 
     /// <summary>
-    /// Le vol d'un corps lancé (boule de feu, souffle, boule du joueur) : la dynamique que le stand-in n'a pas, jusqu'au sol
+    /// Le vol d'un corps lancé ou poussé (boule de feu, souffle, boule du joueur, flèche, saut du blop, charge d'un boss) :
+    /// la dynamique que le stand-in n'a pas, selon les contraintes du corps, jusqu'au sol où il s'arrête
     /// </summary>
     public class Flight : MonoBehaviour
     {
-        private Rigidbody m_body;
-
-        private void Awake()
-        {
-            m_body = GetComponent<Rigidbody>();
-        }
-
+        // Un agent de navigation en marche mène le corps à sa place
         private void FixedUpdate()
         {
-            if (!m_body.isKinematic)
+            Rigidbody body = GetComponent<Rigidbody>();
+            UnityEngine.AI.NavMeshAgent agent = GetComponent<UnityEngine.AI.NavMeshAgent>();
+            if (body != null && !body.isKinematic && (agent == null || !agent.enabled || agent.isStopped))
             {
-                m_body.velocity = Move(transform, m_body.velocity, m_body.useGravity);
+                body.velocity = Move(transform, body.velocity, body.useGravity, body.constraints);
             }
         }
 
         // Un pas de chute libre ; le sol des scènes est à hauteur 0 ; renvoie la nouvelle vitesse
-        public static Vector3 Move(Transform _body, Vector3 _velocity, bool _gravity)
+        public static Vector3 Move(Transform _body, Vector3 _velocity, bool _gravity, RigidbodyConstraints _constraints = RigidbodyConstraints.None)
         {
             if (_gravity && (_body.position.y > 0f || _velocity.y > 0f))
             {
                 _velocity += Physics.gravity * Time.fixedDeltaTime;
             }
-            Vector3 position = _body.position + _velocity * Time.fixedDeltaTime;
+            Vector3 step = _velocity * Time.fixedDeltaTime;
+            step.x = (_constraints & RigidbodyConstraints.FreezePositionX) != 0 ? 0f : step.x;
+            step.y = (_constraints & RigidbodyConstraints.FreezePositionY) != 0 ? 0f : step.y;
+            step.z = (_constraints & RigidbodyConstraints.FreezePositionZ) != 0 ? 0f : step.z;
+            Vector3 position = _body.position + step;
             if (position.y < 0f)
             {
                 position.y = 0f;
-                _velocity.y = 0f;
+                _velocity = Vector3.zero;
             }
             _body.position = position;
             return _velocity;

@@ -12,7 +12,7 @@ namespace Example
         public readonly List<ItemData> Items = new List<ItemData>();
         public readonly QuestInfo[] Quests;
         public readonly State Patrol, Chase, Fight, Stunned, Dead;
-        public readonly ScriptableEnnemy Fighter, EarthBoss;
+        public readonly ScriptableEnnemy Fighter, EarthBoss, Archer, Blop, Gardian, ScareCrow, Tower, Boss, Giant;
         public readonly Sprite KeySprite = new Sprite { name = "Key" };
         public readonly Sprite MoneySprite = new Sprite { name = "Money" };
 
@@ -57,10 +57,23 @@ namespace Example
             StateOf(Stunned, Build.Asset<StunnedAction>("Stunned"), (Build.Asset<EndOfStun>("EndOfStun"), Chase), (dying, Dead));
             StateOf(Dead, Build.Asset<DyingAction>("Dying"));
 
-            Fighter = Build.Asset<ScriptableEnnemy>("Fighter", ("ennemyName", "Gardien"), ("healthPoint", 40), ("defense", 2), ("attack", 10),
-                ("attackSpeed", 1.5f), ("patrolSpeed", 2f), ("chaseSpeed", 4f), ("attackRange", 2f), ("TriggeredDistance", 4f), ("rangeUntilPatrol", 25f));
-            EarthBoss = Build.Asset<ScriptableEnnemy>("EarthBoss", ("ennemyName", "Golem"), ("healthPoint", 300), ("defense", 5), ("attack", 30),
-                ("attackSpeed", 6f), ("patrolSpeed", 3f), ("chaseSpeed", 6f), ("attackRange", 20f), ("TriggeredDistance", 15f), ("rangeUntilPatrol", 60f));
+            Fighter = Enemy("Fighter", "Gardien", 40, 2, 10, 1.5f, 2f, 4f, 2f, 4f, 25f);
+            Archer = Enemy("Archer", "Archer", 30, 1, 8, 2f, 2f, 3f, 15f, 4f, 30f);
+            Blop = Enemy("Blop", "Blop", 20, 0, 6, 2f, 1.5f, 3f, 6f, 3f, 25f);
+            Gardian = Enemy("Gardian", "Gardien de pierre", 60, 4, 0, 2f, 0f, 0f, 3f, 4f, 20f);
+            ScareCrow = Enemy("ScareCrow", "Épouvantail", 30, 0, 0, 2f, 0f, 0f, 2f, 2f, 20f);
+            Tower = Enemy("Tower", "Tour", 50, 3, 0, 1f, 0f, 0f, 12f, 4f, 30f);
+            Boss = Enemy("Boss", "Colosse", 120, 3, 20, 3f, 2f, 4f, 10f, 6f, 40f);
+            Giant = Enemy("Giant", "Géant", 40, 2, 12, 2f, 1.5f, 3f, 2.5f, 4f, 25f);
+            EarthBoss = Enemy("EarthBoss", "Golem", 300, 5, 30, 6f, 3f, 6f, 20f, 15f, 60f);
+        }
+
+        private static ScriptableEnnemy Enemy(string _asset, string _name, int _health, int _defense, int _attack, float _attackSpeed, float _patrolSpeed,
+            float _chaseSpeed, float _attackRange, float _triggered, float _untilPatrol)
+        {
+            return Build.Asset<ScriptableEnnemy>(_asset, ("ennemyName", _name), ("healthPoint", _health), ("defense", _defense), ("attack", _attack),
+                ("attackSpeed", _attackSpeed), ("patrolSpeed", _patrolSpeed), ("chaseSpeed", _chaseSpeed), ("attackRange", _attackRange),
+                ("TriggeredDistance", _triggered), ("rangeUntilPatrol", _untilPatrol));
         }
 
         private static void StateOf(State _state, ActionAI _action, params (Decision decision, State next)[] _transitions)

@@ -20,8 +20,14 @@ namespace Example
             controller.currentState = s_assets.Patrol;
             controller.wayPointList = _wayPoints;
             Add<Inventory>(enemy, ("m_items", new List<Item>(_drops)), ("m_WeightMax", 100f));
-            CapsuleCollider body = enemy.AddComponent<CapsuleCollider>();
-            body.center = new Vector3(0f, 1f, 0f);
+            if (typeof(T) == typeof(Blop))
+            {
+                enemy.AddComponent<SphereCollider>();
+            }
+            else
+            {
+                enemy.AddComponent<CapsuleCollider>().center = new Vector3(0f, 1f, 0f);
+            }
 
             GameObject mesh = Obj("Body", enemy.transform, typeof(MeshRenderer));
             GameObject sight = Obj("Sight", enemy.transform);
@@ -51,10 +57,42 @@ namespace Example
             return Add<AttackerControler>(weapon, ("checkTrigger", true), ("damageType", _type));
         }
 
-        private static Fighter Fighter(string _name, Vector3 _position, List<Vector3> _wayPoints, params Item[] _drops)
+        // La zone de dégâts d'un boss qui charge : tout son corps
+        private static AttackerControler ChargeZone(GameObject _boss)
         {
-            GameObject enemy = EnemyBody<Fighter>(_name, _position, s_assets.Fighter, _wayPoints, 12f, _drops);
-            GameObject weapon = EnemyWeapon(enemy, "Weapon", AttackerControler.DAMAGE_TYPE.NORMAL).gameObject;
+            AttackerControler charge = EnemyWeapon(_boss, "Charge", AttackerControler.DAMAGE_TYPE.NORMAL);
+            charge.transform.localPosition = new Vector3(0f, 1f, 0f);
+            ((BoxCollider)charge.Collider).size = new Vector3(2.5f, 2f, 2.5f);
+            return charge;
+        }
+
+        private static Fighter Fighter(string _name, Vector3 _position, ScriptableEnnemy _data, List<Vector3> _wayPoints, params Item[] _drops)
+        {
+            GameObject enemy = Soldier<Fighter>(_name, _position, _data, _wayPoints, _drops);
+            Set(enemy.GetComponent<Fighter>(), "WeaponToDestroy", EnemyWeapon(enemy, "Weapon", AttackerControler.DAMAGE_TYPE.NORMAL).gameObject);
+            return enemy.GetComponent<Fighter>();
+        }
+
+        // L'archer tire ses flèches depuis ArrowStartPos, devant son corps ; son arc lâché est un mesh animé
+        private static Archer Archer(string _name, Vector3 _position, List<Vector3> _wayPoints)
+        {
+            GameObject enemy = Soldier<Archer>(_name, _position, s_assets.Archer, _wayPoints);
+            GameObject bow = Obj("Bow", enemy.transform, typeof(MeshRenderer));
+            Obj("Mesh", enemy.transform.Find("DroppedWeapon"), typeof(SkinnedMeshRenderer));
+            Obj("ThrowSound", enemy.transform, typeof(AudioSource));
+            Transform start = Obj("ArrowStartPos", enemy.transform).transform;
+            start.localPosition = new Vector3(0f, 1.5f, 1.2f);
+            GameObject arrow = Obj("Arrow", null, typeof(Rigidbody), typeof(Flight));
+            Box(arrow, Vector3.zero, new Vector3(0.1f, 0.1f, 0.8f), true);
+            Set(enemy.GetComponent<Archer>(), ("WeaponToDestroy", bow), ("arrow", EngineHost.MakePrefab(arrow)), ("ArrowStartPos", start));
+            return enemy.GetComponent<Archer>();
+        }
+
+        // Le corps des soldats : il se brise à la mort, lâche son arme et sa boule, et montre quand il est étourdi
+        private static GameObject Soldier<T>(string _name, Vector3 _position, ScriptableEnnemy _data, List<Vector3> _wayPoints, params Item[] _drops)
+            where T : Enemy
+        {
+            GameObject enemy = EnemyBody<T>(_name, _position, _data, _wayPoints, _data == s_assets.Archer ? 20f : 12f, _drops);
             enemy.AddComponent<EnemyAnimations>();
             GameObject broken = Obj("Broken", enemy.transform);
             GameObject piece = Obj("Piece", broken.transform, typeof(MeshRenderer), typeof(Rigidbody));
@@ -67,11 +105,49 @@ namespace Example
             droppedBall.SetActive(false);
             GameObject stun = Obj("StunFeedBack", enemy.transform);
             stun.SetActive(false);
-            Fighter fighter = enemy.GetComponent<Fighter>();
-            Set(fighter, ("Desactivate", enemy.transform.Find("Body").gameObject), ("Activate", broken), ("Rb_Activation", new[] { piece }),
-                ("WeaponToDestroy", weapon), ("Weapon", droppedWeapon), ("BallToDestroy", ball), ("Ball", droppedBall), ("stunFeedBack", stun),
+            Set(enemy.GetComponent<T>(), ("Desactivate", enemy.transform.Find("Body").gameObject), ("Activate", broken), ("Rb_Activation", new[] { piece }),
+                ("Weapon", droppedWeapon), ("BallToDestroy", ball), ("Ball", droppedBall), ("stunFeedBack", stun),
                 ("FadingWithColor", Shader.Find("FadingWithColor")), ("FadeTexture", new Texture()));
-            return fighter;
+            return enemy;
+        }
+
+        // Le blop bondit sur le joueur : son corps rond, sa zone d'attaque (BlopCollider) et le shader qui l'écrase
+        private static Blop Blop(string _name, Vector3 _position)
+        {
+            GameObject enemy = EnemyBody<Blop>(_name, _position, s_assets.Blop, new List<Vector3>(), 12f);
+            enemy.GetComponent<SphereCollider>().center = new Vector3(0f, 0.5f, 0f);
+            enemy.AddComponent<Rigidbody>().isKinematic = true;
+            enemy.AddComponent<Flight>();
+            enemy.AddComponent<AudioSource>();
+            enemy.AddComponent<EnemyAnimations>();
+            GameObject zone = Obj("AttackZone", enemy.transform, typeof(BlopCollider));
+            zone.AddComponent<SphereCollider>().isTrigger = true;
+            Add<AttackerControler>(zone, ("checkTrigger", true));
+            GameObject stun = Obj("StunFeedBack", enemy.transform);
+            stun.SetActive(false);
+            Set(enemy.GetComponent<Blop>(), ("parser", enemy.transform.Find("Body").gameObject.AddComponent<SquishyShaderParsing>()), ("stunFeedBack", stun));
+            return enemy.GetComponent<Blop>();
+        }
+
+        // Les ennemis sans arme : le gardien de pierre, l'épouvantail d'entraînement et la tour qui suit le joueur des yeux
+        private static T Still<T>(string _name, Vector3 _position, ScriptableEnnemy _data) where T : Enemy
+        {
+            GameObject enemy = EnemyBody<T>(_name, _position, _data, new List<Vector3>(), 12f);
+            enemy.AddComponent<MeshRenderer>();
+            return enemy.GetComponent<T>();
+        }
+
+        // Le boss de la salle : il charge le joueur (sa zone de charge, sa ligne de vue) et remet son attaque à zéro en fin d'animation
+        private static Boss Boss(string _name, Vector3 _position)
+        {
+            GameObject enemy = EnemyBody<Boss>(_name, _position, s_assets.Boss, new List<Vector3>(), 20f);
+            enemy.transform.Find("Sight").name = "LineOfSight";
+            enemy.AddComponent<Rigidbody>();
+            enemy.AddComponent<Flight>();
+            enemy.AddComponent<EnemyStateToDefault>();
+            enemy.AddComponent<EnemyAnimations>();
+            ChargeZone(enemy).enabled = false;
+            return enemy.GetComponent<Boss>();
         }
 
         // Le boss de terre, dans la pyramide ("bossEarth" : le portail le cherche par ce nom)
@@ -79,8 +155,9 @@ namespace Example
         {
             GameObject boss = EnemyBody<EarthBoss>("bossEarth", _position, s_assets.EarthBoss, _wayPoints, 30f);
             boss.AddComponent<Rigidbody>();
+            boss.AddComponent<Flight>();
             boss.AddComponent<AudioSource>();
-            EnemyWeapon(boss, "Charge", AttackerControler.DAMAGE_TYPE.NORMAL);
+            ChargeZone(boss);
             GameObject mouth = Obj("JointMouth", boss.transform);
             ParticleSystem particle = Obj("Eboulement", null, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
             EarthBoss script = boss.GetComponent<EarthBoss>();

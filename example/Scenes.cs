@@ -43,6 +43,12 @@ namespace Example
                 case "Pyramide":
                     Pyramide();
                     break;
+                case "Donjon2":
+                    Donjon2();
+                    break;
+                case "Volcano":
+                    Volcano();
+                    break;
                 case "OutroScene":
                     MainCamera(new Vector3(0f, 3f, -6f));
                     Label("TheEnd", Obj("Credits", null, typeof(RectTransform)).transform, "The end");
@@ -69,9 +75,7 @@ namespace Example
             zone.isTrigger = true;
             zone.radius = 8f;
 
-            GameObject toVillage = Obj("ToVillage", null, new Vector3(0f, 2f, 60f));
-            Box(toVillage, Vector3.zero, new Vector3(10f, 4f, 4f), true);
-            Add<LoadSceneTrigger>(toVillage, ("loadSceneName", "Village"));
+            Way("ToVillage", new Vector3(0f, 2f, 60f), "Village");
         }
 
         // Un habitant : son animator, son agent, son inventaire et les textes qu'il dit

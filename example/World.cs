@@ -80,11 +80,11 @@ namespace Example
             Obj("Sound", lever.transform, typeof(AudioSource));
             Add<Lever>(lever, ("Door", new List<Animator> { leverDoor.GetComponent<Animator>() }));
 
-            Fighter("Guardian", new Vector3(0f, 0f, 20f), new List<Vector3> { new Vector3(-6f, 0f, 20f), new Vector3(6f, 0f, 20f) },
+            Fighter("Guardian", new Vector3(0f, 0f, 20f), s_assets.Fighter, new List<Vector3> { new Vector3(-6f, 0f, 20f), new Vector3(6f, 0f, 20f) },
                 new Item(s_assets.Get("Potion"), 1));
             Add<QuestPhysicalObjective>(GameObject.Find("Guardian"), ("objectiveType", QuestObjectiveType.KillEnemy), ("targetQuest", remedy),
                 ("objectiveIndex", 1));
-            Fighter("Sentinel", new Vector3(4f, 0f, 28f), new List<Vector3> { new Vector3(4f, 0f, 28f) });
+            Fighter("Sentinel", new Vector3(4f, 0f, 28f), s_assets.Fighter, new List<Vector3> { new Vector3(4f, 0f, 28f) });
 
             Add<Spell_Add>(Interactable("Spell_Breath", new Vector3(0f, 0f, -36f)), ("explosiveBreath", true), ("notifyImage", new Sprite { name = "Breath" }));
             GameObject flames = Obj("FlameThrower", null, new Vector3(20f, 0f, -30f), typeof(FlameThrower));
@@ -93,9 +93,64 @@ namespace Example
             Box(torch, new Vector3(0f, 1f, 0f), new Vector3(1f, 2f, 1f), true);
             Obj("Flame", torch.transform).SetActive(false);
 
-            GameObject toPyramid = Obj("ToPyramid", null, new Vector3(0f, 2f, 100f));
-            Box(toPyramid, Vector3.zero, new Vector3(10f, 4f, 4f), true);
-            Add<LoadSceneTrigger>(toPyramid, ("loadSceneName", "Pyramide"));
+            Way("ToPyramid", new Vector3(0f, 2f, 100f), "Pyramide");
+            Way("ToDonjon", new Vector3(-60f, 2f, 0f), "Donjon2");
+            Way("ToVolcano", new Vector3(60f, 2f, 0f), "Volcano");
+        }
+
+        // Le donjon : un ennemi de chaque sorte, chacun hors de vue des autres, et le géant qui garde une part de la clé du boss
+        private static void Donjon2()
+        {
+            MainCamera(new Vector3(0f, 3f, -46f));
+            Ground("Ground", new Vector3(0f, -0.5f, 0f), new Vector3(300f, 1f, 300f));
+            Archer("Archer", new Vector3(-40f, 0f, 0f), new List<Vector3> { new Vector3(-40f, 0f, 0f), new Vector3(-40f, 0f, 6f) });
+            Blop("Blop", new Vector3(40f, 0f, 0f));
+            Still<Gardian>("Gardian", new Vector3(-40f, 0f, 40f), s_assets.Gardian);
+            Still<ScareCrow>("ScareCrow", new Vector3(0f, 0f, 0f), s_assets.ScareCrow);
+            Still<Tower>("Tower", new Vector3(40f, 0f, 40f), s_assets.Tower);
+            Boss("Boss", new Vector3(80f, 0f, 80f));
+            GameObject giant = Fighter("Giant", new Vector3(-40f, 0f, 80f), s_assets.Giant, new List<Vector3>()).gameObject;
+            GameObject headPart = Interactable("KeyBoss_Head", Vector3.zero);
+            Add<GiveKeyBoss>(headPart, ("Key", "KeyBoss_Head"), ("nbFragment", 1), ("haveToDestroy", true));
+            Add<Miniboss>(giant, ("Key3", EngineHost.MakePrefab(headPart)));
+            Way("ToVillage", new Vector3(-60f, 2f, -40f), "Village");
+        }
+
+        // Le volcan : le boss des totems ; ses boules de feu tombent du ciel, son onde de choc part de lui
+        private static void Volcano()
+        {
+            MainCamera(new Vector3(0f, 3f, -26f));
+            Ground("Ground", new Vector3(0f, -0.5f, 0f), new Vector3(300f, 1f, 300f));
+            GameObject fireball = Obj("BossFireball", null);
+            GameObject fall = Obj("Fall", fireball.transform, typeof(bossFireball));
+            fall.AddComponent<SphereCollider>().isTrigger = true;
+            Obj("Shadow", Obj("Mark", fireball.transform).transform, typeof(BossFireballScale));
+            GameObject shockWave = Obj("ShockWave", null);
+            GameObject wave = Obj("Wave", shockWave.transform, typeof(ShockWave));
+            SphereCollider ring = wave.AddComponent<SphereCollider>();
+            ring.isTrigger = true;
+            ring.radius = 25f;
+            GameObject boss = Obj("BossVolcan", null, new Vector3(0f, 0f, 30f), typeof(BossVolcan));
+            List<(string, object)> fields = new List<(string, object)> { ("isAwake", true), ("ShockWaveGo", EngineHost.MakePrefab(shockWave)),
+                ("Fireball", EngineHost.MakePrefab(fireball)), ("flammefireRainRayon", 1f), ("circleInternRayon", 5f), ("circleExternRayon", 25f) };
+            for (int i = 0; i < 6; i++)
+            {
+                float angle = i * Mathf.PI / 3f;
+                GameObject totem = Obj("Totem" + (i + 1), null, new Vector3(Mathf.Sin(angle) * 12f, 0f, 30f + Mathf.Cos(angle) * 12f), typeof(Totems));
+                Box(totem, new Vector3(0f, 1f, 0f), new Vector3(1f, 2f, 1f), true);
+                Obj("Flame", totem.transform).SetActive(false);
+                fields.Add(("totem" + (i + 1), totem.GetComponent<Totems>()));
+            }
+            Set(boss.GetComponent<BossVolcan>(), fields.ToArray());
+            Way("ToVillage", new Vector3(0f, 2f, -40f), "Village");
+        }
+
+        // Un passage vers une autre scène
+        private static void Way(string _name, Vector3 _position, string _scene)
+        {
+            GameObject way = Obj(_name, null, _position);
+            Box(way, Vector3.zero, new Vector3(10f, 4f, 4f), true);
+            Add<LoadSceneTrigger>(way, ("loadSceneName", _scene));
         }
 
         private static void Pyramide()
@@ -110,6 +165,15 @@ namespace Example
             Add<Light>(Obj("VolumetricLight", guarded.transform), ("spotAngle", 30f));
             EarthBoss(new Vector3(0f, 0f, 40f), new List<Vector3> { new Vector3(-20f, 0f, 40f), new Vector3(20f, 0f, 40f) }).transform.SetParent(guarded.transform);
             Add<Spell_Ball>(guarded, ("Spell_Add", spell), ("VolumetricLight", guarded.GetComponentInChildren<Light>()));
+            // Les murs de l'arène, contre lesquels la charge du boss l'étourdit
+            foreach ((string name, Vector3 center, Vector3 size) in new[] { ("WallNorth", new Vector3(0f, 2f, 65f), new Vector3(60f, 4f, 1f)),
+                ("WallSouth", new Vector3(0f, 2f, 20f), new Vector3(60f, 4f, 1f)), ("WallWest", new Vector3(-30f, 2f, 42f), new Vector3(1f, 4f, 45f)),
+                ("WallEast", new Vector3(30f, 2f, 42f), new Vector3(1f, 4f, 45f)) })
+            {
+                GameObject wall = Obj(name, null, center);
+                wall.layer = LayerMask.NameToLayer("IgnoreCamera");
+                Box(wall, Vector3.zero, size);
+            }
             GameObject portal = Interactable("Portal", new Vector3(0f, 0f, -50f));
             Add<Portal>(portal, ("sceneName", "Village"));
         }

@@ -29,6 +29,16 @@ namespace Tests
             return Program.Screen();
         }
 
+        // Laisse tourner le jeu jusqu'à ce que la condition tienne, au plus _seconds
+        protected static bool Until(Func<bool> _condition, float _seconds)
+        {
+            for (float t = 0f; t < _seconds && !_condition(); t += EngineHost.FrameTime)
+            {
+                EngineHost.Step();
+            }
+            return _condition();
+        }
+
         // Du menu de départ jusqu'au village, par la scène d'arrivée
         protected static string ToVillage(params string[] _lines)
         {

@@ -50,9 +50,10 @@ namespace UnityEngine.AI
             if (!m_hasPath || isStopped)
                 return;
             Vector3 d = m_destination - transform.position;
-            if (d.magnitude <= Mathf.Max(stoppingDistance, 1e-3f))
+            if (d.magnitude <= stoppingDistance)
                 return;
-            transform.position += Vector3.ClampMagnitude(d, speed * _dt);
+            // Le dernier pas s'arrête sur la destination : la distance restante tombe à zéro
+            transform.position = d.magnitude <= speed * _dt ? m_destination : transform.position + d.normalized * speed * _dt;
             Vector3 flat = new Vector3(d.x, 0f, d.z);
             if (flat.sqrMagnitude > 1e-6f)
                 transform.rotation = Quaternion.LookRotation(flat);
