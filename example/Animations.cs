@@ -261,6 +261,29 @@ namespace Example
     }
 
     /// <summary>
+    /// L'animation d'un rocher qui s'effondre : à sa fin, l'événement Destroy le retire
+    /// </summary>
+    public class DestroyAnimation : MonoBehaviour
+    {
+        private bool m_played;
+
+        private void LateUpdate()
+        {
+            if (!m_played && GetComponent<Animator>().GetBool("destroyed"))
+            {
+                m_played = true;
+                StartCoroutine(Collapse());
+            }
+        }
+
+        private IEnumerator Collapse()
+        {
+            yield return new WaitForSeconds(1f);
+            SendMessage("Destroy");
+        }
+    }
+
+    /// <summary>
     /// L'animation du changement de compétence du HUD : elle échange les icônes (Swap) puis rend la main (EndOfAnim)
     /// </summary>
     public class SkillSwapAnimation : MonoBehaviour

@@ -95,7 +95,7 @@ namespace Example
             GameObject enemy = EnemyBody<T>(_name, _position, _data, _wayPoints, _data == s_assets.Archer ? 20f : 12f, _drops);
             enemy.AddComponent<EnemyAnimations>();
             GameObject broken = Obj("Broken", enemy.transform);
-            GameObject piece = Obj("Piece", broken.transform, typeof(MeshRenderer), typeof(Rigidbody));
+            GameObject piece = Obj("Piece", broken.transform, typeof(MeshRenderer), typeof(Rigidbody), typeof(DyingFade));
             broken.SetActive(false);
             GameObject droppedWeapon = Obj("DroppedWeapon", enemy.transform, typeof(MeshRenderer), typeof(MeshCollider));
             droppedWeapon.GetComponent<MeshCollider>().enabled = false;

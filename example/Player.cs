@@ -107,7 +107,11 @@ namespace Example
             area.center = new Vector3(0f, 0f, 1f);
             area.size = new Vector3(3f, 2f, 2f);
             Add<ExplosiveBreathTrigger>(breath, ("force", 10f), ("lifeDuration", 0.5f));
-            GameObject particles = Obj("AreaBreathParticles", null, typeof(ParticleSystem));
+            // Le souffle frappe aussi ce qu'il traverse : ses coups spéciaux brisent rochers, murs fêlés et torches
+            Add<AttackerControler>(breath, ("checkTrigger", true), ("ignoreProtector", true), ("damageType", AttackerControler.DAMAGE_TYPE.SPECIAL));
+            GameObject particles = Obj("AreaBreathParticles", null, typeof(ParticleSystem), typeof(ParticleSystemAutoDestroy));
+            particles.GetComponent<ParticleSystem>().main.loop = false;
+            particles.GetComponent<ParticleSystem>().main.duration = 1f;
             GameObject ball = Obj("BallPlayer", null, typeof(Rigidbody), typeof(Flight));
             ball.AddComponent<SphereCollider>().radius = 1f;
             Add<BallSkillControler>(ball, ("speed", 1f), ("jumpSpeed", 1f), ("jumpForce", 300f), ("airControl", 0.5f), ("groundCheckRadius", 0.3f),

@@ -49,6 +49,9 @@ namespace Example
                 case "Volcano":
                     Volcano();
                     break;
+                case "Temple":
+                    Temple();
+                    break;
                 case "OutroScene":
                     MainCamera(new Vector3(0f, 3f, -6f));
                     Label("TheEnd", Obj("Credits", null, typeof(RectTransform)).transform, "The end");

@@ -96,6 +96,7 @@ namespace Example
             Way("ToPyramid", new Vector3(0f, 2f, 100f), "Pyramide");
             Way("ToDonjon", new Vector3(-60f, 2f, 0f), "Donjon2");
             Way("ToVolcano", new Vector3(60f, 2f, 0f), "Volcano");
+            Way("ToTemple", new Vector3(60f, 2f, 60f), "Temple");
         }
 
         // Le donjon : un ennemi de chaque sorte, chacun hors de vue des autres, et le géant qui garde une part de la clé du boss
@@ -142,6 +143,10 @@ namespace Example
                 fields.Add(("totem" + (i + 1), totem.GetComponent<Totems>()));
             }
             Set(boss.GetComponent<BossVolcan>(), fields.ToArray());
+            // La lave : y tomber fige le joueur sous la caméra de la chute
+            GameObject lava = Obj("Lava", null, new Vector3(-20f, 0f, -10f));
+            Box(lava, new Vector3(0f, 0.5f, 0f), new Vector3(4f, 1f, 4f), true);
+            Add<Lava>(lava, ("camera", Obj("LavaCamera", null, typeof(Cinemachine.CinemachineVirtualCamera))));
             Way("ToVillage", new Vector3(0f, 2f, -40f), "Village");
         }
 

@@ -186,6 +186,7 @@ namespace UnityEngine
         private EmissionModule m_emission = new EmissionModule { rateOverTime = 10f };
         private ShapeModule m_shape = new ShapeModule();
 
+        [Serializable]
         public class MainModule
         {
             public float duration;
@@ -196,12 +197,14 @@ namespace UnityEngine
             public MinMaxCurve startLifetime;
         }
 
+        [Serializable]
         public class EmissionModule
         {
             public MinMaxCurve rateOverTime;
             public float rateOverTimeMultiplier { get { return rateOverTime.constant; } set { rateOverTime.constant = value; } }
         }
 
+        [Serializable]
         public class ShapeModule
         {
             public Vector3 scale = Vector3.one;
