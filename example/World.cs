@@ -147,7 +147,7 @@ namespace Example
             GameObject lava = Obj("Lava", null, new Vector3(-20f, 0f, -10f));
             Box(lava, new Vector3(0f, 0.5f, 0f), new Vector3(4f, 1f, 4f), true);
             Add<Lava>(lava, ("camera", Obj("LavaCamera", null, typeof(Cinemachine.CinemachineVirtualCamera))));
-            Way("ToVillage", new Vector3(0f, 2f, -40f), "Village");
+            Way("ToVillage", new Vector3(-40f, 2f, -20f), "Village");
         }
 
         // Un passage vers une autre scène
