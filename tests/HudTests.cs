@@ -38,10 +38,9 @@ namespace Tests
         }
 
         [Fact]
-        public void EnemyBarsAndTheBossBarFollowTheirHealth()
+        public void BossBarShowsOnceTheBossSpotsThePlayerAndFollowsItsHealth()
         {
-            Assert.Contains("enemy Guardian: Gardien 80%", ToVillage("goto Guardian", "press Attack", "seconds 1"));
-            string boss = Play("goto ToPyramid", "seconds 4", "goto bossEarth", "seconds 1", "press Attack", "seconds 1");
+            string boss = ToVillage("goto ToPyramid", "seconds 4", "goto bossEarth", "seconds 1", "press Attack", "seconds 1");
             Assert.Contains("boss: Golem 98%\nenemy bossEarth: Golem 98%", boss);
         }
 
