@@ -171,11 +171,13 @@ namespace Example
     public class EnemyAnimations : MonoBehaviour
     {
         private Animator m_animator;
+        private BlopCollider m_blop;
         private bool m_leaping;
 
         private void Awake()
         {
             m_animator = GetComponent<Animator>();
+            m_blop = GetComponentInChildren<BlopCollider>();
         }
 
         private void LateUpdate()
@@ -184,17 +186,16 @@ namespace Example
             {
                 StartCoroutine(Attack());
             }
-            BlopCollider blop = GetComponentInChildren<BlopCollider>();
-            if (blop != null && m_leaping != !GetComponent<Rigidbody>().isKinematic)
+            if (m_blop != null && m_leaping != !GetComponent<Rigidbody>().isKinematic)
             {
                 m_leaping = !m_leaping;
                 if (m_leaping)
                 {
-                    blop.EnableCol();
+                    m_blop.EnableCol();
                 }
                 else
                 {
-                    blop.DisableCol();
+                    m_blop.DisableCol();
                 }
             }
         }

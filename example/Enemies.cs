@@ -119,10 +119,10 @@ namespace Example
             enemy.AddComponent<Rigidbody>().isKinematic = true;
             enemy.AddComponent<Flight>();
             enemy.AddComponent<AudioSource>();
-            enemy.AddComponent<EnemyAnimations>();
             GameObject zone = Obj("AttackZone", enemy.transform, typeof(BlopCollider));
             zone.AddComponent<SphereCollider>().isTrigger = true;
             Add<AttackerControler>(zone, ("checkTrigger", true));
+            enemy.AddComponent<EnemyAnimations>();
             GameObject stun = Obj("StunFeedBack", enemy.transform);
             stun.SetActive(false);
             Set(enemy.GetComponent<Blop>(), ("parser", enemy.transform.Find("Body").gameObject.AddComponent<SquishyShaderParsing>()), ("stunFeedBack", stun));
