@@ -59,8 +59,8 @@ namespace Tests
         public void DeadEnemyBreaksDropsItsInventoryAndIsGoneAfterThreeSeconds()
         {
             ToVillage("goto Guardian");
-            GameObject.Find("Guardian").GetComponent<EnemyData>().healthPoint = 0;
-            Play("frames 2");
+            GameObject.Find("Guardian").GetComponent<EnemyData>().healthPoint = 1;
+            Assert.Contains("enemy Guardian: Gardien 0%", Play("press Attack", "frames 20"));
             Assert.Equal("Dead", StateOf("Guardian"));
             Assert.True(GameObject.Find("Guardian").transform.Find("Broken").gameObject.activeSelf);
             Assert.Contains(Object.FindObjectsOfType<ItemObject>(), i => i.data.name == "Potion" && i.transform.position.z > 10f);

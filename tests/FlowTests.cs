@@ -106,6 +106,7 @@ namespace Tests
             Assert.Contains("  DEAD", Play("seconds 15"));
             Assert.Contains("player at (0, 0, -26.5)\nhud: hp 100/100  mana 50/50", Play("seconds 5"));
             Assert.Equal(Guardian.maxHealthPoint, Guardian.healthPoint);
+            Assert.Contains("scene: Pyramide  player at (0, 0, -40)", Play("goto ToPyramid", "seconds 4"));
         }
 
         [Fact]

@@ -114,6 +114,8 @@ namespace Tests
 
             Play("axis Vertical 1", "seconds 0.5", "axis Vertical 0");
             Assert.True(ball.transform.position.z > -38f);
+            Play("seconds 0.5", "press Jump", "frames 1");
+            Assert.True(ball.GetComponent<Rigidbody>().velocity.y > 0f);
             Play("press Activate", "frames 1");
             Assert.True(PlayerManager.Instance.gameObject.activeSelf);
             Assert.True(PlayerManager.Instance.transform.position.z > -38f);

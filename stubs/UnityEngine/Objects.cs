@@ -303,9 +303,11 @@ namespace UnityEngine
             Quaternion rot = rotation;
             Vector3 scale = lossyScale;
             if (m_parent != null)
+            {
+                // Un enfant détaché garde la scène de son objet racine
+                gameObject.m_scene = root.gameObject.m_scene;
                 m_parent.m_children.Remove(this);
-            else
-                gameObject.m_scene = Runtime.ActiveScene;
+            }
             m_parent = _parent;
             if (_parent != null)
                 _parent.m_children.Add(this);

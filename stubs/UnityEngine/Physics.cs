@@ -140,6 +140,13 @@ namespace UnityEngine
         internal abstract Vector3 WorldCenter { get; }
         internal abstract float BoundingRadius { get; }
 
+        // La normale de la surface du volume tournée vers _point
+        internal virtual Vector3 Normal(Vector3 _point)
+        {
+            Vector3 outside = _point - ClosestPoint(_point);
+            return (outside.sqrMagnitude > 1e-8f ? outside : _point - WorldCenter).normalized;
+        }
+
         internal bool Live
         {
             get { return m_enabled && !m_destroyed && gameObject.activeInHierarchy && !transform.root.gameObject.m_isPrefab; }
@@ -163,6 +170,17 @@ namespace UnityEngine
             Vector3 clamped = new Vector3(Mathf.Clamp(local.x, -Mathf.Abs(half.x), Mathf.Abs(half.x)),
                 Mathf.Clamp(local.y, -Mathf.Abs(half.y), Mathf.Abs(half.y)), Mathf.Clamp(local.z, -Mathf.Abs(half.z), Mathf.Abs(half.z)));
             return clamped == local ? _point : transform.TransformPoint(LocalCenter + clamped);
+        }
+
+        // La face de la boîte du côté de _point
+        internal override Vector3 Normal(Vector3 _point)
+        {
+            Vector3 local = transform.InverseTransformPoint(_point) - LocalCenter;
+            Vector3 half = LocalSize * 0.5f;
+            Vector3 r = new Vector3(Mathf.Abs(local.x / half.x), Mathf.Abs(local.y / half.y), Mathf.Abs(local.z / half.z));
+            Vector3 axis = r.x >= r.y && r.x >= r.z ? new Vector3(Mathf.Sign(local.x), 0f, 0f)
+                : (r.y >= r.z ? new Vector3(0f, Mathf.Sign(local.y), 0f) : new Vector3(0f, 0f, Mathf.Sign(local.z)));
+            return transform.TransformDirection(axis).normalized;
         }
     }
 
@@ -395,7 +413,7 @@ namespace UnityEngine
             object arg = _other;
             if (!trigger)
             {
-                Vector3 normal = (_self.WorldCenter - _point).normalized;
+                Vector3 normal = _other.Normal(_self.WorldCenter);
                 arg = new Collision
                 {
                     collider = _other,

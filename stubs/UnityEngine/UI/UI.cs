@@ -130,7 +130,9 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
+        private float m_fillAmount = 1f;
+
+        public float fillAmount { get { return m_fillAmount; } set { m_fillAmount = Mathf.Clamp01(value); } }
     }
 
     public class RawImage : Graphic { }
