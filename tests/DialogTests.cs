@@ -52,7 +52,9 @@ namespace Tests
         {
             string random = Intro("goto Villager", "press Interact", "seconds 3");
             string line = random.Substring(random.IndexOf("Villager: ") + 10).Split('\n')[0];
-            Assert.Contains(line, Enumerable.Range(0, 9).Select(i => LocalizationManager.getString("RandomPhrasePNJ" + i)));
+            string[] lines = Enumerable.Range(0, 9).Select(i => LocalizationManager.getString("RandomPhrasePNJ" + i)).ToArray();
+            Assert.Contains(line, lines);
+            Assert.DoesNotContain(string.Empty, lines);
 
             Play("click Exit", "press Interact", "goto Peddler", "press Interact");
             Assert.True(GUIManager.instance.IsOpen(INTERFACE.TRADE));
@@ -105,7 +107,7 @@ namespace Tests
             Assert.Contains("notification: Objective \"Reach the pyramid\" has ended", Play("goto PyramidZone", "frames 2"));
 
             string book = Play("press Menu", "press MenuNext", "frames 1");
-            Assert.Contains("quests: The elder's remedy\n  details: The elder's remedy | Gather 3 potions | 3/3 (100%) | Defeat a guardian | 1/1 (100%)", book);
+            Assert.Contains("quests: The elder's remedy\n  details: The elder's remedy | The elder needs potions to heal his people. | Gather 3 potions | 3/3 (100%) | Defeat a guardian | 1/1 (100%)", book);
 
             Play("press Cancel", "goto Elder", "press Interact", "seconds 3");
             Assert.Contains("notification: Quest \"The elder's remedy\" ended and removed from book.", Play("click End quest\"The elder's remedy\"", "frames 1"));

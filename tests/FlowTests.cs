@@ -106,6 +106,9 @@ namespace Tests
             Assert.Contains("  DEAD", Play("seconds 15"));
             Assert.Contains("player at (0, 0, -26.5)\nhud: hp 100/100  mana 50/50", Play("seconds 5"));
             Assert.Equal(Guardian.maxHealthPoint, Guardian.healthPoint);
+            Vector3 guardian = Guardian.transform.position;
+            Play("seconds 1");
+            Assert.NotEqual(guardian, Guardian.transform.position);
             Assert.Contains("scene: Pyramide  player at (0, 0, -40)", Play("goto ToPyramid", "seconds 4"));
         }
 

@@ -120,6 +120,7 @@ namespace Tests
             Assert.True(PlayerManager.Instance.gameObject.activeSelf);
             Assert.True(PlayerManager.Instance.transform.position.z > -38f);
             Assert.True(ball == null);
+            Assert.Contains("scene: Pyramide  player at (0, 0, -40)", Play("goto ToPyramid", "seconds 4"));
         }
 
         [Fact]

@@ -54,9 +54,10 @@ namespace Tests
         {
             ToVillage("goto Serrure", "press Interact", "frames 1");
             Assert.False(Open("KeyDoor"));
-            Play("press Save", "goto KR3", "press Interact", "goto Serrure", "press Interact", "frames 1");
+            Play("press Save", "goto Key", "press Interact", "goto KR3", "press Interact", "goto Serrure", "press Interact", "frames 1");
             Assert.True(Open("KeyDoor"));
-            Play("press Load", "frames 1");
+            Assert.Contains("keys 0 x", Play("press Load", "frames 1"));
+            Assert.NotNull(GameObject.Find("KR3"));
             Assert.False(Open("KeyDoor"));
             Assert.True(Open("Serrure", "Locked"));
         }
@@ -142,6 +143,7 @@ namespace Tests
             Assert.Equal(chain.position.z + 1.75f, PlayerManager.Instance.transform.position.z, 3);
             Play("release Interact", "seconds 2");
             Assert.Equal(4f, chain.position.z, 3);
+            Assert.False(PlayerManager.Instance.Rigidbody.isKinematic);
         }
 
         [Fact]

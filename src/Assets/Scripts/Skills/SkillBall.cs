@@ -54,6 +54,7 @@ public class SkillBall : MonoBehaviour, ISkill
         PlayerCameraControler.Instance.FreeLookCamera.m_Orbits[2].m_Radius = new Cinemachine.CinemachineFreeLook.Orbit(2.78f, 2.32f).m_Radius;
         basicPlayer.SetActive(true);
         basicPlayer.transform.parent = null;
+        DontDestroyOnLoad(basicPlayer);
         SkillManager.Instance.isCircleTemporaryDiabled = false;         
         PlayerCameraControler.Instance.SetDefaultTarget(PlayerManager.Instance.FixedPoint);
         basicPlayer.transform.position = Player.transform.position;

@@ -144,7 +144,7 @@ public class Quest
     public Quest(QuestInfo infos)
     {
         nom = infos.nom;
-        description = (LocalisedString)new string(infos.description.ToCharArray());
+        description = infos.description + string.Empty; //copie avec toutes les langues
         objectives = new List<Objective>();
         foreach (Objective o in infos.objectives)
         {

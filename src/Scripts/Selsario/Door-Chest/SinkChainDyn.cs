@@ -50,7 +50,7 @@ public class SinkChainDyn : MonoBehaviour, IInteractable
         {
             isInteracting = false;
             GetComponent<Rigidbody>().isKinematic = false;
-            PlayerManager.Instance.GetComponent<Rigidbody>().isKinematic = true;
+            PlayerManager.Instance.GetComponent<Rigidbody>().isKinematic = false;
             isRewinding = true;
         }
 

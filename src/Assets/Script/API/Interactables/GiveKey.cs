@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class GiveKey : MonoBehaviour, IInteractable
+public class GiveKey : MonoBehaviour, IInteractable, ISaveable
 {
     [SerializeField]
     private bool haveToDestroy = false;
@@ -61,5 +61,20 @@ public class GiveKey : MonoBehaviour, IInteractable
             }
         }
         return s;
+    }
+
+    bool ISaveable.AutoSave
+    {
+        get { return !this.haveToDestroy; }
+    }
+
+    void ISaveable.Save()
+    {
+
+    }
+
+    void ISaveable.Load()
+    {
+
     }
 }

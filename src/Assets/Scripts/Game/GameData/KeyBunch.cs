@@ -55,7 +55,7 @@ public class KeyBunch : MonoBehaviour, ISaveable
 
         foreach (Key key in keyBunch)
         {
-            savedBunch.Add(key);
+            savedBunch.Add(new Key(key.name, key.nbrMaxFragment) { nbrFragment = key.nbrFragment });
         }
     }
 
@@ -68,8 +68,9 @@ public class KeyBunch : MonoBehaviour, ISaveable
         keyBunch = new List<Key>();
         foreach (Key key in savedBunch)
         {
-            keyBunch.Add(key);
+            keyBunch.Add(new Key(key.name, key.nbrMaxFragment) { nbrFragment = key.nbrFragment });
         }
+        IsDirty = true;
     }
     #endregion
 

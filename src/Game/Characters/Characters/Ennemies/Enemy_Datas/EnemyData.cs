@@ -58,6 +58,7 @@ public class EnemyData : MonoBehaviour, ISaveable
         healthPoint = maxHealthPoint;
         gameObject.GetComponent<StateController>().enemyScript.Reset();
         gameObject.GetComponent<StateController>().currentState = initState;
+        gameObject.GetComponent<StateController>().navMeshAgent.isStopped = false;
         gameObject.GetComponent<StateController>().healthUI.SetHealthPointUI(healthPoint);
     }
 }

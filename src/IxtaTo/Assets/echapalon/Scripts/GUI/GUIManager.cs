@@ -47,6 +47,8 @@ public class GUIManager : MonoBehaviour
         LocalizationManager.setStringToLangue(LocalizationManager.Language.Francais,        "RandomPhrasePNJ3", "Tu es si grand! Fait attention à ne pas nous marcher dessus...");
         LocalizationManager.setStringToLangue(LocalizationManager.Language.English,         "RandomPhrasePNJ4", "The Azur village is really beautiful. It's sad that the pyramide is dangerous. I would have liked to visit it.");
         LocalizationManager.setStringToLangue(LocalizationManager.Language.Francais,        "RandomPhrasePNJ4", "Le village d'Azur est vraiment joli. Les récits qui en parlent ne se trompent pas. Dommage que la pyramide soit dangereuse. J'aurais voulu la visiter... ");
+        LocalizationManager.setStringToLangue(LocalizationManager.Language.English,         "RandomPhrasePNJ5", "Be careful, the desert is full of dangers.");
+        LocalizationManager.setStringToLangue(LocalizationManager.Language.Francais,        "RandomPhrasePNJ5", "Fais attention, le désert est plein de dangers.");
         LocalizationManager.setStringToLangue(LocalizationManager.Language.English,         "RandomPhrasePNJ6", "I do not like very much this village. I come by far for my searches on the pyramid.");
         LocalizationManager.setStringToLangue(LocalizationManager.Language.Francais,        "RandomPhrasePNJ6", "Je n'apprécie pas beaucoup ce village. Je viens de loin pour mes recherches sur la pyramide. ");
         LocalizationManager.setStringToLangue(LocalizationManager.Language.English,         "RandomPhrasePNJ7", "Monster of the pyramid have been here for years. Nobody knows how they arrived.");
