@@ -157,7 +157,7 @@ namespace Example
             boss.AddComponent<Rigidbody>();
             boss.AddComponent<Flight>();
             boss.AddComponent<AudioSource>();
-            ChargeZone(boss);
+            ChargeZone(boss).enabled = false;
             GameObject mouth = Obj("JointMouth", boss.transform);
             ParticleSystem particle = Obj("Eboulement", null, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
             EarthBoss script = boss.GetComponent<EarthBoss>();

@@ -59,20 +59,11 @@ namespace Example
             }
         }
 
-        // L'arrivée du village : les habitants et le passage vers le village
+        // L'arrivée du village : le rôdeur qui vient parler et le passage vers le village
         private static void IntroScene()
         {
             MainCamera(new Vector3(0f, 3f, -6f));
             Ground("Ground", new Vector3(0f, -0.5f, 0f), new Vector3(200f, 1f, 200f));
-            Pnj("Merchant", new Vector3(0f, 0f, 6f), PNJType.Interactable, new List<int> { 1 }, 200f,
-                new Item(s_assets.Get("Potion"), 5), new Item(s_assets.Get("Water"), 5), new Item(s_assets.Get("Sabre"), 1));
-            Pnj("Elder", new Vector3(6f, 0f, 6f), PNJType.Interactable, new List<int> { 0 }, 0f);
-            Pnj("Villager", new Vector3(-6f, 0f, 6f), PNJType.Random, new List<int>(), 0f);
-            Pnj("Peddler", new Vector3(-12f, 0f, 6f), PNJType.Interactable, new List<int>(), 50f, new Item(s_assets.Get("Water"), 3));
-            Pnj("Beggar", new Vector3(12f, 0f, 6f), PNJType.Interactable, new List<int>(), 0f);
-            PNJManager walker = Pnj("Walker", new Vector3(-20f, 0f, 20f), PNJType.Useless, new List<int>(), 0f);
-            walker.canWalk = true;
-            walker.wayPointList = new List<Vector3> { new Vector3(-20f, 0f, 20f), new Vector3(-20f, 0f, 30f) };
             PNJManager stalker = Pnj("Stalker", new Vector3(20f, 0f, 20f), PNJType.Stalker, new List<int> { 2 }, 0f);
             SphereCollider zone = stalker.gameObject.AddComponent<SphereCollider>();
             zone.isTrigger = true;

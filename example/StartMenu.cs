@@ -211,7 +211,8 @@ namespace Example
             RectTransform mark = (RectTransform)Picture("PlayerMark", map.transform).transform;
             Add<WorldMapDisplay>(frame.gameObject, ("image", map), ("playerPosition", mark),
                 ("WorldMapSprite", new Sprite { name = "WorldMap", rect = new Rect(0f, 0f, 400f, 400f) }), ("sizeMapRelativeInWorld", new Vector3(200f, 1f, 200f)),
-                ("PyramideSprite", new Sprite { name = "PyramideMap", rect = new Rect(0f, 0f, 300f, 300f) }), ("sizeMapRelativeInPyramid", new Vector3(100f, 1f, 100f)));
+                ("PyramideSprite", new Sprite { name = "PyramideMap", rect = new Rect(0f, 0f, 300f, 300f) }), ("sizeMapRelativeInPyramid", new Vector3(100f, 1f, 100f)),
+                ("Donjon2Sprite", new Sprite { name = "Donjon2Map", rect = new Rect(0f, 0f, 300f, 300f) }), ("sizeMapRelativeInDonjon2", new Vector3(100f, 1f, 100f)));
         }
 
         private static void Options(Transform _parent)

@@ -20,7 +20,7 @@ namespace Example
             // Les clés et les portes
             GiveKey cameraKey = Interactable("KeyCam", new Vector3(-10f, 0f, -30f)).AddComponent<GiveKey>();
             cameraKey.ifCameraKey = true;
-            Add<GiveKeyBoss>(Interactable("KeyBossFoot", new Vector3(-14f, 0f, -30f)), ("Key", "KeyBoss_Foot"), ("nbFragment", 1), ("haveToDestroy", true));
+            Add<GiveKeyBoss>(Interactable("KeyBossFoot", new Vector3(-14f, 0f, -30f)), ("Key", "KeyBoss_Foot"), ("nbFragment", 1), ("haveToSave", true));
             Add<KeyInteWithoutDestroy>(Interactable("KeyBossHead", new Vector3(-18f, 0f, -30f)), ("Keyname", "KeyBoss_Head"), ("nbFragment", 1));
             GameObject bossDoor = Obj("BossDoor", null, new Vector3(10f, 0f, -30f), typeof(Animator));
             GameObject bossLock = Interactable("BossLock", new Vector3(10f, 0f, -30f), typeof(Animator));
@@ -64,7 +64,7 @@ namespace Example
             }
             GameObject body = Interactable("KeyBossBody", new Vector3(-26f, 0f, 0f));
             body.transform.SetParent(enigma.transform);
-            Add<GiveKeyBoss>(body, ("Key", "KeyBoss_Body"), ("nbFragment", 1), ("haveToDestroy", true));
+            Add<GiveKeyBoss>(body, ("Key", "KeyBoss_Body"), ("nbFragment", 1), ("haveToSave", true));
             levers.Add(("go", body));
             Add<EnigmaLever>(enigma, levers.ToArray());
 

@@ -5,7 +5,7 @@ using static Example.Build;
 namespace Example
 {
     /// <summary>
-    /// Le village et la pyramide : ennemis, objets au sol, coffre, clé et porte, levier, fontaine, point de sauvegarde, portail
+    /// Le village et la pyramide : habitants, ennemis, objets au sol, coffre, clé et porte, levier, fontaine, point de sauvegarde, portail
     /// </summary>
     public static partial class Scenes
     {
@@ -30,6 +30,14 @@ namespace Example
             Pnj("Elder", new Vector3(-6f, 0f, -30f), PNJType.Interactable, new List<int> { 0 }, 0f);
             Pnj("Trader", new Vector3(6f, 0f, -30f), PNJType.Interactable, new List<int> { 1 }, 30f,
                 new Item(s_assets.Get("Potion"), 3), new Item(s_assets.Get("Sabre"), 1));
+            Pnj("Merchant", new Vector3(12f, 0f, -30f), PNJType.Interactable, new List<int> { 1 }, 200f,
+                new Item(s_assets.Get("Potion"), 5), new Item(s_assets.Get("Water"), 5), new Item(s_assets.Get("Sabre"), 1));
+            Pnj("Villager", new Vector3(-18f, 0f, -30f), PNJType.Random, new List<int>(), 0f);
+            Pnj("Peddler", new Vector3(-12f, 0f, -30f), PNJType.Interactable, new List<int>(), 50f, new Item(s_assets.Get("Water"), 3));
+            Pnj("Beggar", new Vector3(-24f, 0f, -30f), PNJType.Interactable, new List<int>(), 0f);
+            PNJManager walker = Pnj("Walker", new Vector3(-30f, 0f, -30f), PNJType.Useless, new List<int>(), 0f);
+            walker.canWalk = true;
+            walker.wayPointList = new List<Vector3> { new Vector3(-30f, 0f, -30f), new Vector3(-30f, 0f, -20f) };
             // Les objectifs de la quête du sage : les potions portées, le gardien vaincu, la zone devant la pyramide
             QuestInfo remedy = s_assets.Quests[0];
             Add<QuestPhysicalObjective>(GameObject.Find("Elder"), ("objectiveType", QuestObjectiveType.GetItem), ("item", new Item(s_assets.Get("Potion"), 3)),
@@ -112,7 +120,7 @@ namespace Example
             Boss("Boss", new Vector3(80f, 0f, 80f));
             GameObject giant = Fighter("Giant", new Vector3(-40f, 0f, 80f), s_assets.Giant, new List<Vector3>()).gameObject;
             GameObject headPart = Interactable("KeyBoss_Head", Vector3.zero);
-            Add<GiveKeyBoss>(headPart, ("Key", "KeyBoss_Head"), ("nbFragment", 1), ("haveToDestroy", true));
+            Add<GiveKeyBoss>(headPart, ("Key", "KeyBoss_Head"), ("nbFragment", 1), ("haveToSave", true));
             Add<Miniboss>(giant, ("Key3", EngineHost.MakePrefab(headPart)));
             Way("ToVillage", new Vector3(-60f, 2f, -40f), "Village");
         }
@@ -181,6 +189,7 @@ namespace Example
             }
             GameObject portal = Interactable("Portal", new Vector3(0f, 0f, -50f));
             Add<Portal>(portal, ("sceneName", "Village"));
+            Way("ToVillage", new Vector3(-40f, 2f, -40f), "Village");
         }
 
         // Un objet du calque Interactable, à portée de la zone d'interaction du joueur

@@ -12,13 +12,6 @@ namespace Tests
     /// </summary>
     public class DialogTests : WorldTest
     {
-        private static string Intro(params string[] _lines)
-        {
-            Scenes.Start();
-            Play("click Play", "seconds 3");
-            return Play(_lines);
-        }
-
         private static IEnumerable<string> Queued()
         {
             return ((Queue<NotificationSystem.Notif>)Build.Get(NotificationSystem.instance, "notifications")).Select(n => n.Text);
@@ -28,7 +21,7 @@ namespace Tests
         public void ElderAnswersLeadToSubPhrasesAndClosingRestoresHim()
         {
             Assert.Contains("Elder: Monsters came out of the pyramid and wounded my people. I need potions to heal them.\n"
-                + "  answers: I will bring you three | Tell me about the pyramid | Goodbye", Intro("goto Elder", "press Interact", "seconds 3"));
+                + "  answers: I will bring you three | Tell me about the pyramid | Goodbye", ToVillage("goto Elder", "press Interact", "seconds 3"));
             Assert.Contains("Elder: Nobody has come back from it for years.\n  answers: Goodbye", Play("click Tell me about the pyramid", "seconds 2"));
             PNJManager elder = GameObject.Find("Elder").GetComponent<PNJManager>();
             Assert.Equal(PNJType.Useless, elder.type);
@@ -43,14 +36,14 @@ namespace Tests
         public void InteractWhileTypingShowsTheWholeLineInTheChosenLanguage()
         {
             LocalizationManager.CurrentLangue = LocalizationManager.Language.Francais;
-            Assert.Contains("Merchant: Bienv", Intro("goto Merchant", "press Interact", "frames 6"));
+            Assert.Contains("Merchant: Bienv", ToVillage("goto Merchant", "press Interact", "frames 6"));
             Assert.Contains("Merchant: Bienvenue dans ma boutique, voyageur !\n  answers: Suivant", Play("press Interact"));
         }
 
         [Fact]
-        public void RandomStalkerWalkerAndTextlessPnjsBehaveByType()
+        public void RandomWalkerAndTextlessPnjsBehaveByType()
         {
-            string random = Intro("goto Villager", "press Interact", "seconds 3");
+            string random = ToVillage("goto Villager", "press Interact", "seconds 3");
             string line = random.Substring(random.IndexOf("Villager: ") + 10).Split('\n')[0];
             string[] lines = Enumerable.Range(0, 9).Select(i => LocalizationManager.getString("RandomPhrasePNJ" + i)).ToArray();
             Assert.Contains(line, lines);
@@ -62,15 +55,14 @@ namespace Tests
             Assert.Contains(LocalizationManager.getString("DialogNoInventory"), Queued());
 
             Vector3 walker = GameObject.Find("Walker").transform.position;
-            Play("goto Stalker", "seconds 2");
-            Assert.Contains("Stalker: Hey, you! Wait! Have you seen the pyramid?", Play());
+            Play("seconds 2");
             Assert.NotEqual(walker, GameObject.Find("Walker").transform.position);
         }
 
         [Fact]
         public void IdlePnjsCycleTheirAnimations()
         {
-            Intro("seconds 15");
+            ToVillage("seconds 15");
             Animator merchant = GameObject.Find("Merchant").GetComponent<Animator>();
             Assert.True(merchant.GetBool("speak") || merchant.GetBool("quest"));
             Assert.False(merchant.GetBool("walking"));
@@ -97,10 +89,10 @@ namespace Tests
         [Fact]
         public void ElderQuestIsAddedAdvancedByItsObjectivesAndEnded()
         {
-            Intro("goto Elder", "press Interact", "seconds 3", "click I will bring you three", "seconds 3", "click Exit", "press Interact");
-            Assert.Contains("Quest \"The elder's remedy\" added to book.", Queued());
+            Assert.Contains("notification: Quest \"The elder's remedy\" added to book.",
+                ToVillage("goto Elder", "press Interact", "seconds 3", "click I will bring you three", "seconds 3", "click Exit", "press Interact"));
 
-            string village = Play("goto ToVillage", "seconds 4", "goto ItemObject(Clone)", "press Interact", "frames 2");
+            string village = Play("goto ItemObject(Clone)", "press Interact", "frames 2");
             Assert.Contains("notification: Objective \"Gather 3 potions\" has ended", village);
             GameObject.Find("Guardian").GetComponent<EnemyData>().healthPoint = 0;
             Assert.Contains("notification: Objective \"Defeat a guardian\" has ended", Play("frames 5"));

@@ -136,7 +136,7 @@ namespace Tests
         [Fact]
         public void EarthBossChargeHurtsAndTheWallStunsIt()
         {
-            ToVillage("goto ToPyramid", "seconds 4", "goto bossEarth", "seconds 7");
+            ToVillage("goto ToPyramid", "seconds 4", "goto bossEarth", "axis Vertical -1", "seconds 1", "axis Vertical 0", "seconds 7");
             Assert.Equal(70, Health);
             Assert.Equal("Stunned", StateOf("bossEarth"));
             Assert.True(GameObject.Find("bossEarth").transform.position.z < 22f);

@@ -57,6 +57,9 @@ namespace Tests
 
             Play("press Cancel", "frames 1", "goto ToPyramid", "seconds 4");
             Assert.Contains("map: PyramideMap 330x330 at (115, 115), player mark at (0, -132)", Play("press Menu", "press MenuNext", "frames 1"));
+
+            Play("press Cancel", "frames 1", "goto ToVillage", "seconds 4", "goto ToDonjon", "seconds 4");
+            Assert.Contains("map: Donjon2Map 330x330", Play("press Menu", "press MenuNext", "frames 1"));
         }
     }
 }

@@ -6,12 +6,12 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Le démarrage : l'hôte construit le menu, Play mène à la scène d'arrivée, le marchand parle
+    /// Le démarrage : l'hôte construit le menu, Play mène à la scène d'arrivée, le rôdeur vient parler
     /// </summary>
     public class StartTests : WorldTest
     {
         [Fact]
-        public void PlayLeadsToIntroSceneWhereTheMerchantTalks()
+        public void PlayLeadsToIntroSceneWhereTheStalkerComesToTalk()
         {
             Scenes.Start();
             Assert.Contains("menu: Play | Options | Credits | Quit", Program.Screen());
@@ -21,11 +21,10 @@ namespace Tests
             Assert.Equal("IntroScene", SceneManager.GetActiveScene().name);
             Assert.Equal(Vector3.zero, PlayerManager.Instance.transform.position);
 
-            Program.Run("goto Merchant");
-            Program.Run("press Interact");
+            Program.Run("goto Stalker");
             EngineHost.Seconds(2f);
             Assert.True(GUIManager.instance.IsOpen(INTERFACE.DIALOG));
-            Assert.Contains("Merchant: Welcome to my shop, traveller!\n  answers: Next", Program.Screen());
+            Assert.Contains("Stalker: Hey, you! Wait! Have you seen the pyramid?\n  answers: Not yet", Program.Screen());
         }
     }
 }
