@@ -107,7 +107,7 @@ namespace Example
             stun.SetActive(false);
             Set(enemy.GetComponent<T>(), ("Desactivate", enemy.transform.Find("Body").gameObject), ("Activate", broken), ("Rb_Activation", new[] { piece }),
                 ("Weapon", droppedWeapon), ("BallToDestroy", ball), ("Ball", droppedBall), ("stunFeedBack", stun),
-                ("FadingWithColor", Shader.Find("FadingWithColor")), ("FadeTexture", new Texture()));
+                ("FadingWithColor", Shader.Find("FadingWithColor")), ("FadeTexture", new Texture2D(1, 1)));
             return enemy;
         }
 

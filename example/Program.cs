@@ -45,10 +45,18 @@ namespace Example
             switch (words[0])
             {
                 case "frames":
-                    EngineHost.Step(int.Parse(arg));
+                    if (!int.TryParse(arg, out int frames))
+                    {
+                        return "frames needs a whole number";
+                    }
+                    EngineHost.Step(frames);
                     return null;
                 case "seconds":
-                    EngineHost.Seconds(float.Parse(arg, CultureInfo.InvariantCulture));
+                    if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
+                    {
+                        return "seconds needs a number";
+                    }
+                    EngineHost.Seconds(seconds);
                     return null;
                 case "press":
                 case "key":
@@ -62,10 +70,18 @@ namespace Example
                     break;
                 case "axis":
                     string[] axis = arg.Split(' ');
-                    Input.SetAxis(axis[0], float.Parse(axis[1], CultureInfo.InvariantCulture));
+                    if (axis.Length < 2 || !float.TryParse(axis[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float axisValue))
+                    {
+                        return "axis needs a name and a number";
+                    }
+                    Input.SetAxis(axis[0], axisValue);
                     break;
                 case "scroll":
-                    Input.mouseScrollDelta = new Vector2(0f, float.Parse(arg, CultureInfo.InvariantCulture));
+                    if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float scroll))
+                    {
+                        return "scroll needs a number";
+                    }
+                    Input.mouseScrollDelta = new Vector2(0f, scroll);
                     break;
                 case "click":
                     Button button = FindButton(arg);
@@ -80,10 +96,18 @@ namespace Example
                     break;
                 case "set":
                     string[] control = arg.Split(' ');
+                    if (control.Length < 2)
+                    {
+                        return "set needs a name and a value";
+                    }
                     Selectable selectable = UnityEngine.Object.FindObjectsOfType<Selectable>().FirstOrDefault(c => c.isActiveAndEnabled && c.name == control[0]);
                     if (selectable is Slider slider)
                     {
-                        slider.value = float.Parse(control[1], CultureInfo.InvariantCulture);
+                        if (!float.TryParse(control[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float sliderValue))
+                        {
+                            return "the slider \"" + control[0] + "\" needs a number";
+                        }
+                        slider.value = sliderValue;
                     }
                     else if (selectable is Dropdown dropdown)
                     {

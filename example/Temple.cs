@@ -82,10 +82,10 @@ namespace Example
                 ("Door", chainDoor.GetComponent<Animator>()), ("ChainEnd", chainEnd));
 
             GameObject coupoleDoor = Obj("CoupoleDoor", null, new Vector3(0f, 0f, 40f), typeof(Animator));
-            GameObject coupole = Obj("Coupole", null, new Vector3(0f, 0f, 8f), typeof(MeshRenderer));
+            GameObject coupole = Obj("Coupole", null, new Vector3(0f, 0f, 32f), typeof(MeshRenderer));
             GameObject statue = Obj("Statue", null, new Vector3(0f, 0f, 20f), typeof(MeshRenderer), typeof(BallToRoll), typeof(Flight));
             statue.tag = "Statue";
-            statue.AddComponent<Rigidbody>();
+            statue.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionY;
             statue.AddComponent<SphereCollider>().center = new Vector3(0f, 0.5f, 0f);
             GameObject zone = Obj("CoupoleZone", coupole.transform);
             Obj("EnigmaSound", zone.transform, typeof(AudioSource));

@@ -22,7 +22,7 @@ namespace Example
                 ("initialPositionOffset", new Vector3(0f, 1.6f, 0f)), ("offsetReactionMinMagnitude", 0.1f), ("offsetReactionDuration", 0.5f),
                 ("offsetMagnitude", 5f), ("collisionLayers", (LayerMask)LayerMask.GetMask("Ground")), ("target", PlayerManager.Instance.transform));
             Add<LastSkillManager>(camera, ("PlayerGo", PlayerManager.Instance.gameObject), ("BallSkillGo", ball));
-            Add<FadingObjectBeetweenCamPlayer>(camera, ("AlphaShader", Shader.Find("AlphaFade")), ("AlphaTex", new Texture()),
+            Add<FadingObjectBeetweenCamPlayer>(camera, ("AlphaShader", Shader.Find("AlphaFade")), ("AlphaTex", new Texture2D(1, 1)),
                 ("mask", (LayerMask)LayerMask.GetMask("Default")));
             GameObject pillar = Obj("Pillar", null, new Vector3(0f, 1.5f, -43f), typeof(MeshRenderer));
             Box(pillar, Vector3.zero, new Vector3(1f, 3f, 1f));

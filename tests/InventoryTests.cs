@@ -115,7 +115,7 @@ namespace Tests
             ToVillage("goto ChestStone", "press Interact");
             Assert.True(GameObject.Find("ChestStone").GetComponent<Animator>().GetBool("Open"));
             Assert.Contains("gold 50", Play("seconds 2"));
-            Assert.Equal(3, Object.FindObjectsOfType<ItemObject>().Length);
+            Assert.Equal(4, Object.FindObjectsOfType<ItemObject>().Length);
         }
     }
 }

@@ -14,7 +14,7 @@ public class PilierDestruction : MonoBehaviour
         var rb = GetComponent<Rigidbody>();
         if (rb != null)
         {
-            rb.AddForce(Random.insideUnitSphere * 30f, ForceMode.Impulse);
+            rb.AddForce(Random.insideUnitSphere * Power, ForceMode.Impulse);
         }
         mat = GetComponent<MeshRenderer>().material;
         if (mat != null)

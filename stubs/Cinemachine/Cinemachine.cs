@@ -39,7 +39,16 @@ namespace Cinemachine
         public Transform LookAt;
     }
 
-    public class CinemachineVirtualCamera : CinemachineVirtualCameraBase { }
+    [Serializable]
+    public struct LensSettings
+    {
+        public float FieldOfView;
+    }
+
+    public class CinemachineVirtualCamera : CinemachineVirtualCameraBase
+    {
+        public LensSettings m_Lens = new LensSettings { FieldOfView = 40f };
+    }
 
     public class CinemachineFreeLook : CinemachineVirtualCameraBase
     {

@@ -25,6 +25,7 @@ namespace UnityEngine.AI
         public float speed = 3.5f;
         public float stoppingDistance;
         public bool isStopped;
+        [System.NonSerialized] public Vector3 velocity;
 
         public Vector3 destination
         {
@@ -47,13 +48,16 @@ namespace UnityEngine.AI
         // Chaque frame : vers la destination, à sa vitesse, jusqu'à la distance d'arrêt, tourné dans le sens de la marche
         internal void Move(float _dt)
         {
+            velocity = Vector3.zero;
             if (!m_hasPath || isStopped)
                 return;
             Vector3 d = m_destination - transform.position;
             if (d.magnitude <= stoppingDistance)
                 return;
             // Le dernier pas s'arrête sur la destination : la distance restante tombe à zéro
+            Vector3 from = transform.position;
             transform.position = d.magnitude <= speed * _dt ? m_destination : transform.position + d.normalized * speed * _dt;
+            velocity = (transform.position - from) / _dt;
             Vector3 flat = new Vector3(d.x, 0f, d.z);
             if (flat.sqrMagnitude > 1e-6f)
                 transform.rotation = Quaternion.LookRotation(flat);

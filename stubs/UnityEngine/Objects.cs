@@ -295,6 +295,7 @@ namespace UnityEngine
         }
 
         public void SetParent(Transform _parent) { SetParent(_parent, true); }
+        public void DetachChildren() { foreach (Transform child in m_children.ToArray()) child.SetParent(null); }
 
         public void SetParent(Transform _parent, bool _worldPositionStays)
         {

@@ -6,7 +6,15 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class Texture : Object { }
+    public class Texture : Object
+    {
+        protected Texture() { }
+    }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D(int _width, int _height) { }
+    }
 
     public class RenderTexture : Texture { }
 

@@ -11,7 +11,11 @@ public class Portal : MonoBehaviour, IInteractable
 
     void Start()
     {
-        boss = GameObject.Find("bossEarth").GetComponent<EarthBoss>();
+        GameObject bossEarth = GameObject.Find("bossEarth");
+        if (bossEarth != null)
+        {
+            boss = bossEarth.GetComponent<EarthBoss>();
+        }
     }
 
     void IInteractable.Interact()

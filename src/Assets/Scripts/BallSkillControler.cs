@@ -81,7 +81,7 @@ public class BallSkillControler : MonoBehaviour
         }
         if(verticalMove < 0)
         {
-            if (rb.velocity.x > valueMinForSuperSlowing || rb.velocity.z > valueMinForSuperSlowing)
+            if (Mathf.Abs(rb.velocity.x) > valueMinForSuperSlowing || Mathf.Abs(rb.velocity.z) > valueMinForSuperSlowing)
             {
                 rb.velocity = new Vector3(rb.velocity.x * coeffRateSuperSlowing, rb.velocity.y,rb.velocity.z * coeffRateSuperSlowing);
             }

@@ -52,7 +52,7 @@ public class ExplosiveBreathTrigger : MonoBehaviour
         {
             var rb = other.transform.GetComponent<Rigidbody>();
             Vector3 player = PlayerManager.Instance.transform.position;
-            rb.GetComponent<Rigidbody>().AddForce((this.transform.position - other.transform.position).normalized  * Vector3.Magnitude(this.GetComponent<Rigidbody>().velocity), ForceMode.Impulse);
+            rb.GetComponent<Rigidbody>().AddForce((other.transform.position - this.transform.position).normalized  * Vector3.Magnitude(this.GetComponent<Rigidbody>().velocity), ForceMode.Impulse);
         }
     }
 

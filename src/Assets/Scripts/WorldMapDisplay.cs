@@ -43,8 +43,8 @@ public class WorldMapDisplay : MonoBehaviour
     {
         Vector2 test;
         test = new Vector2();
-        test.x = Screen.height / 2;
-        test.y = Screen.width / 2;
+        test.x = Screen.width / 2;
+        test.y = Screen.height / 2;
         image.rectTransform.anchoredPosition = test;
     }
     void OnEnable()

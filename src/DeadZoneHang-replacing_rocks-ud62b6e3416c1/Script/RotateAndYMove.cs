@@ -21,6 +21,7 @@ public class RotateAndYMove : MonoBehaviour
             isBack = false;
         }
 
+        float previousTime = time;
         if (isBack)
         {
             time -= Time.deltaTime/ ReduceTimeY;
@@ -31,6 +32,6 @@ public class RotateAndYMove : MonoBehaviour
         }
 
 
-        transform.position = new Vector3(transform.position.x, time, transform.position.z);
+        transform.position += new Vector3(0, time - previousTime, 0);
     }
 }

@@ -11,7 +11,7 @@ public class CollisionRope : MonoBehaviour
         CollisionRope other = collision.transform.GetComponent<CollisionRope>();
         UnityEngine.RigidbodyConstraints test = UnityEngine.RigidbodyConstraints.FreezePositionX | UnityEngine.RigidbodyConstraints.FreezePositionY;
 
-        if (collision.transform.GetComponent<FireBall>() || (other && other.FA.isInFire.CompareTo(other.value) > 0 && other.FA != FA ))
+        if (collision.transform.GetComponent<FireBall>() || (other && (other.FA.isInFire & other.value) != 0 && other.FA != FA ))
         {
             FA.isInFire |= value;                                                            
         }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -90,6 +91,11 @@ public class PlayerScenePosition : MonoBehaviour
         {
             if (c == '_')
             {
+                if (!firstPart)
+                {
+                    info.sceneName += '_' + info.type;
+                    info.type = null;
+                }
                 firstPart = false;
             }
             else if (firstPart)
@@ -251,7 +257,7 @@ public class PlayerScenePosition : MonoBehaviour
 
             info.sceneName += '_';
 
-            writer.WriteLine(info.sceneName + info.type + ' ' + sp.Position.x + ' ' + sp.Position.y + ' ' + sp.Position.z + ' ');
+            writer.WriteLine(info.sceneName + info.type + ' ' + sp.Position.x.ToString(CultureInfo.InvariantCulture) + ' ' + sp.Position.y.ToString(CultureInfo.InvariantCulture) + ' ' + sp.Position.z.ToString(CultureInfo.InvariantCulture) + ' ');
         }
 
         writer.Close();
@@ -261,7 +267,12 @@ public class PlayerScenePosition : MonoBehaviour
     {
         scenePositionList = new List<ScenePosition>();
 
-        StreamReader reader = new StreamReader(Application.dataPath + "/Save/PlayerScenePosition.txt");
+        if (!File.Exists(Application.dataPath + "/Save/PlayerScenePosition.txt"))
+        {
+            return;
+        }
+
+        using StreamReader reader = new StreamReader(Application.dataPath + "/Save/PlayerScenePosition.txt");
 
         string temp = null;
 
@@ -292,7 +303,7 @@ public class PlayerScenePosition : MonoBehaviour
 
         for (int i = 0; i < _line.Length; ++i)
         {
-            if (_line[i] == ' ')
+            if (_line[i] == ' ' && (countWord > 0 || _line.Substring(i + 1).Split(' ').Length <= 4))
             {
                 switch (countWord)
                 {
@@ -300,13 +311,13 @@ public class PlayerScenePosition : MonoBehaviour
                         sp.SceneName = temp;
                         break;
                     case 1:
-                        x = float.Parse(temp);
+                        x = float.Parse(temp, CultureInfo.InvariantCulture);
                         break;
                     case 2:
-                        y = float.Parse(temp);
+                        y = float.Parse(temp, CultureInfo.InvariantCulture);
                         break;
                     case 3:
-                        z = float.Parse(temp);
+                        z = float.Parse(temp, CultureInfo.InvariantCulture);
                         break;
                 }
 

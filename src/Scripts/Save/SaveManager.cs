@@ -67,7 +67,7 @@ public static class SaveManager
         {
             foreach (KeyValuePair<ISaveable, SaveableData> _saveData in saveables)
             {
-                if (_saveData.Key != null)
+                if (_saveData.Key as Object != null)
                 {
                     if (_saveData.Key.AutoSave && _saveData.Value != null)
                     {

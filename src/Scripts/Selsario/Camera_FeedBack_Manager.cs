@@ -82,7 +82,7 @@ public class Camera_FeedBack_Manager : MonoBehaviour
             Debug.LogError("Reference Cheststones8");
         }
 
-        if (Coupole.IsFinnish)
+        if (Coupole.IsFinnish && (oneTimeS3 || timerS3 > 0f))
         {
 
             timerS3 += Time.deltaTime;
@@ -126,7 +126,7 @@ public class Camera_FeedBack_Manager : MonoBehaviour
 
         }
 
-        if (SinkChain.IsFinnish)
+        if (SinkChain.IsFinnish && (oneTimeS4 || timerS4 > 0f))
         {
             timerS4 += Time.deltaTime;
 
@@ -153,7 +153,7 @@ public class Camera_FeedBack_Manager : MonoBehaviour
                 
             }
 
-            if (timerS4 > 5f)
+            if (timerS4 > 3f)
             {
                 timerS4 = 0f;
                 IsDoorOpen = true;
@@ -162,7 +162,7 @@ public class Camera_FeedBack_Manager : MonoBehaviour
 
         }
 
-        if (Key.GetComponent<GiveKey>().isTake)
+        if (Key.GetComponent<GiveKey>().isTake && (oneTimeS7 || timerS7 > 0f))
         {
             timerS7 += Time.deltaTime;
 
@@ -251,8 +251,10 @@ public class Camera_FeedBack_Manager : MonoBehaviour
                 oneTimeS1011 = false;
             }
         }
-        else if (EnigmaLever.Instance.IsFinnish == false)
+        else if (EnigmaLever.Instance.IsFinnish == false && timerS8 > 0f)
         {
+            timerS8 = 0f;
+
             virtualCameraS8.gameObject.SetActive(false);
 
             virtualCameraS10.gameObject.SetActive(false);
@@ -264,7 +266,7 @@ public class Camera_FeedBack_Manager : MonoBehaviour
             PlayerManager.Instance.Unblock();
         }
 
-        if (KeyBunch.Instance.HaveKeyWithCount("KeyBoss", 3))
+        if (KeyBunch.Instance.HaveKeyWithCount("KeyBoss", 3) && (oneTimeS9 || timerS9 > 0f))
         {
             timerS9 += Time.deltaTime;
 
@@ -292,7 +294,7 @@ public class Camera_FeedBack_Manager : MonoBehaviour
             }
         }
 
-        if (Boss.GetComponent<EnemyData>().healthPoint <= 0)
+        if (Boss.GetComponent<EnemyData>().healthPoint <= 0 && (oneTimeS12 || timerS12 > 0f))
         {
             timerS12 += Time.deltaTime;
 

@@ -26,7 +26,7 @@ public class ennemySightOfView : MonoBehaviour
             // Create a vector from the enemy to the player and store the angle between it and forward.
             Vector3 dirToTarget = other.gameObject.transform.position - transform.position;
             float PositionYVal = dirToTarget.y;
-            dirToTarget.y = 1;
+            dirToTarget.y = 0;
             float angle = Vector3.Angle(dirToTarget, transform.forward);
 
             // If the angle between forward and where the player is, is less than half the angle of view and the player is within trigger

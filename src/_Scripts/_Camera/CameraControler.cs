@@ -150,6 +150,7 @@ public class CameraControler : MonoBehaviour
     #region PUBLICS
     public void SetAddingPositionOffset(Vector3 _addingPositionOffset)
     {
+        lastAddingPositionOffset = currentAddingPositionOffset;
         addingPositionOffset = _addingPositionOffset;
         addingPositionTimer = 0;
     }
@@ -164,7 +165,7 @@ public class CameraControler : MonoBehaviour
         Gizmos.color = Color.blue;
         Gizmos.DrawLine(transform.position - transform.forward * collisionFShift, transform.position + transform.forward * collisionFRayLength);
         Gizmos.DrawLine(transform.position - transform.right * collisionHRayLength / 2, transform.position + transform.right * collisionHRayLength / 2);
-        Gizmos.DrawLine(transform.position - transform.up * collisionHRayLength / 2, transform.position + transform.up * collisionHRayLength / 2);
+        Gizmos.DrawLine(transform.position - transform.up * collisionVRayLength / 2, transform.position + transform.up * collisionVRayLength / 2);
     }
     #endregion
     #endregion

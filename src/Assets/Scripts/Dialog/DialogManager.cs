@@ -98,6 +98,7 @@ public class DialogManager : MonoBehaviour
         {
             Destroy(UIanswers.GetChild(i).gameObject);
         }
+        UIanswers.DetachChildren();
         if (currentConv != null && currentConv.phrases.Count > currentLine)
         {
 
@@ -155,12 +156,14 @@ public class DialogManager : MonoBehaviour
                             else
                             {
                                 Destroy(temp.gameObject);
+                                temp.SetParent(null);
                             }
                         }
                     }
                     else
                     {
                         Destroy(temp.gameObject);
+                        temp.SetParent(null);
                     }
 
                 }

@@ -160,7 +160,7 @@ public class Inventory : MonoBehaviour, ISaveable
 
     private float InventoryWeight
     {
-        get { return m_inventoryWeight; }
+        get { return CountWeight(); }
     }
 
     public float Money
@@ -215,7 +215,7 @@ public class Inventory : MonoBehaviour, ISaveable
     /// </summary>
     public bool InventoryFull()
     {
-            return InventoryWeight < m_WeightMax;
+            return InventoryWeight >= m_WeightMax;
         
     }
 
@@ -353,10 +353,12 @@ public class Inventory : MonoBehaviour, ISaveable
     {    
         foreach (Item item in m_items)
         {
-
-            GameObject itemObj = GameObject.Instantiate(ItemManager.Instance.ItemObject, transform.position + _localShiftPosition, Quaternion.identity);
-            itemObj.GetComponent<ItemObject>().data = item.data;
-            itemObj.GetComponent<Rigidbody>().velocity = _forceExplosion;
+            for (int i = 0; i < item.quantity; i++)
+            {
+                GameObject itemObj = GameObject.Instantiate(ItemManager.Instance.ItemObject, transform.position + _localShiftPosition, Quaternion.identity);
+                itemObj.GetComponent<ItemObject>().data = item.data;
+                itemObj.GetComponent<Rigidbody>().velocity = _forceExplosion;
+            }
         }
         m_items.Clear();          
     }
@@ -376,7 +378,7 @@ public class Inventory : MonoBehaviour, ISaveable
             return;
         }
 
-        GameObject itemObj = GameObject.Instantiate(ItemManager.Instance.ItemObject, transform.position, transform.rotation);
+        GameObject itemObj = GameObject.Instantiate(ItemManager.Instance.ItemObject, transform.position + _localShiftPosition, transform.rotation);
         itemObj.GetComponent<ItemObject>().data = m_items[_id].data;
         itemObj.GetComponent<Rigidbody>().velocity = _forceExplosion;
 

@@ -51,6 +51,10 @@ public class PlayerFightControler : MonoBehaviour
         set
         {
             weapon = value;
+            if (animator != null)
+            {
+                animator.SetFloat("attackSpeed", weapon.AttackSpeed);
+            }
             attackerControler.damage = weapon.NormalDamage;
             weaponObject.GetComponent<MeshFilter>().mesh = weapon.itemData.mesh;
             weaponObject.GetComponent<MeshRenderer>().materials = weapon.itemData.materials;
@@ -63,6 +67,10 @@ public class PlayerFightControler : MonoBehaviour
         set
         {
             shield = value;
+            if (animator != null)
+            {
+                animator.SetFloat("shieldSpeed", shield.Speed);
+            }
             protectorControler.protection = shield.Protection;
             shieldObject.GetComponent<MeshFilter>().mesh = shield.itemData.mesh;
             shieldObject.GetComponent<MeshRenderer>().materials = shield.itemData.materials;

@@ -11,7 +11,7 @@ public class PlayerInteraction : MonoBehaviour
 
     private void Update()
     {
-        if (Input.GetButtonDown("Interact") && !GUIManager.instance.CheckPaused())
+        if (Input.GetButtonDown("Interact") && (GUIManager.instance == null || !GUIManager.instance.CheckPaused()))
         {
             foreach(Collider collider in FindInteractObject())
             {

@@ -34,6 +34,7 @@ public class MegaJump : MonoBehaviour, ISkill
 
     void ISkill.Activate()
     {
+        SkillManager.Instance.isCircleTemporaryDiabled = false;
     }
 
     void ISkill.Deactivate()
@@ -61,7 +62,7 @@ public class MegaJump : MonoBehaviour, ISkill
         else if((Input.GetButton("MegaJump") && !isGrounded && willJump) || (willJump && Input.GetButtonUp("MegaJump")))
         {
             willJump = false;
-            rb.velocity = new Vector3(0, jumpSpeed * jumpCharge, 0);
+            rb.velocity = new Vector3(rb.velocity.x, jumpSpeed * jumpCharge, rb.velocity.z);
             rb.velocity = new Vector3(rb.velocity.x * horizontalSlowingRate, rb.velocity.y, rb.velocity.z * horizontalSlowingRate);
             jumpCharge = 1f;
         }

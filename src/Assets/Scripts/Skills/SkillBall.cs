@@ -31,7 +31,7 @@ public class SkillBall : MonoBehaviour, ISkill
 
     void ISkill.Activate()
     {
-        if(PlayerManager.Instance.GetComponent<PlayerInfo>().Mana >= 10)
+        if(PlayerManager.Instance.GetComponent<PlayerInfo>().Mana >= 2)
         {
             PlayerManager.Instance.GetComponent<PlayerInfo>().Mana = PlayerManager.Instance.GetComponent<PlayerInfo>().Mana - 2;
             Vector3 pos = PlayerManager.Instance.transform.position + Vector3.up * 2f;

@@ -64,6 +64,7 @@ public class SkillBinocular : MonoBehaviour, ISkill
         isActive = true;
         BinocularFilter.SetActive(true);
         zoomedValue = 30f;
+        saveFov = firstPersonCamera.m_Lens.FieldOfView;
         firstPersonCamera.gameObject.SetActive(true);
     }
 
@@ -75,6 +76,7 @@ public class SkillBinocular : MonoBehaviour, ISkill
         PlayerManager.Instance.MoveControler.Move();
         firstPersonCamera.gameObject.SetActive(false);
         fovModifyingValue = 0f;
+        firstPersonCamera.m_Lens.FieldOfView = saveFov;
         BinocularFilter.SetActive(false);
         isActive = false;
         GUIManager.instance.IsBlocked = false;
@@ -93,6 +95,7 @@ public class SkillBinocular : MonoBehaviour, ISkill
             {
                 newFOV = 1f;
             }
+            firstPersonCamera.m_Lens.FieldOfView = newFOV;
 
             zoomedValue = zoomedValue + Input.GetAxis("Vertical") * zoomingSpeed;
 

@@ -65,7 +65,7 @@ public class SkillExplosiveBreath : MonoBehaviour, ISkill
             foreach (var particle in particles)
             {
                 var newMain = particle.GetComponent<ParticleSystem>().main;
-                newMain.startRotationY = player.rotation.eulerAngles.y;
+                newMain.startRotationY = player.rotation.eulerAngles.y * Mathf.Deg2Rad;
             }
 
 

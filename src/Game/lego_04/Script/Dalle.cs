@@ -32,7 +32,7 @@ public class Dalle : MonoBehaviour
         float debug = transform.position.y - tempPos.y;
         if (IsInteractable && debug < 0.4f)
         {
-            transform.position += new Vector3(0, 0.15f, 0);
+            transform.position = tempPos;
             
         }
         

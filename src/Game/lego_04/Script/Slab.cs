@@ -31,7 +31,7 @@ public class Slab : MonoBehaviour
         float debug = transform.position.y - tempPos.y;
         if (interractable && debug < 0.4f)
         {
-            transform.position += new Vector3(0, 0.15f, 0);
+            transform.position = tempPos;
 
         }
 

@@ -124,6 +124,7 @@ public class UIItemListSorter : MonoBehaviour {
         {
             Destroy(contain.GetChild(i).gameObject);
         }
+        textBoxList.Clear();
     }
     /// <summary>
     /// largue un objet

@@ -77,7 +77,7 @@ public class QuestsBookUI : MonoBehaviour
             Destroy(QuestList.GetChild(i).gameObject);
         }
         Details.GetChild(0).GetComponent<Text>().text = string.Empty;
-        Details.GetChild(1).GetComponent<Text>().text = "No quests available";
+        Details.GetChild(1).GetComponent<Text>().text = LocalizationManager.getString("NoQuestAvailable");
     }
 
     private void SetupQuestList()

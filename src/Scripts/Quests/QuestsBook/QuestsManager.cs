@@ -69,7 +69,7 @@ public class QuestsManager : MonoBehaviour, ISaveable
             //recherche a partir du nom pour reactiver le lien entre la quete et les evenements d'objectifs
             foreach (QuestInfo questInfo in Quests)
             {
-                if (questInfo.nom.Contains(q.nom))
+                if (questInfo.nom.ToString() == q.nom.ToString())
                 {
                     q = questInfo;
                     Quest quest = new Quest(q);
@@ -97,6 +97,10 @@ public class QuestsManager : MonoBehaviour, ISaveable
 
     public void EndQuest(QuestInfo info)
     {
+        if (System.Array.Find(Quests, qi => qi.nom == info.nom) == null)
+        {
+            return;
+        }
         QuestInfo[] results = new QuestInfo[Quests.Length - 1];
         bool shift = false;
         for (int i = 0; i < Quests.Length - 1; i++)

@@ -18,9 +18,9 @@ public class Lever : MonoBehaviour, IInteractable, ISaveable
 
     private void Start()
     {
+        anim = GetComponent<Animator>();
         for (int i = Door.Count, j = 0; j < i; j++)
         {
-            anim = GetComponent<Animator>();
             isActivate = false;
             Door[j].SetBool("Open", false);
         }

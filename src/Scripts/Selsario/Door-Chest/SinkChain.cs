@@ -174,7 +174,7 @@ public class SinkChain : MonoBehaviour, IInteractable, ISaveable
             }
         }
 
-        if (offset_BackChain >= 20f)
+        if (offset_BackChain >= 20f && !IsFinnish)
         {
             audioSource_Time.Play();
             audioSource_Time.loop = true;

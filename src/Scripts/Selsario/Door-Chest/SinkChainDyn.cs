@@ -73,8 +73,6 @@ public class SinkChainDyn : MonoBehaviour, IInteractable
         {
             float t = Time.deltaTime;
 
-            currentBack -= t;
-
             if(currentBack - t > 0)
             {
                 transform.position += new Vector3(0f, 0f, -1f) * t;
@@ -86,6 +84,7 @@ public class SinkChainDyn : MonoBehaviour, IInteractable
                 timeDeb = 0f;
                 currentBack = 0f;
                 transform.position = saveStartingTransform;
+                ChainEnd.transform.position = saveStartingTransformEndChain;
                 isRewinding = false;
             }
         }

@@ -22,12 +22,12 @@ public class DoorBossWithTrigger : MonoBehaviour
     void Update()
     {
 
-        if (boss.gameObject.activeSelf == false)
+        if (boss.gameObject.activeSelf == false && !anim.GetBool("Open"))
         {
             anim.SetBool("Open", true);
             audioSource_DoorBossOpen.Play();
         }
-        if (triggerIsUsed == false)
+        if (triggerIsUsed == false && !anim.GetBool("Open"))
         {
             audioSource_DoorBossOpen.Play();
             anim.SetBool("Open", true);

@@ -82,6 +82,7 @@ public class Fontaine : MonoBehaviour, IInteractable, ISaveable
         {
             Timer = 0;
             mat.SetFloat("_Timer", 0);
+            this.ParticleFountain.SetActive(true);
         }
     }
 

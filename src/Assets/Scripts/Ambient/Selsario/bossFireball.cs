@@ -25,7 +25,7 @@ public class bossFireball : MonoBehaviour
 
         if (transform.position.y <= arrivee.y)
         {
-            transform.position = new Vector3(transform.position.x,transform.position.y,transform.position.z);
+            transform.position = new Vector3(transform.position.x,arrivee.y,transform.position.z);
             step1 = true;
         }
 

@@ -54,6 +54,10 @@ public class State : ScriptableObject
             {
                 controller.TransitionToState(transitions[i].trueState);
             }
+            else if (transitions[i].falseState != null)
+            {
+                controller.TransitionToState(transitions[i].falseState);
+            }
         }
     }
 }

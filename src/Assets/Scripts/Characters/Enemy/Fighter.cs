@@ -114,7 +114,7 @@ public class Fighter : Enemy, IDamageable
             if (stateController.navMeshAgent != null && stateController.anim != null)
             {
                 //l'animation chois le bon idle et le bon run
-                stateController.anim.SetFloat("speed", stateController.navMeshAgent.steeringTarget.magnitude);
+                stateController.anim.SetFloat("speed", stateController.navMeshAgent.velocity.magnitude);
             }
         }
     }
@@ -235,8 +235,10 @@ public class Fighter : Enemy, IDamageable
         Weapon.SetActive(false);
         Ball.SetActive(false);
 
-        Weapon.transform.position = Vector3.zero;
-        Ball.transform.position = Vector3.zero;
+        Weapon.transform.localPosition = Vector3.zero;
+        Ball.transform.localPosition = Vector3.zero;
+        Destroy(Weapon.GetComponent<Rigidbody>());
+        Destroy(Ball.GetComponent<Rigidbody>());
 
         stunFeedBack.SetActive(true);
 

@@ -262,11 +262,11 @@ public class SkillFireball : MonoBehaviour, ISkill
     {
         if (SkillManager.Instance.FireballLock == false)
             return;
-        if (isOnCooldown == false && PlayerManager.Instance.GetComponent<PlayerInfo>().Mana >= 10)
+        if (isOnCooldown == false && PlayerManager.Instance.GetComponent<PlayerInfo>().Mana >= manaCost)
         {
             isActive = true;
         }
-        else if(PlayerManager.Instance.GetComponent<PlayerInfo>().Mana < 10)
+        else if(PlayerManager.Instance.GetComponent<PlayerInfo>().Mana < manaCost)
         {
             SkillManager.Instance.isCircleTemporaryDiabled = false;
         }

@@ -73,7 +73,7 @@ public class ItemData : ScriptableObject
 
     public bool IsSellable()
     {
-        return (m_itemType == ItemType.QUEST && !(m_itemPrice > 0));
+        return (m_itemType != ItemType.QUEST && m_itemPrice > 0);
     }
     public bool IsQuestItem()
     {

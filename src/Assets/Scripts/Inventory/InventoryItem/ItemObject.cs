@@ -12,7 +12,7 @@ public class ItemObject : MonoBehaviour, IInteractable
     [SerializeField]
     float maxLifeTime;
 
-    bool isDirty = false;
+    bool isDirty = true;
 
     void Update()
     {

@@ -95,7 +95,7 @@ public class LocalisedString
     }
     public static implicit operator LocalisedString(UnityEngine.Object v)
     {
-        return (LocalisedString)v;
+        return new LocalisedString(v.name);
     }
 
     public int CompareTo(LocalisedString str)

@@ -84,7 +84,7 @@ public class Archer : Enemy, IDamageable
         }
         if (!float.IsNaN(velocity.x) && !float.IsNaN(velocity.y) && !float.IsNaN(velocity.z))
         { 
-            GameObject proj = Instantiate(arrow, ArrowStartPos.position, new Quaternion(velocity.x, velocity.y, velocity.z, 1));
+            GameObject proj = Instantiate(arrow, ArrowStartPos.position, Quaternion.LookRotation(velocity));
 
             proj.AddComponent<Arrow>();
             AttackerControler cntrl = proj.AddComponent<AttackerControler>();
@@ -223,8 +223,9 @@ public class Archer : Enemy, IDamageable
         Activate.SetActive(false);
         Weapon.SetActive(false);
         Ball.SetActive(false);
-        Weapon.transform.position = Vector3.zero;
-        Ball.transform.position = Vector3.zero;
+        Weapon.transform.localPosition = Vector3.zero;
+        Ball.transform.localPosition = Vector3.zero;
+        Destroy(Ball.GetComponent<Rigidbody>());
 
         stunFeedBack.SetActive(true);
 

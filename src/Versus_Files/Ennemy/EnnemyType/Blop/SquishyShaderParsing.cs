@@ -20,6 +20,11 @@ public class SquishyShaderParsing : MonoBehaviour
         mat = GetComponent<Renderer>().material;
     }
 
+    private void OnDestroy()
+    {
+        Destroy(mat);
+    }
+
     private void Update()
     {
         if (hitTimer > 0f)

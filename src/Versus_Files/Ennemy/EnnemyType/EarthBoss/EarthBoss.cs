@@ -38,6 +38,7 @@ public class EarthBoss : Enemy, IDamageable
     bool isMoving = false;
     bool EndOfChargeRdy = false;
     bool asSeenBefore = false;
+    Coroutine rotationAttack;
 
     [SerializeField]
     ParticleSystem particle;
@@ -106,7 +107,7 @@ public class EarthBoss : Enemy, IDamageable
         if (!isDead)
         {
             matBoss.SetFloat("_Fissure_Power", 1f - ((float)stateController.ennemyData.healthPoint / (float)stateController.ennemyData.maxHealthPoint));
-            if (isMoving == true && stateController.navMeshAgent.isStopped == false)
+            if (isMoving == true && stateController.navMeshAgent.enabled && stateController.navMeshAgent.isStopped == false)
             {
                 if (stateController.navMeshAgent.remainingDistance < 1f)
                 {
@@ -183,7 +184,10 @@ public class EarthBoss : Enemy, IDamageable
 
                     stateController.anim.SetBool("Walk", false);
                     stateController.anim.SetBool("Attack", true);
-                    StartCoroutine(RotationAttack());
+                    if (rotationAttack == null)
+                    {
+                        rotationAttack = StartCoroutine(RotationAttack());
+                    }
                 }
                 else
                 {
@@ -241,6 +245,7 @@ public class EarthBoss : Enemy, IDamageable
 
 
                     StopAllCoroutines();
+                    rotationAttack = null;
                     if (stateController.rb != null)
                         stateController.rb.constraints = RigidbodyConstraints.FreezePosition;
 
@@ -418,6 +423,7 @@ public class EarthBoss : Enemy, IDamageable
         base.Reset();
 
         timerDeath = 0.0f;
+        asSeenBefore = false;
         matBoss.SetFloat("_Fade",timerDeath );
         matBoss.SetColor("_Color_Emissive", eyesNeutral);
         stateController.view.isPlayerInSight = false;

@@ -8,6 +8,10 @@ public class Miniboss : MonoBehaviour
 
     private void OnDisable()
     {
+        if (!GetComponent<Enemy>().isDead)
+        {
+            return;
+        }
         GameObject a = Instantiate(Key3, new Vector3(this.transform.position.x, this.transform.position.y + 1, this.transform.position.z), Quaternion.identity);
         a.name = "KeyBoss_Head";
     }

@@ -28,6 +28,7 @@ public class AsyncLerp
 
     public void StartLerp(MonoBehaviour _m, float _from, float _to, float _duration)
     {
+        StopLerp(_m);
         running = true;
         coroutine = _m.StartCoroutine(LerpCoroutine(_from, _to, _duration));
     }

@@ -28,6 +28,7 @@ public class AsyncVector3Lerp
 
     public void StartLerp(MonoBehaviour _m, Vector3 _from, Vector3 _to, float _duration)
     {
+        StopLerp(_m);
         running = true;
         coroutine = _m.StartCoroutine(LerpCoroutine(_from, _to, _duration));
     }

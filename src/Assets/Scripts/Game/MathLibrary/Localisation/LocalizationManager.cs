@@ -37,7 +37,7 @@ public class LocalizationManager : MonoBehaviour
     {
         if (strings.ContainsKey(_key))
         {
-            return strings[_key][currentLanguage];
+            return getStringFromLangue(currentLanguage, _key);
         }
         else
         {

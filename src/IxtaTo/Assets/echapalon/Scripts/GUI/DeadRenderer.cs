@@ -53,7 +53,10 @@ public class DeadRenderer : MonoBehaviour {
         FXMaterial.SetFloat("_Fade_Damage", 0);
         FXMaterial.SetFloat("_Fade_Death", 0);
 
-        Hiding_UI = GUIManager.instance.GetComponent<CanvasGroup>();
+        if (GUIManager.instance != null)
+        {
+            Hiding_UI = GUIManager.instance.GetComponent<CanvasGroup>();
+        }
         if (Hiding_UI != null)
         {
             Hiding_UI.alpha = 1;

@@ -284,7 +284,7 @@ public class GUIManager : MonoBehaviour
         RectTransform parentRT = parent; //stock componant RectTransform du parent
         ScrollRect scrollRect = parentRT.GetComponentInParent<ScrollRect>(); //stock le scrollRect
 
-        if (parentRT.childCount > 0)
+        if (parentRT.childCount > 1)
         {
             float offsetTop = parentRT.GetComponent<RectTransform>().position.y - parentRT.GetChild(0).GetComponent<RectTransform>().anchoredPosition.y; //Difference entre posiion top du parent et position du premier objet
             float offsetBot = parentRT.GetComponent<RectTransform>().position.y - parentRT.GetChild(parentRT.childCount - 1).GetComponent<RectTransform>().anchoredPosition.y; //Difference entre position bot et dernier objet

@@ -68,6 +68,8 @@ public class InteractFeedback : MonoBehaviour
                         infoText.text += LocalizationManager.getString("Take");
                         infoText.text += "  ";
                         infoText.text += ParseName(col.name);
+                        isActive = true;
+                        break;
                     }
 
                     if (pnj != null)
@@ -84,6 +86,8 @@ public class InteractFeedback : MonoBehaviour
                         infoText.text += LocalizationManager.getString("Pull");
                         infoText.text += "  ";
                         infoText.text += LocalizationManager.getString(ParseName(col.name));
+                        isActive = true;
+                        break;
                     }
                     else if (chest == null || (chest != null && !chest.IsUsed))
                     {

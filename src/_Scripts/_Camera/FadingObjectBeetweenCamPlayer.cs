@@ -111,6 +111,7 @@ public class FadingObjectBeetweenCamPlayer : MonoBehaviour
                 else
                 {
                     O.info.renderer.material = O.info.originMat;
+                    Destroy(O.info.alphaMat);
                     TempToRemove.Add(O);
                 }
             }
