@@ -107,6 +107,17 @@ namespace Tests
         }
 
         [Fact]
+        public void PhraseWhoseQuestAnswersAreAllGoneStillOffersAnExit()
+        {
+            ToVillage("goto Elder", "press Interact", "seconds 3", "click I will bring you three", "seconds 3");
+            Phrase phrase = new Phrase();
+            phrase.phrases.Add("Back already?");
+            phrase.answers.Add(new Answer { text = "I will bring you three", result = new Phrase(), questID = 0 });
+            DialogManager.instance.setPhrase(phrase);
+            Assert.Contains("Elder: Back already?\n  answers: Exit", Play("seconds 2"));
+        }
+
+        [Fact]
         public void WaitingObjectivesCountOnlyOnceUnlockedAndTheQuestDoorOpensWithTheQuest()
         {
             ToVillage("goto PyramidDoor", "press Interact");

@@ -36,12 +36,27 @@ namespace Tests
             Play("seconds 2");
             Assert.Equal("Patrol", StateOf("Guardian"));
             Assert.NotEqual(x, guardian.transform.position.x);
+            // Son animation suit la vitesse de sa marche
+            Assert.Equal(2f, guardian.GetComponent<Animator>().GetFloat("speed"), 1);
 
             Play("goto Guardian", "seconds 2");
             Assert.Equal("Attack", StateOf("Guardian"));
             Assert.True(Health < 100);
 
             Play("goto CheckPoint", "seconds 3");
+            Assert.Equal("Patrol", StateOf("Guardian"));
+        }
+
+        [Fact]
+        public void TransitionWhoseDecisionFailsGoesToItsFalseState()
+        {
+            ToVillage();
+            StateController guardian = GameObject.Find("Guardian").GetComponent<StateController>();
+            State waiting = ScriptableObject.CreateInstance<State>();
+            waiting.actions = new ActionAI[0];
+            waiting.transitions = new[] { new Transition { decision = ScriptableObject.CreateInstance<DyingDecision>(), falseState = Scenes.Assets.Patrol } };
+            guardian.currentState = waiting;
+            Play("frames 1");
             Assert.Equal("Patrol", StateOf("Guardian"));
         }
 
@@ -66,6 +81,24 @@ namespace Tests
             Assert.Contains(Object.FindObjectsOfType<ItemObject>(), i => i.data.name == "Potion" && i.transform.position.z > 10f);
             Play("seconds 3");
             Assert.Null(GameObject.Find("Guardian"));
+        }
+
+        [Fact]
+        public void EnemyLoadedAfterItsDeathDropsItsWeaponWhereItDiesAgain()
+        {
+            ToVillage("press Save", "goto Guardian");
+            EnemyData guardian = GameObject.Find("Guardian").GetComponent<EnemyData>();
+            guardian.healthPoint = 1;
+            Play("press Attack", "frames 20", "seconds 3.5", "press Load");
+            Transform weapon = guardian.transform.Find("DroppedWeapon");
+            Assert.True(guardian.gameObject.activeSelf);
+            Assert.Equal(Vector3.zero, weapon.localPosition);
+
+            guardian.healthPoint = 1;
+            Play("goto Guardian", "press Attack", "frames 20");
+            Assert.Equal("Dead", StateOf("Guardian"));
+            Assert.True(Vector3.Distance(weapon.position, guardian.transform.position) < 2f);
+            Assert.Single(weapon.GetComponents<Rigidbody>());
         }
 
         [Fact]
@@ -136,10 +169,27 @@ namespace Tests
         [Fact]
         public void EarthBossChargeHurtsAndTheWallStunsIt()
         {
-            ToVillage("goto ToPyramid", "seconds 4", "goto bossEarth", "axis Vertical -1", "seconds 1", "axis Vertical 0", "seconds 7");
+            ToVillage("goto ToPyramid", "seconds 4", "goto bossEarth", "axis Vertical -1", "seconds 1", "axis Vertical 0");
+            // Sa bouche tourne en chargeant, d'un pas à la fois
+            Rigidbody boss = GameObject.Find("bossEarth").GetComponent<Rigidbody>();
+            Assert.True(Until(() => boss.velocity.magnitude > 20f, 7f));
+            Transform mouth = boss.transform.Find("JointMouth");
+            Quaternion before = mouth.rotation;
+            Play("frames 1");
+            Assert.True(Vector3.Angle(before * Vector3.forward, mouth.forward) < 1f);
+
+            Assert.True(Until(() => StateOf("bossEarth") == "Stunned", 6f));
             Assert.Equal(70, Health);
-            Assert.Equal("Stunned", StateOf("bossEarth"));
             Assert.True(GameObject.Find("bossEarth").transform.position.z < 22f);
+        }
+
+        [Fact]
+        public void EarthBossShowsItsBarAgainAfterALoadThatBringsItBack()
+        {
+            Assert.Contains("boss: Golem 100%", ToVillage("goto ToPyramid", "seconds 4", "press Save", "goto bossEarth", "seconds 1"));
+            GameObject.Find("bossEarth").GetComponent<EnemyData>().healthPoint = 0;
+            Assert.DoesNotContain("boss:", Play("seconds 4"));
+            Assert.Contains("boss: Golem 100%", Play("press Load", "frames 1", "goto bossEarth", "seconds 1"));
         }
 
         [Fact]

@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.IO;
 using Example;
 using UnityEngine;
 using UnityEngine.Audio;
@@ -125,6 +127,36 @@ namespace Tests
             Play("goto Guardian");
             PlayerScenePosition.Instance.Respawn();
             Assert.Equal(fountain, PlayerManager.Instance.transform.position);
+        }
+
+        [Fact]
+        public void ScenePositionsKeepTheirNumbersWhateverTheCultureAndStartEmptyWithoutTheirFile()
+        {
+            ToVillage();
+            string file = Application.dataPath + "/Save/PlayerScenePosition.txt";
+            string saved = File.ReadAllText(file);
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+                PlayerManager.Instance.transform.position = new Vector3(1.5f, 0f, -2.25f);
+                PlayerScenePosition.Instance.SetRespawnPosition();
+                PlayerScenePosition.Instance.SaveData();
+                CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+                PlayerScenePosition.Instance.LoadData();
+                Play("goto Guardian");
+                PlayerScenePosition.Instance.Respawn();
+                Assert.Equal(new Vector3(1.5f, 0f, -2.25f), PlayerManager.Instance.transform.position);
+
+                File.Delete(file);
+                PlayerScenePosition.Instance.LoadData();
+                Assert.Equal(0, PlayerScenePosition.Instance.ElementQuantity);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+                File.WriteAllText(file, saved);
+            }
         }
 
         [Fact]

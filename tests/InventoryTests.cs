@@ -1,3 +1,4 @@
+using Example;
 using UnityEngine;
 using Xunit;
 
@@ -30,6 +31,22 @@ namespace Tests
             Assert.Equal("Potion", GameObject.Find("ItemObject(Clone)").GetComponent<ItemObject>().data.name);
             Play("press Menu", "seconds 61");
             Assert.Null(GameObject.Find("ItemObject(Clone)"));
+
+            // La liste vidée pendant qu'elle est ouverte se rouvre vide
+            Play("press Menu", "frames 2");
+            Bag.DropAllItemOnGround(Vector3.up, Vector3.zero);
+            Bag.DisplayIsDirty = true;
+            Assert.Contains("open: INVENTORY\n  items: \n", Play("frames 2", "press Menu", "press Menu", "frames 2"));
+        }
+
+        [Fact]
+        public void ItemPlacedInTheSceneWaitsItsLifeTime()
+        {
+            ToVillage();
+            ItemObject placed = EngineHost.Build(() => Build.Add<ItemObject>(new GameObject("Placed", typeof(MeshFilter), typeof(MeshCollider)),
+                ("m_data", Scenes.Assets.Get("Potion")), ("maxLifeTime", 60f)));
+            Play("frames 2");
+            Assert.True(placed != null);
         }
 
         [Fact]
@@ -46,6 +63,7 @@ namespace Tests
             Assert.True(Bag.getItemByName("Sabre").Equiped);
             Assert.False(Bag.getItemByName("Khopesh").Equiped);
             Assert.Equal(15, PlayerManager.Instance.GetComponentInChildren<AttackerControler>().damage);
+            Assert.Equal(1.2f, PlayerManager.Instance.Animator.GetFloat("attackSpeed"));
             Assert.True(Bag.SubItem("Khopesh", 1));
         }
 
@@ -53,7 +71,12 @@ namespace Tests
         public void SortsOrderByPriceQuantityAndName()
         {
             ToVillage();
+            float rate = Bag.InventoryRate();
             Bag.AddItem("Water", 5);
+            Assert.True(Bag.InventoryRate() > rate);
+            Assert.False(Bag.InventoryFull());
+            Assert.True(Bag.getItemByName("Potion").data.IsSellable());
+            Assert.False(Scenes.Assets.Get("Scarab").IsSellable());
             Bag.SortInventoryByPrice();
             Assert.Equal("Water", Bag[0].Name);
             Bag.SortInventoryByQuantity();

@@ -121,6 +121,11 @@ namespace Tests
             Assert.Equal("", LocalizationManager.getString("MissingKey"));
             LocalizationManager.CurrentLangue = LocalizationManager.Language.Francais;
             Assert.Equal("Oui", LocalizationManager.getString("TestKey"));
+            // Une clé sans la langue choisie ne donne rien ; un objet du moteur donne son nom
+            LocalizationManager.setStringToLangue(LocalizationManager.Language.English, "EnglishOnly", "Only");
+            Assert.Equal("", LocalizationManager.getString("EnglishOnly"));
+            LocalisedString named = new GameObject("Torch");
+            Assert.Equal("Torch", named.ToString());
         }
 
         [Fact]

@@ -99,6 +99,9 @@ namespace Tests
         {
             ToVillage("goto Spell_Breath", "press Interact", "goto Guardian", "press Activate", "seconds 0.5");
             Assert.Equal(40, Info.Mana);
+            // Ses particules partent dans l'axe du joueur, en radians
+            ParticleSystem particles = GameObject.Find("AreaBreathParticles(Clone)").GetComponent<ParticleSystem>();
+            Assert.Equal(PlayerManager.Instance.transform.eulerAngles.y * Mathf.Deg2Rad, particles.main.startRotationY.constant, 3);
             Fighter guardian = GameObject.Find("Guardian").GetComponent<Fighter>();
             Assert.True(guardian.istunned);
             Assert.True(guardian.GetComponent<Rigidbody>().velocity.magnitude > 50f);
@@ -107,13 +110,19 @@ namespace Tests
         [Fact]
         public void BallRollsAndGivesThePlayerBackWhereItStops()
         {
-            ToVillage("axis CameraVertical -1", "frames 5", "axis CameraVertical 0", "press Menu", "press Menu", "press Activate", "frames 2");
+            ToVillage("axis CameraVertical -1", "frames 5", "axis CameraVertical 0", "press Menu", "press Menu");
+            Info.UseMana(45);
+            Play("press Activate", "frames 2");
             Assert.False(PlayerManager.Instance.gameObject.activeSelf);
             GameObject ball = GameObject.Find("BallPlayer(Clone)");
-            Assert.Equal(48, Info.Mana);
+            Assert.Equal(3, Info.Mana);
 
             Play("axis Vertical 1", "seconds 0.5", "axis Vertical 0");
             Assert.True(ball.transform.position.z > -38f);
+            // Freiner ralentit fort dans tous les sens
+            ball.GetComponent<Rigidbody>().velocity = new Vector3(-25f, 0f, 0f);
+            Play("axis Vertical -1", "axis Vertical 0");
+            Assert.True(ball.GetComponent<Rigidbody>().velocity.x > -21f);
             Play("seconds 0.5", "press Jump", "frames 1");
             Assert.True(ball.GetComponent<Rigidbody>().velocity.y > 0f);
             Play("press Activate", "frames 1");
@@ -131,10 +140,13 @@ namespace Tests
             Assert.DoesNotContain("open: INVENTORY", Play("axis Vertical 1", "frames 5", "axis Vertical 0", "press Menu"));
             Cinemachine.CinemachinePOV pov = Skills.GetComponentInChildren<Cinemachine.CinemachinePOV>(true);
             Assert.True(pov.m_HorizontalAxis.m_MaxSpeed < 50f);
+            Cinemachine.CinemachineVirtualCamera view = pov.GetComponent<Cinemachine.CinemachineVirtualCamera>();
+            Assert.True(view.m_Lens.FieldOfView < 40f);
 
             Play("press Cancel", "frames 1");
             Assert.Null(GameObject.Find("BinocularFilter"));
             Assert.Equal(100f, pov.m_HorizontalAxis.m_MaxSpeed);
+            Assert.Equal(40f, view.m_Lens.FieldOfView);
         }
 
         [Fact]

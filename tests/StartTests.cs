@@ -26,5 +26,15 @@ namespace Tests
             Assert.True(GUIManager.instance.IsOpen(INTERFACE.DIALOG));
             Assert.Contains("Stalker: Hey, you! Wait! Have you seen the pyramid?\n  answers: Not yet", Program.Screen());
         }
+
+        [Fact]
+        public void InputsWithoutTheirNumberAreReportedAndTheHostGoesOn()
+        {
+            Scenes.Start();
+            Assert.Equal("frames needs a whole number", Program.Run("frames"));
+            Assert.Equal("seconds needs a number", Program.Run("seconds soon"));
+            Assert.Equal("axis needs a name and a number", Program.Run("axis Horizontal"));
+            Assert.Null(Program.Run("frames 1"));
+        }
     }
 }

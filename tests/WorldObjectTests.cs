@@ -93,8 +93,11 @@ namespace Tests
             Assert.True(Open("FireDoor"));
 
             Assert.True(Open("BossGate"));
+            AudioSource gateSound = GameObject.Find("BossGate").GetComponentInChildren<AudioSource>();
+            Assert.False(gateSound.isPlaying);
             Play("goto BossGate", "frames 2");
             Assert.False(Open("BossGate"));
+            Assert.True(gateSound.isPlaying);
             Assert.False(Open("MonsterDoor"));
             GameObject.Find("Warden").GetComponent<EnemyData>().healthPoint = 0;
             Play("frames 2");
@@ -128,6 +131,14 @@ namespace Tests
             Play("seconds 2");
             Assert.True(Open("ChainDoor"));
 
+            // La séquence finie ne rend plus la main au joueur toutes les cinq secondes, pendant un autre plan
+            Play("seconds 2");
+            GUIManager.instance.canMove = false;
+            PlayerManager.Instance.Block();
+            Play("seconds 6");
+            Assert.False(PlayerCameraControler.Instance.gameObject.activeSelf);
+            GUIManager.instance.canMove = true;
+
             float pulled = chain.offset_BackChain;
             Play("release Interact", "seconds 1");
             Assert.True(chain.offset_BackChain < pulled);
@@ -141,8 +152,11 @@ namespace Tests
             Transform chain = GameObject.Find("ChainDyn").transform;
             Assert.True(chain.position.z > 4.5f);
             Assert.Equal(chain.position.z + 1.75f, PlayerManager.Instance.transform.position.z, 3);
-            Play("release Interact", "seconds 2");
+            Play("release Interact", "seconds 0.5");
+            Assert.True(chain.position.z > 4.2f);
+            Play("seconds 1.5");
             Assert.Equal(4f, chain.position.z, 3);
+            Assert.Equal(new Vector3(26f, 2f, 0f), GameObject.Find("ChainEnd").transform.position);
             Assert.False(PlayerManager.Instance.Rigidbody.isKinematic);
         }
 
@@ -167,6 +181,9 @@ namespace Tests
             Temple();
             Breath("Statue");
             Assert.True(Until(() => GameObject.Find("CoupoleZone").GetComponent<CoupoleTrigger>().IsFinnish, 4f));
+            // Son plan de caméra tient le joueur, même sans l'énigme des leviers finie
+            Play("frames 2");
+            Assert.False(PlayerCameraControler.Instance.gameObject.activeSelf);
             Play("seconds 1.5");
             Assert.True(Open("CoupoleDoor"));
         }
@@ -208,6 +225,12 @@ namespace Tests
             Assert.Null(GameObject.Find("Roof"));
             Play("goto Dalle", "frames 5");
             Assert.True(GameObject.Find("Dalle").transform.position.y < 0.2f);
+            // Les dalles remontent à leur place quand le joueur s'en va
+            Play("goto Slab", "frames 5");
+            Assert.Equal(0.3f, GameObject.Find("Dalle").transform.position.y, 3);
+            Assert.True(GameObject.Find("Slab").transform.position.y < 0.2f);
+            Play("goto Hole", "frames 2");
+            Assert.Equal(0.3f, GameObject.Find("Slab").transform.position.y, 3);
         }
 
         [Fact]

@@ -126,7 +126,7 @@ public class Camera_FeedBack_Manager : MonoBehaviour
 
         }
 
-        if (SinkChain.IsFinnish && (oneTimeS4 || timerS4 > 0f))
+        if (SinkChain.IsFinnish && (IsDoorOpen || timerS4 > 0f))
         {
             timerS4 += Time.deltaTime;
 
@@ -156,10 +156,13 @@ public class Camera_FeedBack_Manager : MonoBehaviour
             if (timerS4 > 3f)
             {
                 timerS4 = 0f;
-                IsDoorOpen = true;
             }
 
 
+        }
+        else if (SinkChain.IsFinnish == false)
+        {
+            IsDoorOpen = true;
         }
 
         if (Key.GetComponent<GiveKey>().isTake && (oneTimeS7 || timerS7 > 0f))

@@ -43,7 +43,6 @@ public class Boss : Enemy, IDamageable
             stateController.rb = gameObject.AddComponent<Rigidbody>();
         }
 
-        stateController.navMeshAgent.isStopped = true;
         stateController.navMeshAgent = null;
 
         stateController.attackContrl.damage = stateController.ennemyData.attack;
