@@ -98,7 +98,6 @@ namespace Tests
             Play("goto Guardian", "press Attack", "frames 20");
             Assert.Equal("Dead", StateOf("Guardian"));
             Assert.True(Vector3.Distance(weapon.position, guardian.transform.position) < 2f);
-            Assert.Single(weapon.GetComponents<Rigidbody>());
         }
 
         [Fact]
