@@ -52,7 +52,7 @@ namespace Example
                     EngineHost.Step(frames);
                     return null;
                 case "seconds":
-                    if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
+                    if (!Number(arg, out float seconds))
                     {
                         return "seconds needs a number";
                     }
@@ -70,14 +70,14 @@ namespace Example
                     break;
                 case "axis":
                     string[] axis = arg.Split(' ');
-                    if (axis.Length < 2 || !float.TryParse(axis[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float axisValue))
+                    if (axis.Length < 2 || !Number(axis[1], out float axisValue))
                     {
                         return "axis needs a name and a number";
                     }
                     Input.SetAxis(axis[0], axisValue);
                     break;
                 case "scroll":
-                    if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float scroll))
+                    if (!Number(arg, out float scroll))
                     {
                         return "scroll needs a number";
                     }
@@ -103,7 +103,7 @@ namespace Example
                     Selectable selectable = UnityEngine.Object.FindObjectsOfType<Selectable>().FirstOrDefault(c => c.isActiveAndEnabled && c.name == control[0]);
                     if (selectable is Slider slider)
                     {
-                        if (!float.TryParse(control[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float sliderValue))
+                        if (!Number(control[1], out float sliderValue))
                         {
                             return "the slider \"" + control[0] + "\" needs a number";
                         }
@@ -137,6 +137,12 @@ namespace Example
             }
             EngineHost.Step();
             return null;
+        }
+
+        // Un nombre tapé, avec le point pour séparateur décimal
+        private static bool Number(string _text, out float _value)
+        {
+            return float.TryParse(_text, NumberStyles.Float, CultureInfo.InvariantCulture, out _value);
         }
 
         // Le bouton visible qui porte ce nom ou ce libellé ; "PARENT/NAME" le cherche sous l'objet PARENT

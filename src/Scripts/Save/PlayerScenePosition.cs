@@ -267,12 +267,13 @@ public class PlayerScenePosition : MonoBehaviour
     {
         scenePositionList = new List<ScenePosition>();
 
-        if (!File.Exists(Application.dataPath + "/Save/PlayerScenePosition.txt"))
+        string path = Application.dataPath + "/Save/PlayerScenePosition.txt";
+        if (!File.Exists(path))
         {
             return;
         }
 
-        using StreamReader reader = new StreamReader(Application.dataPath + "/Save/PlayerScenePosition.txt");
+        using StreamReader reader = new StreamReader(path);
 
         string temp = null;
 
