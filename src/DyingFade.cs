@@ -3,17 +3,17 @@ using UnityEngine;
 public class DyingFade : MonoBehaviour
 {
     private float Timer;
-    private Material[] m;
+    private Material[] materials;
     // Start is called before the first frame update
     void Start()
     {
         if (GetComponent<MeshRenderer>() != null)
         {
-            m = GetComponent<MeshRenderer>().materials;
+            materials = GetComponent<MeshRenderer>().materials;
         }
         else
         {
-            m = GetComponentInChildren<SkinnedMeshRenderer>().materials;
+            materials = GetComponentInChildren<SkinnedMeshRenderer>().materials;
         }
     }
 
@@ -22,7 +22,7 @@ public class DyingFade : MonoBehaviour
     {
         if(Timer < 3)
         {
-            foreach (var item in m)
+            foreach (var item in materials)
             {
                 item.SetFloat("_Fade", Timer * 0.75f);
             }

@@ -13,10 +13,10 @@ public class SoundBoss : MonoBehaviour
 
     private AudioSource audio_eboulement;
 
-    private bool isOk1 = false;
-    private bool isOk2 = false;
-    private bool isOk3 = false;
-    private bool isOk4 = false;
+    private bool isCollapsed1 = false;
+    private bool isCollapsed2 = false;
+    private bool isCollapsed3 = false;
+    private bool isCollapsed4 = false;
 
     // Start is called before the first frame update
     void Start()
@@ -27,28 +27,28 @@ public class SoundBoss : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if(Pilier1.activeSelf == false && isOk1 == false)
+        if(Pilier1.activeSelf == false && isCollapsed1 == false)
         {
             audio_eboulement.Play();
-            isOk1 = true;
+            isCollapsed1 = true;
         }
 
-        if(Pilier2.activeSelf == false && isOk2 == false)
+        if(Pilier2.activeSelf == false && isCollapsed2 == false)
         {
             audio_eboulement.Play();
-            isOk2 = true;
+            isCollapsed2 = true;
         }
 
-        if(Pilier3.activeSelf == false && isOk3 == false)
+        if(Pilier3.activeSelf == false && isCollapsed3 == false)
         {
             audio_eboulement.Play();
-            isOk3 = true;
+            isCollapsed3 = true;
         }
 
-        if(Pilier4.activeSelf == false && isOk4 == false)
+        if(Pilier4.activeSelf == false && isCollapsed4 == false)
         {
             audio_eboulement.Play();
-            isOk4 = true;
+            isCollapsed4 = true;
         }
         
 

@@ -76,9 +76,6 @@ public class BossVolcan : MonoBehaviour
             }
         }
 
-        int rnd = (int)Random.Range(0f, 360f);
-        float distance = Random.Range(flammefireRainRayon + circleInternRayon, circleExternRayon - flammefireRainRayon);
-
         Vector3 PlayerPos = PlayerManager.Instance.transform.position;
         PlayerPos = new Vector3(PlayerPos.x, this.transform.position.y + 15.1f, PlayerPos.z);
 
@@ -95,13 +92,13 @@ public class BossVolcan : MonoBehaviour
             int rnd = (int)Random.Range(0f, 360f);
             float distance = Random.Range(flammefireRainRayon + circleInternRayon, circleExternRayon - flammefireRainRayon);
 
-            float z = Mathf.Cos(rnd) * distance;
-            float x = Mathf.Sin(rnd) * distance;
+            float x = Mathf.Cos(rnd) * distance;
+            float z = Mathf.Sin(rnd) * distance;
 
 
             Vector3 pos = transform.position;
-            pos = new Vector3(pos.x + z, this.transform.position.y + 15.1f, pos.z + x);
-            GameObject fireball = Instantiate(Fireball, pos, Quaternion.identity);
+            pos = new Vector3(pos.x + x, this.transform.position.y + 15.1f, pos.z + z);
+            Instantiate(Fireball, pos, Quaternion.identity);
         }
 
         if (mutated == false)
@@ -112,7 +109,7 @@ public class BossVolcan : MonoBehaviour
 
     void Wave(bool mutated)
     {
-        GameObject go = Instantiate(ShockWaveGo, transform.position, Quaternion.identity);
+        Instantiate(ShockWaveGo, transform.position, Quaternion.identity);
 
         for (int i = 0; i < 6; i++)
         {

@@ -76,9 +76,6 @@ public class Fighter : Enemy, IDamageable
 
                 int dmg = _damageFeedBack.damage - enemydata.defense;
                 enemydata.healthPoint -= (dmg > 0 ? dmg : 0);
-
-                Vector3 pos = transform.position;
-                pos.y += 1;
             }
         }
     }

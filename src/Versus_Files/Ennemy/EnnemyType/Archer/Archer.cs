@@ -76,11 +76,11 @@ public class Archer : Enemy, IDamageable
         Vector3 velocity;
         if (Mathf.Abs(_TargetPos.y - transform.position.y) > 3f)
         {
-            velocity = MathLib.VelocityForArrow(ArrowStartPos.position, TargetPos, 60);
+            velocity = MathLib.VelocityForArrow(ArrowStartPos.position, TargetPos, MathLib.maxArc);
         }
         else
         {
-            velocity = MathLib.VelocityForArrow(ArrowStartPos.position, TargetPos, 30);
+            velocity = MathLib.VelocityForArrow(ArrowStartPos.position, TargetPos, MathLib.archeryArc);
         }
         if (!float.IsNaN(velocity.x) && !float.IsNaN(velocity.y) && !float.IsNaN(velocity.z))
         { 
@@ -141,9 +141,7 @@ public class Archer : Enemy, IDamageable
             Rigidbody rb_temp = rb.GetComponent<Rigidbody>();
             rb_temp.velocity = Random.insideUnitSphere * 6f;
 
-            Material[] _tempMat = rb.GetComponent<MeshRenderer>().materials;
-
-            foreach (Material material in _tempMat)
+            foreach (Material material in rb.GetComponent<MeshRenderer>().materials)
             {
                 material.shader = FadingWithColor;
                 material.SetTexture("_Alpha", FadeTexture);
@@ -155,8 +153,7 @@ public class Archer : Enemy, IDamageable
 
         Weapon.SetActive(true);
 
-        Material[] _tempMaterial = Weapon.GetComponentInChildren<SkinnedMeshRenderer>().materials;
-        foreach (Material material in _tempMaterial)
+        foreach (Material material in Weapon.GetComponentInChildren<SkinnedMeshRenderer>().materials)
         {
             material.shader = FadingWithColor;
             material.SetTexture("_Alpha", FadeTexture);

@@ -115,7 +115,7 @@ public class Blop : Enemy, IDamageable
             stateController.rb.isKinematic = false;
             stateController.navMeshAgent.enabled = false;
 
-            Vector3 dest =   MathLib.VelocityForArrow(transform.position, stateController.chaseTarget.position, 30);
+            Vector3 dest =   MathLib.VelocityForArrow(transform.position, stateController.chaseTarget.position, MathLib.archeryArc);
            
             if (!float.IsNaN(dest.x) && !float.IsNaN(dest.y) && !float.IsNaN(dest.z))
                 stateController.rb.velocity = dest ;

@@ -31,7 +31,7 @@ public class EarthBoss : Enemy, IDamageable
     float timerDeath = 0f;
     float timerRotation = 0f;
     Quaternion QuatRotationInit;
-    Quaternion RotationBase = new Quaternion(0f, 0f,0f,1f);
+    Quaternion RotationBase = Quaternion.identity;
     Quaternion stockedQuat;
     bool isCharging = false;
     bool shouldRotate = false;
@@ -120,7 +120,7 @@ public class EarthBoss : Enemy, IDamageable
     }
     public void Charge(Vector3 _Pos)
     {
-        LineOfSight.gameObject.SetActive(false);
+        LineOfSight.SetActive(false);
         EndOfChargeRdy = true;
 
         Vector3 GoTo = _Pos - this.transform.position;
@@ -241,7 +241,7 @@ public class EarthBoss : Enemy, IDamageable
     {
         if (!isDead)
             {
-                LineOfSight.gameObject.SetActive(true);
+                LineOfSight.SetActive(true);
 
 
                     StopAllCoroutines();

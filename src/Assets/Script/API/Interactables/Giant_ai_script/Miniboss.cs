@@ -12,7 +12,7 @@ public class Miniboss : MonoBehaviour
         {
             return;
         }
-        GameObject a = Instantiate(Key3, new Vector3(this.transform.position.x, this.transform.position.y + 1, this.transform.position.z), Quaternion.identity);
-        a.name = "KeyBoss_Head";
+        GameObject key = Instantiate(Key3, new Vector3(this.transform.position.x, this.transform.position.y + 1, this.transform.position.z), Quaternion.identity);
+        key.name = "KeyBoss_Head";
     }
 }

@@ -27,7 +27,7 @@ public class EnnemyHealthUI : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        lockFeedback.gameObject.SetActive(PlayerManager.Instance.EnemyLocker.LockedEnemy == GetComponentInParent<Enemy>() ? true : false);
+        lockFeedback.gameObject.SetActive(PlayerManager.Instance.EnemyLocker.LockedEnemy == GetComponentInParent<Enemy>());
         canvas.transform.forward = -Camera.main.transform.forward;
         canvas.transform.position = mesh.transform.position + Vector3.up * UpFollowDist;
     }
