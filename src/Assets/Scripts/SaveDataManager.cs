@@ -52,14 +52,14 @@ public class SaveDataManager : MonoBehaviour {
     {
         saveableObjects.Clear();
 
-        GameObject[] go = UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects();
+        GameObject[] rootObjects = SceneManager.GetActiveScene().GetRootGameObjects();
 
-        foreach (GameObject saveableObject in go)
+        foreach (GameObject rootObject in rootObjects)
         {
-            ISaveable ss = saveableObject.GetComponent(typeof(ISaveable)) as ISaveable;
-            if (ss != null)
+            ISaveable saveable = rootObject.GetComponent(typeof(ISaveable)) as ISaveable;
+            if (saveable != null)
             {
-                saveableObjects.Add(ss);
+                saveableObjects.Add(saveable);
             }
         }
     }
@@ -93,7 +93,7 @@ public class SaveDataManager : MonoBehaviour {
         Debug.Log("Save MainSave");
         PlayerPrefs.DeleteAll();
         SeekSaveableObject();
-        PlayerPrefs.SetString("MainSaveScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        PlayerPrefs.SetString("MainSaveScene", SceneManager.GetActiveScene().name);
         SavePlayerPref("MainSave");
         PlayerPrefs.Save();
         NotificationSystem.instance.Notify("Save with sucess");

@@ -211,13 +211,13 @@ public class TradeUI : MonoBehaviour {
         if (currentTarget == TARGET.PLAYER)
         {
             currentItem = pnjInventory.getItemByName(itemName);
-            description.text = LocalizationManager.getString("TradeDescriptionBuy1") + currentValue + LocalizationManager.getString("TradeDescription2") + (currentValue * currentItem.Price) + " tuil\n" + "(" + currentItem.Price + "/u)";
+            description.text = LocalizationManager.getString("TradeDescriptionBuy1") + currentValue + LocalizationManager.getString("TradeDescription2") + (currentValue * currentItem.Price) + Globals.MONEY_NAME + "\n" + "(" + currentItem.Price + "/u)";
             validation.GetComponentInChildren<Text>().text = LocalizationManager.getString("TradeDescriptionBuy1");
         }
         if (currentTarget == TARGET.PNJ)
         {
             currentItem = playerInventory.getItemByName(itemName);
-            description.text = LocalizationManager.getString("TradeDescriptionSell1") + currentValue + LocalizationManager.getString("TradeDescription2") + (currentValue * currentItem.Price) + " tuil\n" + "(" + currentItem.Price + "/u)";
+            description.text = LocalizationManager.getString("TradeDescriptionSell1") + currentValue + LocalizationManager.getString("TradeDescription2") + (currentValue * currentItem.Price) + Globals.MONEY_NAME + "\n" + "(" + currentItem.Price + "/u)";
             validation.GetComponentInChildren<Text>().text = LocalizationManager.getString("TradeDescriptionSell1");
         }
 
@@ -233,7 +233,7 @@ public class TradeUI : MonoBehaviour {
         if (PlayerInventoryList != null && playerInventory != null)
         {
 
-            playerMoney.text = playerInventory.Money + " tuil";
+            playerMoney.text = playerInventory.Money + Globals.MONEY_NAME;
 
             //cleaning
             for (int i = 0; i < PlayerInventoryList.childCount; i++)
@@ -257,7 +257,7 @@ public class TradeUI : MonoBehaviour {
         if (PNJInventoryList != null && pnjToManage != null)
         {
             pnjName.GetComponent<Text>().text = pnjToManage.name;
-            pnjMoney.text = pnjInventory.Money + " tuil";
+            pnjMoney.text = pnjInventory.Money + Globals.MONEY_NAME;
 
             //cleaning
             for (int i = 0; i < PNJInventoryList.childCount; i++)
@@ -291,11 +291,11 @@ public class TradeUI : MonoBehaviour {
             {
                 if (currentTarget == TARGET.PLAYER)
                 {
-                    description.text = (LocalizationManager.getString("TradeDescriptionBuy1") + currentValue + LocalizationManager.getString("TradeDescription2") + (currentValue * currentItem.Price) + " tuil\n" + "(" + currentItem.Price + "/u)");
+                    description.text = (LocalizationManager.getString("TradeDescriptionBuy1") + currentValue + LocalizationManager.getString("TradeDescription2") + (currentValue * currentItem.Price) + Globals.MONEY_NAME + "\n" + "(" + currentItem.Price + "/u)");
                 }
                 else
                 {
-                    description.text = (LocalizationManager.getString("TradeDescriptionSell1") + currentValue + LocalizationManager.getString("TradeDescription2") + (currentValue * currentItem.Price) + " tuil\n" + "(" + currentItem.Price + "/u)");
+                    description.text = (LocalizationManager.getString("TradeDescriptionSell1") + currentValue + LocalizationManager.getString("TradeDescription2") + (currentValue * currentItem.Price) + Globals.MONEY_NAME + "\n" + "(" + currentItem.Price + "/u)");
                 }
                 holderToChange.text = currentValue.ToString();
             }

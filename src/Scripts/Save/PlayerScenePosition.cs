@@ -275,18 +275,18 @@ public class PlayerScenePosition : MonoBehaviour
 
         using StreamReader reader = new StreamReader(path);
 
-        string temp = null;
+        string line = null;
 
         do
         {
-            temp = reader.ReadLine();
+            line = reader.ReadLine();
 
-            if (temp != null)
+            if (line != null)
             {
-                scenePositionList.Add(ParseLine(temp));
+                scenePositionList.Add(ParseLine(line));
             }
         }
-        while (temp != null);
+        while (line != null);
 
         reader.Close();
     }
@@ -296,7 +296,7 @@ public class PlayerScenePosition : MonoBehaviour
         ScenePosition sp = new ScenePosition(null, Vector3.zero);
 
         int countWord = 0;
-        string temp = string.Empty;
+        string word = string.Empty;
 
         float x = 0;
         float y = 0;
@@ -309,25 +309,25 @@ public class PlayerScenePosition : MonoBehaviour
                 switch (countWord)
                 {
                     case 0:
-                        sp.SceneName = temp;
+                        sp.SceneName = word;
                         break;
                     case 1:
-                        x = float.Parse(temp, CultureInfo.InvariantCulture);
+                        x = float.Parse(word, CultureInfo.InvariantCulture);
                         break;
                     case 2:
-                        y = float.Parse(temp, CultureInfo.InvariantCulture);
+                        y = float.Parse(word, CultureInfo.InvariantCulture);
                         break;
                     case 3:
-                        z = float.Parse(temp, CultureInfo.InvariantCulture);
+                        z = float.Parse(word, CultureInfo.InvariantCulture);
                         break;
                 }
 
                 ++countWord;
-                temp = string.Empty;
+                word = string.Empty;
             }
             else
             {
-                temp += _line[i];
+                word += _line[i];
             }
         }
 

@@ -82,9 +82,7 @@ public static class SaveManager
     private static Dictionary<ISaveable, SaveableData> GetAllSaveables()
     {
         Dictionary<ISaveable, SaveableData> _dict = new Dictionary<ISaveable, SaveableData>();
-        List<GameObject> gameObjects = new List<GameObject>();
-        gameObjects.AddRange(Object.FindObjectsOfType<GameObject>());
-        foreach (GameObject go in gameObjects)
+        foreach (GameObject go in Object.FindObjectsOfType<GameObject>())
         {
             ISaveable[] saveables = go.GetComponents<ISaveable>();
             if (saveables != null && saveables.Length > 0)

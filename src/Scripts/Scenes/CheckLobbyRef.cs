@@ -9,20 +9,20 @@ public class CheckLobbyRef : MonoBehaviour
 
     private void Start()
     {
-        foreach (GameObject x in activObject)
+        foreach (GameObject activeObject in activObject)
         {
-            Button b = x.GetComponent<Button>();
+            Button button = activeObject.GetComponent<Button>();
 
-            switch (x.name)
+            switch (activeObject.name)
             {
                 case "Play":
-                    b.onClick.AddListener(LoadSceneManager.Singleton.NewGame);
+                    button.onClick.AddListener(LoadSceneManager.Singleton.NewGame);
                     break;
                 case "Load":
-                    b.onClick.AddListener(LoadSceneManager.Singleton.LoadGame);
+                    button.onClick.AddListener(LoadSceneManager.Singleton.LoadGame);
                     break;
                 case "Quit":
-                    b.onClick.AddListener(LoadSceneManager.Singleton.LeaveApp);
+                    button.onClick.AddListener(LoadSceneManager.Singleton.LeaveApp);
                     break;
             }
         }

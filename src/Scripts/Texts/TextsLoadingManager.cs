@@ -42,9 +42,7 @@ public class TextsLoadingManager : MonoBehaviour
                 phrases = new List<Phrase>();
                 for (int i = 0; i < texts.Count; i++)
                 {
-                    string temp = texts[i].name;
-                    LocalizationManager.Language local = LocalizationManager.CurrentLangue;
-                    if (temp.Contains(local.ToString()))
+                    if (texts[i].name.Contains(LocalizationManager.CurrentLangue.ToString()))
                     {
                         XmlSerializer ser = new XmlSerializer(typeof(Phrase));
                         TextReader tr = new StringReader(texts[i].text);
@@ -66,22 +64,22 @@ public class TextsLoadingManager : MonoBehaviour
         }
     }
 
-    public Phrase requestPhrase(int text)
+    public Phrase requestPhrase(int index)
     {
-        if (text < phrases.Count)
+        if (index < phrases.Count)
         {
-            if (phrases[text] == null)
+            if (phrases[index] == null)
             {
                 XmlSerializer ser = new XmlSerializer(typeof(Phrase));
-                TextReader tr = new StringReader(texts[text].text);
+                TextReader tr = new StringReader(texts[index].text);
 
                 Phrase loaded = (Phrase)ser.Deserialize(XmlReader.Create(tr, safeXmlSettings));
-                phrases[text] = loaded;
+                phrases[index] = loaded;
                 return loaded;
             }
             else
             {
-                return phrases[text];
+                return phrases[index];
             }
         }
         else

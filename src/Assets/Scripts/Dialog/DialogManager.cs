@@ -125,18 +125,18 @@ public class DialogManager : MonoBehaviour
     {
         if(currentLine < currentConv.phrases.Count - 1)
         {
-            Transform temp = Instantiate(UIanswerPrefab, UIanswers);
-            temp.GetComponentInChildren<Text>().text = LocalizationManager.getString("DialogNextButton");
-            temp.GetComponent<Button>().onClick.AddListener(()=> { currentLine++; StartCoroutine(TextScroll()); });
+            Transform answerButton = Instantiate(UIanswerPrefab, UIanswers);
+            answerButton.GetComponentInChildren<Text>().text = LocalizationManager.getString("DialogNextButton");
+            answerButton.GetComponent<Button>().onClick.AddListener(()=> { currentLine++; StartCoroutine(TextScroll()); });
         }
         else
         {
             for (int i = 0; i < currentConv.answers.Count; i++)
             {
-                Transform temp = Instantiate(UIanswerPrefab, UIanswers);
+                Transform answerButton = Instantiate(UIanswerPrefab, UIanswers);
 
-                temp.GetComponentInChildren<Text>().text = currentConv.answers[i].text;
-                temp.GetComponent<Button>().onClick.RemoveAllListeners();
+                answerButton.GetComponentInChildren<Text>().text = currentConv.answers[i].text;
+                answerButton.GetComponent<Button>().onClick.RemoveAllListeners();
                 if(currentConv.answers[i].questID > -1)
                 {
                     if (QuestsManager.instance.Quests.Length > currentConv.answers[i].questID && QuestsManager.instance.Quests[currentConv.answers[i].questID] != null)
@@ -144,50 +144,50 @@ public class DialogManager : MonoBehaviour
                         QuestInfo q = QuestsManager.instance.Quests[currentConv.answers[i].questID];
                         if (!QuestsManager.instance.BookContain(q))
                         {
-                            temp.GetComponent<Button>().onClick.AddListener(() => { StartQuest(q); });
+                            answerButton.GetComponent<Button>().onClick.AddListener(() => { StartQuest(q); });
                         }
                         else
                         {
                             if (QuestsManager.instance.getQuestFromBook(q).IsEnded())
                             {
-                                temp.GetComponent<Button>().onClick.AddListener(() => { EndQuest(q); });
-                                temp.GetComponentInChildren<Text>().text = LocalizationManager.getString("DialogEndQuest") + q.nom + "\"";
+                                answerButton.GetComponent<Button>().onClick.AddListener(() => { EndQuest(q); });
+                                answerButton.GetComponentInChildren<Text>().text = LocalizationManager.getString("DialogEndQuest") + q.nom + "\"";
                             }
                             else
                             {
-                                Destroy(temp.gameObject);
-                                temp.SetParent(null);
+                                Destroy(answerButton.gameObject);
+                                answerButton.SetParent(null);
                             }
                         }
                     }
                     else
                     {
-                        Destroy(temp.gameObject);
-                        temp.SetParent(null);
+                        Destroy(answerButton.gameObject);
+                        answerButton.SetParent(null);
                     }
 
                 }
 
 
-                if (temp != null)
+                if (answerButton != null)
                 {
                     switch (currentConv.answers[i].type)
                     {
                         case AnswerType.Trade:
-                            temp.GetComponent<Button>().onClick.AddListener(() => { startTradeInstance(); });
+                            answerButton.GetComponent<Button>().onClick.AddListener(() => { startTradeInstance(); });
                             break;
                         case AnswerType.Exit:
-                            temp.GetComponent<Button>().onClick.AddListener(() => { leave(); });
+                            answerButton.GetComponent<Button>().onClick.AddListener(() => { leave(); });
                             break;
                         default:
                             if (currentConv.answers[i].result.phrases.Count > 0)
                             {
-                                Phrase tempP = currentConv.answers[i].result;
-                                temp.GetComponent<Button>().onClick.AddListener(() => { setPhrase(tempP); });
+                                Phrase nextPhrase = currentConv.answers[i].result;
+                                answerButton.GetComponent<Button>().onClick.AddListener(() => { setPhrase(nextPhrase); });
                             }
                             else
                             {
-                                temp.GetComponent<Button>().onClick.AddListener(() => { leave(); });
+                                answerButton.GetComponent<Button>().onClick.AddListener(() => { leave(); });
                             }
                             break;
                     }
@@ -195,11 +195,11 @@ public class DialogManager : MonoBehaviour
             }
             if (UIanswers.childCount <= 0)
             {
-                    Transform tempO = Instantiate(UIanswerPrefab, UIanswers);
+                    Transform exitButton = Instantiate(UIanswerPrefab, UIanswers);
 
-                tempO.GetComponentInChildren<Text>().text = LocalizationManager.getString("DialogExitButton");
-                tempO.GetComponent<Button>().onClick.RemoveAllListeners();
-                tempO.GetComponent<Button>().onClick.AddListener(() => { leave(); });
+                exitButton.GetComponentInChildren<Text>().text = LocalizationManager.getString("DialogExitButton");
+                exitButton.GetComponent<Button>().onClick.RemoveAllListeners();
+                exitButton.GetComponent<Button>().onClick.AddListener(() => { leave(); });
             }
         }
         EventSystem.current.SetSelectedGameObject(UIanswers.GetChild(0).gameObject);
@@ -275,7 +275,6 @@ public class DialogManager : MonoBehaviour
         using (StreamWriter wr = new StreamWriter(new FileStream(fileName, FileMode.Create)))
         {
             xs.Serialize(wr, p);
-            wr.Dispose();
         }
     }
 
@@ -285,9 +284,7 @@ public class DialogManager : MonoBehaviour
         using (StreamReader rd = new StreamReader(new FileStream(fileName, FileMode.Open)))
         using (XmlReader xr = XmlReader.Create(rd, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null }))
         {
-            Phrase p = xs.Deserialize(xr) as Phrase;
-            rd.Dispose();
-            return p;
+            return xs.Deserialize(xr) as Phrase;
         }
     }
 }

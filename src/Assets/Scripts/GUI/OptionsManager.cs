@@ -44,12 +44,12 @@ public class OptionsManager : MonoBehaviour, ISaveable
 
     void Start()
     {
-        List<Dropdown.OptionData> tmp = new List<Dropdown.OptionData>();
-        for (int x = 0; x < 2; x++)
+        List<Dropdown.OptionData> options = new List<Dropdown.OptionData>();
+        for (int x = 0; x < (int)LocalizationManager.Language.nmbLanguages; x++)
         {
-            tmp.Add(new Dropdown.OptionData(((LocalizationManager.Language)x).ToString()));
+            options.Add(new Dropdown.OptionData(((LocalizationManager.Language)x).ToString()));
         }
-        languageDropDown.AddOptions(tmp);
+        languageDropDown.AddOptions(options);
         languageDropDown.value = (int)LocalizationManager.CurrentLangue;
     }
 
@@ -125,42 +125,42 @@ public class OptionsManager : MonoBehaviour, ISaveable
         mixer.GetFloat("EnvVolume", out envV);
     }
 
-    public void setCameraSensitivityX(float si)
+    public void setCameraSensitivityX(float value)
     {
-        CameraSensitivityX = si;
+        CameraSensitivityX = value;
         if(PlayerCameraControler.Instance)
             PlayerCameraControler.Instance.FreeLookCamera.m_XAxis.m_MaxSpeed = CameraSensitivityX;
     }
 
-    public void setCameraSensitivityY(float si)
+    public void setCameraSensitivityY(float value)
     {
-        CameraSensitivityY = si;
+        CameraSensitivityY = value;
         if (PlayerCameraControler.Instance)
             PlayerCameraControler.Instance.FreeLookCamera.m_YAxis.m_MaxSpeed = CameraSensitivityY;
     }
 
-    public void setMasterVolume(float si)
+    public void setMasterVolume(float value)
     {
-        mixer.SetFloat("MainVolume", si);
-        mainV = si;
+        mixer.SetFloat("MainVolume", value);
+        mainV = value;
     }
 
-    public void setMusicVolume(float si)
+    public void setMusicVolume(float value)
     {
-        mixer.SetFloat("MusicVolume", si);
-       musicV = si;
+        mixer.SetFloat("MusicVolume", value);
+       musicV = value;
     }
 
-    public void setVoicesVolume(float si)
+    public void setVoicesVolume(float value)
     {
-        mixer.SetFloat("VoicesVolume", si);
-        voicesV = si;
+        mixer.SetFloat("VoicesVolume", value);
+        voicesV = value;
     }
 
-    public void setEnvVolume(float si)
+    public void setEnvVolume(float value)
     {
-        mixer.SetFloat("EnvVolume", si);
-        envV = si;
+        mixer.SetFloat("EnvVolume", value);
+        envV = value;
     }
 
     public void ChangeLanguage(int value)

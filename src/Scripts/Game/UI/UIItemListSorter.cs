@@ -107,7 +107,7 @@ public class UIItemListSorter : MonoBehaviour {
 
         if (m_inventory[i].Equiped)
         {
-            go.transform.Find("Equiped").GetComponent<Image>().color = new Color(1, 1, 1, 1);
+            go.transform.Find("Equiped").GetComponent<Image>().color = Color.white;
         }
         else
         {
@@ -133,7 +133,7 @@ public class UIItemListSorter : MonoBehaviour {
     {
         if (selected != -1)
         {
-            m_inventory.DropItemOnground(selected, new Vector3(0, 1, 0),Vector3.zero);
+            m_inventory.DropItemOnground(selected, Vector3.up,Vector3.zero);
             UpdateList();
         }
     }

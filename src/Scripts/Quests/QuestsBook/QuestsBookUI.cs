@@ -45,10 +45,10 @@ public class QuestsBookUI : MonoBehaviour
     private void ClearDetails()
     {
         Details.GetChild(0).GetComponent<Text>().text = string.Empty;
-        Transform go = Details.GetChild(2).GetChild(0);
-        for (int i = 0; i < go.childCount; i++)
+        Transform objectiveList = Details.GetChild(2).GetChild(0);
+        for (int i = 0; i < objectiveList.childCount; i++)
         {
-            Destroy(go.GetChild(i).gameObject);
+            Destroy(objectiveList.GetChild(i).gameObject);
         }
     }
 
@@ -56,12 +56,12 @@ public class QuestsBookUI : MonoBehaviour
     {
         Details.Find("Name").GetComponent<Text>().text = q.nom;
         Details.Find("Description").GetComponent<Text>().text = q.description;
-        Transform go = Details.GetChild(2).GetChild(0);
+        Transform objectiveList = Details.GetChild(2).GetChild(0);
         foreach (Objective o in q.objectives)
         {
             if (!o.WaitingPreviousObjective)
             {
-                GameObject instance = Instantiate(ObjectiveItemPrefab, go);
+                GameObject instance = Instantiate(ObjectiveItemPrefab, objectiveList);
                 instance.transform.GetChild(0).GetComponent<Text>().text = o.description;
                 instance.transform.GetChild(1).GetChild(0).GetComponent<Image>().fillAmount = (((float)o.progress / (float)o.maxProgress));
                 instance.transform.GetChild(1).GetChild(0).GetComponentInChildren<Text>().text =

@@ -40,9 +40,9 @@ public class QuestsManager : MonoBehaviour, ISaveable
 
     public bool BookContain(QuestInfo q)
     {
-        foreach (Quest qui in questBook)
+        foreach (Quest quest in questBook)
         {
-            if (qui.nom == q.nom)
+            if (quest.nom == q.nom)
             {
                 return true;
             }

@@ -128,14 +128,14 @@ public class UISkillCircle : MonoBehaviour
         if(r.y > 0)
         {
             if (r.x <= parts/2)        return skillManager.SkillCount - 1;
-            float tmp = (r.x - parts/2);
-            return (int)(tmp / parts);
+            float angle = (r.x - parts/2);
+            return (int)(angle / parts);
         }
         else
         {
             if (Mathf.Abs(r.x - Mathf.PI) + Mathf.PI >= (2 * Mathf.PI) - (parts / 2)) return skillManager.SkillCount - 1;
-            float tmp = (Mathf.Abs(r.x - Mathf.PI) + Mathf.PI - (parts / 2));
-            return (int)(tmp / parts);
+            float angle = (Mathf.Abs(r.x - Mathf.PI) + Mathf.PI - (parts / 2));
+            return (int)(angle / parts);
         }
     }
 

@@ -114,7 +114,7 @@ public class UISkillSwap : MonoBehaviour
             if (active)
                 g.GetComponent<Image>().color = new Color(0.25f, 0.25f, 0.25f, 1);
             else
-                g.GetComponent<Image>().color = new Color(1, 1, 1, 1);
+                g.GetComponent<Image>().color = Color.white;
         }
     }
 

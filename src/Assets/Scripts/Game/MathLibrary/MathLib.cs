@@ -95,10 +95,6 @@ public static class MathLib
 
         float velocity = Mathf.Sqrt(Distance * Physics.gravity.magnitude / Mathf.Sin(2 * radiansAngle));
 
-        Vector3 v = Vector3.zero;
-
-        v = velocity * direction.normalized;
-
-        return v;
+        return velocity * direction.normalized;
     }
 }

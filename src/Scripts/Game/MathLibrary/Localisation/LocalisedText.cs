@@ -9,16 +9,16 @@ using UnityEngine.UI;
 public class LocalisedText : MonoBehaviour
 {
 	public LocalisedString text; 
-	private Text t; 
+	private Text textComponent; 
 	private void Update()
 	{
-		if(t == null)
+		if(textComponent == null)
 		{
-			t = GetComponent<Text>(); 
+			textComponent = GetComponent<Text>(); 
 		}
-		if(t.text != text.ToString())
+		if(textComponent.text != text.ToString())
 		{
-			t.text = text; 
+			textComponent.text = text; 
 		}
 	}
 }

@@ -92,7 +92,7 @@ public class DeadRenderer : MonoBehaviour {
 
     public void StopDeathFadeForRespawn()
     {
-        StartCoroutine(Respawning(2));
+        StartCoroutine(Respawning(respawnCoTimer));
     }
 
     IEnumerator DeathLerping(float _t)
@@ -142,7 +142,7 @@ public class DeadRenderer : MonoBehaviour {
 
             yield return new WaitForFixedUpdate();
         }
-        StartCoroutine(Respawning(2));
+        StartCoroutine(Respawning(respawnCoTimer));
 
         Saver.Instance.Load();
 

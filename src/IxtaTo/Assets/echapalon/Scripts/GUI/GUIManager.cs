@@ -237,7 +237,7 @@ public class GUIManager : MonoBehaviour
     //Hides everything
     public void HideEveryHUD()
     {
-        for (INTERFACE i = INTERFACE.INVENTORY; (int)i < 6; ++i)
+        for (INTERFACE i = INTERFACE.INVENTORY; i < INTERFACE.nmbInterfaces; ++i)
         {
             isOpen[i] = false;
             if (transform.Find(i.ToString()) != null)
@@ -281,17 +281,13 @@ public class GUIManager : MonoBehaviour
 
     public static void ScrollReposition(RectTransform obj, RectTransform parent)
     {
-        RectTransform parentRT = parent; //stock componant RectTransform du parent
-        ScrollRect scrollRect = parentRT.GetComponentInParent<ScrollRect>(); //stock le scrollRect
+        ScrollRect scrollRect = parent.GetComponentInParent<ScrollRect>(); //stock le scrollRect
 
-        if (parentRT.childCount > 1)
+        if (parent.childCount > 1)
         {
-            float offsetTop = parentRT.GetComponent<RectTransform>().position.y - parentRT.GetChild(0).GetComponent<RectTransform>().anchoredPosition.y; //Difference entre posiion top du parent et position du premier objet
-            float offsetBot = parentRT.GetComponent<RectTransform>().position.y - parentRT.GetChild(parentRT.childCount - 1).GetComponent<RectTransform>().anchoredPosition.y; //Difference entre position bot et dernier objet
-            float objPos = parentRT.GetComponent<RectTransform>().position.y - obj.anchoredPosition.y - offsetTop;
-
-            float yPos = parentRT.GetComponent<RectTransform>().position.y - parentRT.GetChild(0).GetComponent<RectTransform>().anchoredPosition.y - offsetTop;
-
+            float offsetTop = parent.position.y - parent.GetChild(0).GetComponent<RectTransform>().anchoredPosition.y; //Difference entre posiion top du parent et position du premier objet
+            float offsetBot = parent.position.y - parent.GetChild(parent.childCount - 1).GetComponent<RectTransform>().anchoredPosition.y; //Difference entre position bot et dernier objet
+            float objPos = parent.position.y - obj.anchoredPosition.y - offsetTop;
 
             objPos = objPos / (offsetBot - offsetTop);
             objPos = Mathf.Clamp01(1f - objPos);

@@ -47,9 +47,7 @@ public class InteractFeedback : MonoBehaviour
         
         if (interactZone != null)
         {
-            Collider[] _colz = interactZone.FindInteractObject();
-
-            foreach (Collider col in _colz)
+            foreach (Collider col in interactZone.FindInteractObject())
             {
                 ItemObject _item = null;
 
@@ -114,7 +112,7 @@ public class InteractFeedback : MonoBehaviour
             interactZone = GameObject.FindObjectOfType<PlayerInteraction>();
         }
 
-        SetActivePrefabs(infoText.text == string.Empty ? false : true);
+        SetActivePrefabs(infoText.text != string.Empty);
     }
 
     string FeedbackText(bool isUse)
@@ -159,16 +157,16 @@ public class InteractFeedback : MonoBehaviour
 
     string ParseName(string name)
     {
-        string rst = string.Empty;
+        string result = string.Empty;
 
         foreach (char c in name)
         {
             if (c == '_')
                 break;
 
-            rst += c;
+            result += c;
         }
 
-        return rst;
+        return result;
     }
 }

@@ -47,7 +47,7 @@ public class MenuExplorer : MonoBehaviour
 
     public void NextInterface()
     {
-        if (currentSelect < INTERFACE.SYSTEM)
+        if (currentSelect < lastInterface)
         {
             currentSelect += 1;
         }
@@ -56,7 +56,6 @@ public class MenuExplorer : MonoBehaviour
             currentSelect = INTERFACE.INVENTORY;
         }
 
-        GUIManager.instance.HideEveryHUD();
         GUIManager.instance.HideEveryHUD();
         GUIManager.instance.ShowInterface(currentSelect);
     }
@@ -69,7 +68,7 @@ public class MenuExplorer : MonoBehaviour
         }
         else
         {
-            currentSelect = INTERFACE.SYSTEM;
+            currentSelect = lastInterface;
         }
 
         GUIManager.instance.HideEveryHUD();
@@ -78,7 +77,7 @@ public class MenuExplorer : MonoBehaviour
 
     bool MenuIsOpen()
     {
-        for (INTERFACE i = INTERFACE.INVENTORY; i <= INTERFACE.SYSTEM; ++i)
+        for (INTERFACE i = INTERFACE.INVENTORY; i <= lastInterface; ++i)
         {
             if (GUIManager.instance.IsOpen(i))
             {
