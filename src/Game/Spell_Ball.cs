@@ -30,7 +30,7 @@ public class Spell_Ball : MonoBehaviour
                 {
                     if (Spell_Add.gameObject != null)
                     {
-                        Spell_Add.gameObject.SetActive(true);
+                        Spell_Add.SetActive(true);
                         Spell_Add = null;
                         bossIsDead = true;
                     }

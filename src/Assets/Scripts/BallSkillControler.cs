@@ -60,9 +60,9 @@ public class BallSkillControler : MonoBehaviour
     void Update()
     {
 
-        PlayerCameraControler.Instance.FreeLookCamera.m_Orbits[0].m_Radius = new Cinemachine.CinemachineFreeLook.Orbit(1, 3.57f).m_Radius;
-        PlayerCameraControler.Instance.FreeLookCamera.m_Orbits[1].m_Radius = new Cinemachine.CinemachineFreeLook.Orbit(6, 15f).m_Radius;
-        PlayerCameraControler.Instance.FreeLookCamera.m_Orbits[2].m_Radius = new Cinemachine.CinemachineFreeLook.Orbit(1.41f, 8.29f).m_Radius;
+        PlayerCameraControler.Instance.FreeLookCamera.m_Orbits[0].m_Radius = 3.57f;
+        PlayerCameraControler.Instance.FreeLookCamera.m_Orbits[1].m_Radius = 15f;
+        PlayerCameraControler.Instance.FreeLookCamera.m_Orbits[2].m_Radius = 8.29f;
         velocity = rb.velocity;
         cameraTransform = Camera.main.transform;
         float verticalMove = Input.GetAxis("Vertical");

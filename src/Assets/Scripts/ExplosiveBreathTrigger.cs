@@ -51,8 +51,7 @@ public class ExplosiveBreathTrigger : MonoBehaviour
         else if(other.GetComponent<Rigidbody>() != null)
         {
             var rb = other.transform.GetComponent<Rigidbody>();
-            Vector3 player = PlayerManager.Instance.transform.position;
-            rb.GetComponent<Rigidbody>().AddForce((other.transform.position - this.transform.position).normalized  * Vector3.Magnitude(this.GetComponent<Rigidbody>().velocity), ForceMode.Impulse);
+            rb.AddForce((other.transform.position - this.transform.position).normalized  * Vector3.Magnitude(this.GetComponent<Rigidbody>().velocity), ForceMode.Impulse);
         }
     }
 

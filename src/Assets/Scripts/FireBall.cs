@@ -5,12 +5,12 @@ public class FireBall : MonoBehaviour
     public bool isLocked = false;
     public bool isTargeting = false;
     private float timer = 0.0f;
-    private bool cheatUnity = false;
-    private bool cheatUnity2 = false;
+    private bool hasCollided = false;
+    private bool destroyNextFrame = false;
 
     private void Update()
     {
-        if (cheatUnity2)
+        if (destroyNextFrame)
         {
             Destroy(this.gameObject);
         }
@@ -30,15 +30,15 @@ public class FireBall : MonoBehaviour
             timer = 0;
         }
 
-        if (cheatUnity)
+        if (hasCollided)
         {
-            cheatUnity2 = true;
+            destroyNextFrame = true;
         }
     }
 
     void OnCollisionEnter(Collision collision)
     {
-        cheatUnity = true;
+        hasCollided = true;
     }
 
 

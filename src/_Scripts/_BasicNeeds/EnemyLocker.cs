@@ -37,7 +37,7 @@ public class EnemyLocker : MonoBehaviour
     #region PRIVATES
     private void Awake()
     {
-        Audio_Lock = transform.GetChild(8).transform.GetChild(2).gameObject.GetComponent<AudioSource>();
+        Audio_Lock = transform.GetChild(8).GetChild(2).GetComponent<AudioSource>();
     }
 
     private void Start()

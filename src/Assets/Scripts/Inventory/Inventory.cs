@@ -172,11 +172,11 @@ public class Inventory : MonoBehaviour, ISaveable
             {
                 if (value < m_money)
                 {
-                    NotificationSystem.instance.Notify("You've lost " + (m_money - value) + " tuil. You now have " + value + " tuil", m_imageMoney.sprite);
+                    NotificationSystem.instance.Notify("You've lost " + (m_money - value) + Globals.MONEY_NAME + ". You now have " + value + Globals.MONEY_NAME, m_imageMoney.sprite);
                 }
                 else if (value > m_money)
                 {
-                    NotificationSystem.instance.Notify("You've earned " + (value - m_money) + " tuil. You now have " + value + " tuil", m_imageMoney.sprite);
+                    NotificationSystem.instance.Notify("You've earned " + (value - m_money) + Globals.MONEY_NAME + ". You now have " + value + Globals.MONEY_NAME, m_imageMoney.sprite);
                 }
             }
 
@@ -292,18 +292,18 @@ public class Inventory : MonoBehaviour, ISaveable
                     }
                 }
 
-                int verif = item.quantity - _quantity;
-                if (verif < 0)
+                int remaining = item.quantity - _quantity;
+                if (remaining < 0)
                 {
                     return false;
                 }
-                else if (verif == 0)
+                else if (remaining == 0)
                 {
                     return (Delete(item.data.nom));
                 }
                 else
                 {
-                    item.quantity = verif;
+                    item.quantity = remaining;
                     return true;
                 }
             }
@@ -391,12 +391,12 @@ public class Inventory : MonoBehaviour, ISaveable
         {
             if (item.Name == _name && item.data.utilisation != null)
             {
-                int verif = (item.quantity - item.data.utilisation.usedItems);
-                if (verif < 0)
+                int remaining = (item.quantity - item.data.utilisation.usedItems);
+                if (remaining < 0)
                 {
                     return false;
                 }
-                else if (verif == 0)
+                else if (remaining == 0)
                 {
                     item.UseItem(go);
                     displayIsDirty = true;
@@ -406,10 +406,10 @@ public class Inventory : MonoBehaviour, ISaveable
                 }
                 else
                 {
-                    item.quantity = verif;
+                    item.quantity = remaining;
                     item.UseItem(go);
                     displayIsDirty = true;
-                    item.quantity = verif;
+                    item.quantity = remaining;
                     return true;
                 }
 

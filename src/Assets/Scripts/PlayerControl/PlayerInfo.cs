@@ -158,12 +158,12 @@ public class PlayerInfo : MonoBehaviour
         return false;
     }
 
-    public void UseStamina(int _amounth) {
-        Stamina -= _amounth;
+    public void UseStamina(int _amount) {
+        Stamina -= _amount;
     }
 
-    public void UseMana(int _amounth) {
-        Mana -= _amounth;
+    public void UseMana(int _amount) {
+        Mana -= _amount;
     }
 
     // Initialisation

@@ -15,7 +15,7 @@ public class PlayerInteraction : MonoBehaviour
         {
             foreach(Collider collider in FindInteractObject())
             {
-                IInteractable interactable = collider.transform.gameObject.GetComponent<IInteractable>();
+                IInteractable interactable = collider.GetComponent<IInteractable>();
                 if(interactable != null)
                 {
                     interactable.Interact();

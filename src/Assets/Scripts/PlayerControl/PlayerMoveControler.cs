@@ -56,9 +56,9 @@ public class PlayerMoveControler : MonoBehaviour {
 
     void Start()
     {
-        audioSource_dash = transform.GetChild(8).transform.GetChild(5).gameObject.GetComponent<AudioSource>();
-        audioSource_Fall = transform.GetChild(8).transform.GetChild(4).gameObject.GetComponent<AudioSource>();
-        audioSource_jump = transform.GetChild(8).transform.GetChild(3).gameObject.GetComponent<AudioSource>();
+        audioSource_dash = transform.GetChild(8).GetChild(5).GetComponent<AudioSource>();
+        audioSource_Fall = transform.GetChild(8).GetChild(4).GetComponent<AudioSource>();
+        audioSource_jump = transform.GetChild(8).GetChild(3).GetComponent<AudioSource>();
 
         animator = GetComponent<Animator>();
         rb = GetComponent<Rigidbody>();
@@ -147,9 +147,7 @@ public class PlayerMoveControler : MonoBehaviour {
                     if(Input.GetButtonDown("Jump") && dashTimer <= 0)
                     {
                         Vector2 dir = new Vector2(Input.GetAxis("Horizontal"), Input.GetAxis("Vertical"));
-                        float tmp_magnitude = dir.magnitude;
-
-                        if(tmp_magnitude > 0.1f)
+                        if(dir.magnitude > 0.1f)
                         {
                             dir.Normalize();
                             animator.SetFloat("dashHorizontal", dir.x);

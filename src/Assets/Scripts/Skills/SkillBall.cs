@@ -49,9 +49,9 @@ public class SkillBall : MonoBehaviour, ISkill
 
     void ISkill.Deactivate()
     {
-        PlayerCameraControler.Instance.FreeLookCamera.m_Orbits[0].m_Radius = new Cinemachine.CinemachineFreeLook.Orbit(1, 1f).m_Radius;
-        PlayerCameraControler.Instance.FreeLookCamera.m_Orbits[1].m_Radius = new Cinemachine.CinemachineFreeLook.Orbit(6, 4.2f).m_Radius;
-        PlayerCameraControler.Instance.FreeLookCamera.m_Orbits[2].m_Radius = new Cinemachine.CinemachineFreeLook.Orbit(2.78f, 2.32f).m_Radius;
+        PlayerCameraControler.Instance.FreeLookCamera.m_Orbits[0].m_Radius = 1f;
+        PlayerCameraControler.Instance.FreeLookCamera.m_Orbits[1].m_Radius = 4.2f;
+        PlayerCameraControler.Instance.FreeLookCamera.m_Orbits[2].m_Radius = 2.32f;
         basicPlayer.SetActive(true);
         basicPlayer.transform.parent = null;
         DontDestroyOnLoad(basicPlayer);
@@ -59,7 +59,7 @@ public class SkillBall : MonoBehaviour, ISkill
         PlayerCameraControler.Instance.SetDefaultTarget(PlayerManager.Instance.FixedPoint);
         basicPlayer.transform.position = Player.transform.position;
         basicPlayer.transform.rotation = Quaternion.AngleAxis(Camera.main.transform.eulerAngles.y, Vector3.up);
-        Destroy(Player.gameObject);
+        Destroy(Player);
         isActive = false;
     }
 

@@ -64,7 +64,7 @@ public class SkillExplosiveBreath : MonoBehaviour, ISkill
             var particles = AreaBreathParticleOrigin.GetComponentsInChildren<ParticleSystem>();
             foreach (var particle in particles)
             {
-                var newMain = particle.GetComponent<ParticleSystem>().main;
+                var newMain = particle.main;
                 newMain.startRotationY = player.rotation.eulerAngles.y * Mathf.Deg2Rad;
             }
 

@@ -58,16 +58,16 @@ public class AttackerControler : MonoBehaviour
             }
             if (protector == null)
             {
-                IDamageable temp = _collider.GetComponent<IDamageable>();
-                if (temp != null)
+                IDamageable touched = _collider.GetComponent<IDamageable>();
+                if (touched != null)
                 {
                     if (damageable != null)
                     {
-                        damageable = GetTheNearestDamageable(damageable, temp);
+                        damageable = GetTheNearestDamageable(damageable, touched);
                     }
                     else
                     {
-                        damageable = temp;
+                        damageable = touched;
                     }
                 }
             }
@@ -84,16 +84,16 @@ public class AttackerControler : MonoBehaviour
             }
             if (protector == null)
             {
-                IDamageable temp = _collision.collider.GetComponent<IDamageable>();
-                if (temp != null)
+                IDamageable touched = _collision.collider.GetComponent<IDamageable>();
+                if (touched != null)
                 {
                     if (damageable != null)
                     {
-                        damageable = GetTheNearestDamageable(damageable, temp);
+                        damageable = GetTheNearestDamageable(damageable, touched);
                     }
                     else
                     {
-                        damageable = temp;
+                        damageable = touched;
                     }
                 }
             }
@@ -110,16 +110,16 @@ public class AttackerControler : MonoBehaviour
             }
             if (protector == null)
             {
-                IDamageable temp = _collider.GetComponent<IDamageable>();
-                if (temp != null)
+                IDamageable touched = _collider.GetComponent<IDamageable>();
+                if (touched != null)
                 {
                     if (damageable != null)
                     {
-                        damageable = GetTheNearestDamageable(damageable, temp);
+                        damageable = GetTheNearestDamageable(damageable, touched);
                     }
                     else
                     {
-                        damageable = temp;
+                        damageable = touched;
                     }
                 }
             }
@@ -136,16 +136,16 @@ public class AttackerControler : MonoBehaviour
             }
             if (protector == null)
             {
-                IDamageable temp = _collision.collider.GetComponent<IDamageable>();
-                if (temp != null)
+                IDamageable touched = _collision.collider.GetComponent<IDamageable>();
+                if (touched != null)
                 {
                     if (damageable != null)
                     {
-                        damageable = GetTheNearestDamageable(damageable, temp);
+                        damageable = GetTheNearestDamageable(damageable, touched);
                     }
                     else
                     {
-                        damageable = temp;
+                        damageable = touched;
                     }
                 }
             }

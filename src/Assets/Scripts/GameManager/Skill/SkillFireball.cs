@@ -85,7 +85,7 @@ public class SkillFireball : MonoBehaviour, ISkill
             Fireball.transform.position = player.position + player.forward + Vector3.up;
             Fireball.transform.rotation = player.rotation;
 
-            startingDirection = Vector3.zero + player.forward + Vector3.up;
+            startingDirection = player.forward + Vector3.up;
 
             if (isLocked)
             {

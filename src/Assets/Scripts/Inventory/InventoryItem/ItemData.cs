@@ -60,7 +60,7 @@ public class ItemData : ScriptableObject
     //---------------------------------VARIABLE PUBLIC ACCESSOR-------------------------------------
 
 
-   public LocalisedString nom                      {get{if(m_name!=null){return m_name;}return (LocalisedString)string.Empty;}}
+   public LocalisedString nom                      {get{if(m_name!=null){return m_name;}return string.Empty;}}
    public Sprite sprite                     {get{return m_sprite;}}
    public Mesh mesh                          {get{return m_mesh; }}
    public int price                         {get{return m_itemPrice;}}

@@ -38,7 +38,6 @@ public class ItemManager : MonoBehaviour
 
     public ItemData GetItem(string _name)
     {
-        ItemData res = null;
         foreach (ItemData item in items)
         {
             if (item.nom == _name)
@@ -46,7 +45,7 @@ public class ItemManager : MonoBehaviour
                 return item;
             }
         }
-        return res;
+        return null;
     }
 
     public ItemData GetItem(int _id)
