@@ -26,7 +26,7 @@ public class Tornado : MonoBehaviour
         fwd.Normalize();
 
         // Rotation autout de l'axe z que représente le tornade
-        transform.parent.transform.Rotate(Vector3.forward, tornadeRotationSpeed * Time.fixedDeltaTime, Space.Self);
+        transform.parent.Rotate(Vector3.forward, tornadeRotationSpeed * Time.fixedDeltaTime, Space.Self);
 
         // Calcul de la nouvelle vélocité maximum
         Vector3 newVelocity = transform.parent.GetComponent<Rigidbody>().velocity + fwd;

@@ -9,7 +9,6 @@ public class CollisionRope : MonoBehaviour
     private void OnCollisionEnter(Collision collision)
     {                        
         CollisionRope other = collision.transform.GetComponent<CollisionRope>();
-        UnityEngine.RigidbodyConstraints test = UnityEngine.RigidbodyConstraints.FreezePositionX | UnityEngine.RigidbodyConstraints.FreezePositionY;
 
         if (collision.transform.GetComponent<FireBall>() || (other && (other.FA.isInFire & other.value) != 0 && other.FA != FA ))
         {

@@ -14,8 +14,7 @@ public class BreakableWall : MonoBehaviour, IDamageable
     {
         if (_damageFeedBack.attacker.damageType == AttackerControler.DAMAGE_TYPE.SPECIAL)
         {
-            Rigidbody[] temp = gameObject.GetComponentsInChildren<Rigidbody>();
-            foreach(Rigidbody rig in temp)
+            foreach(Rigidbody rig in gameObject.GetComponentsInChildren<Rigidbody>())
             {
                 rig.isKinematic = false;
             }

@@ -37,7 +37,7 @@ public class CameraControler : MonoBehaviour
     private Vector3 totalRotationOffSet;
 
     private Vector3 relativeAngles = Vector3.zero;
-    private Vector3 tempEuleurAngles;
+    private Vector3 newEulerAngles;
     #endregion
 
     #region PROPERTIES
@@ -111,9 +111,9 @@ public class CameraControler : MonoBehaviour
         relativeAngles.x = -Input.GetAxis("CameraVertical") * speed.x;
         relativeAngles.y = Input.GetAxis("CameraHorizontal") * speed.y;
 
-        tempEuleurAngles = transform.eulerAngles + relativeAngles;
-        tempEuleurAngles.x = MathLib.ClampAngle(tempEuleurAngles.x, verticalMin, verticalMax);
-        transform.eulerAngles = tempEuleurAngles - totalRotationOffSet;
+        newEulerAngles = transform.eulerAngles + relativeAngles;
+        newEulerAngles.x = MathLib.ClampAngle(newEulerAngles.x, verticalMin, verticalMax);
+        transform.eulerAngles = newEulerAngles - totalRotationOffSet;
         transform.position = transform.rotation * new Vector3(0, 0, -this.distance) + target.position + totalPositionOffset;
         transform.eulerAngles += totalRotationOffSet;
 
@@ -129,7 +129,6 @@ public class CameraControler : MonoBehaviour
 
     private void UpdateCollisions()
     {
-        Vector3 _fHitPosition = Vector3.zero;
         Ray _fRay = new Ray(transform.position - transform.forward * collisionFShift, transform.forward);
         RaycastHit[] _fHits = Physics.RaycastAll(_fRay, collisionFRayLength + collisionFShift, collisionLayers);
 

@@ -60,10 +60,10 @@ public class FadingObjectBeetweenCamPlayer : MonoBehaviour
 
     void LateUpdate()
     {
-        List<CustomObject> TempToRemove = new List<CustomObject>();
-        foreach (CustomObject O in AllObjectToFade)
+        List<CustomObject> objectsToRemove = new List<CustomObject>();
+        foreach (CustomObject fadingObject in AllObjectToFade)
         {
-            O.info.shouldFade = false;
+            fadingObject.info.shouldFade = false;
         }
 
         Vector3 direction;
@@ -75,54 +75,54 @@ public class FadingObjectBeetweenCamPlayer : MonoBehaviour
             raycastPos = PlayerManager.Instance.transform.Find("Center");
         }
         Ray ray = new Ray(transform.position, direction);
-        RaycastHit[] Hits = Physics.SphereCastAll(ray, 1.3f, direction.magnitude - 2, mask);
+        RaycastHit[] hits = Physics.SphereCastAll(ray, 1.3f, direction.magnitude - 2, mask);
         Debug.DrawRay(transform.position, direction, Color.red);
 
-        foreach (RaycastHit H in Hits)
+        foreach (RaycastHit hit in hits)
         {
-            AddObjectToList(H.collider.gameObject);
+            AddObjectToList(hit.collider.gameObject);
         }
 
-        foreach (CustomObject O in AllObjectToFade)
+        foreach (CustomObject fadingObject in AllObjectToFade)
         {
-            if (O.info.shouldFade)
+            if (fadingObject.info.shouldFade)
             {
-                Vector3 v = cam.WorldToScreenPoint(raycastPos.position);
+                Vector3 playerScreenPosition = cam.WorldToScreenPoint(raycastPos.position);
 
-                O.info.alphaMat.SetVector("_PlayerPosition", new Vector4(v.x, v.y, v.z, 0));
-                O.info.alphaMat.SetTexture("_Alpha", AlphaTex);
-                O.Timer += Time.deltaTime;
-                O.Timer = O.Timer > 1 ? 1 : O.Timer;
-                O.info.alphaMat.SetFloat("_Timer", O.Timer);
-                O.info.renderer.material = O.info.alphaMat;
+                fadingObject.info.alphaMat.SetVector("_PlayerPosition", new Vector4(playerScreenPosition.x, playerScreenPosition.y, playerScreenPosition.z, 0));
+                fadingObject.info.alphaMat.SetTexture("_Alpha", AlphaTex);
+                fadingObject.Timer += Time.deltaTime;
+                fadingObject.Timer = fadingObject.Timer > 1 ? 1 : fadingObject.Timer;
+                fadingObject.info.alphaMat.SetFloat("_Timer", fadingObject.Timer);
+                fadingObject.info.renderer.material = fadingObject.info.alphaMat;
             }
             else
             {
-                if (O.Timer > 0)
+                if (fadingObject.Timer > 0)
                 {
-                    Vector3 v = cam.WorldToScreenPoint(raycastPos.position);
-                    O.info.alphaMat.SetVector("_PlayerPosition", new Vector4(v.x, v.y, v.z, 0));
+                    Vector3 playerScreenPosition = cam.WorldToScreenPoint(raycastPos.position);
+                    fadingObject.info.alphaMat.SetVector("_PlayerPosition", new Vector4(playerScreenPosition.x, playerScreenPosition.y, playerScreenPosition.z, 0));
 
-                    O.Timer -= Time.deltaTime;
-                    O.info.alphaMat.SetTexture("_Alpha", AlphaTex);
-                    O.info.alphaMat.SetFloat("_Timer", O.Timer);
-                    O.info.renderer.material = O.info.alphaMat;
+                    fadingObject.Timer -= Time.deltaTime;
+                    fadingObject.info.alphaMat.SetTexture("_Alpha", AlphaTex);
+                    fadingObject.info.alphaMat.SetFloat("_Timer", fadingObject.Timer);
+                    fadingObject.info.renderer.material = fadingObject.info.alphaMat;
                 }
                 else
                 {
-                    O.info.renderer.material = O.info.originMat;
-                    Destroy(O.info.alphaMat);
-                    TempToRemove.Add(O);
+                    fadingObject.info.renderer.material = fadingObject.info.originMat;
+                    Destroy(fadingObject.info.alphaMat);
+                    objectsToRemove.Add(fadingObject);
                 }
             }
 
         }
 
-        foreach (CustomObject TO in TempToRemove)
+        foreach (CustomObject objectToRemove in objectsToRemove)
         {
-            if (AllObjectToFade.Contains(TO))
+            if (AllObjectToFade.Contains(objectToRemove))
             {
-                AllObjectToFade.Remove(TO);
+                AllObjectToFade.Remove(objectToRemove);
             }
         }
     }
@@ -132,12 +132,12 @@ public class FadingObjectBeetweenCamPlayer : MonoBehaviour
     void AddObjectToList(GameObject _go)
     {
         int SameGameObjectCount = 0;
-        foreach (CustomObject O in AllObjectToFade)
+        foreach (CustomObject fadingObject in AllObjectToFade)
         {
-            if (O.Compare(_go))
+            if (fadingObject.Compare(_go))
             {
                 SameGameObjectCount++;
-                O.info.shouldFade = true;
+                fadingObject.info.shouldFade = true;
             }
         }
 

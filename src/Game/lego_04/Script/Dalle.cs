@@ -2,14 +2,14 @@ using UnityEngine;
 
 public class Dalle : MonoBehaviour
 {
-    private Vector3 tempPos;
+    private Vector3 startPosition;
     
     private bool interractable = true;
     public bool IsInteractable => interractable;
     // Start is called before the first frame update
     void Start()
     {
-        tempPos = transform.position;
+        startPosition = transform.position;
     }
 
     // Update is called once per frame
@@ -20,8 +20,8 @@ public class Dalle : MonoBehaviour
 
     private void OnTriggerStay(Collider other)
     {
-        float debug = transform.position.y - tempPos.y;
-        if (IsInteractable && debug > -0.4f)
+        float offset = transform.position.y - startPosition.y;
+        if (IsInteractable && offset > -0.4f)
         {
             transform.position -= new Vector3(0, 0.05f, 0);
             
@@ -29,10 +29,10 @@ public class Dalle : MonoBehaviour
     }
     private void OnTriggerExit(Collider other)
     {
-        float debug = transform.position.y - tempPos.y;
-        if (IsInteractable && debug < 0.4f)
+        float offset = transform.position.y - startPosition.y;
+        if (IsInteractable && offset < 0.4f)
         {
-            transform.position = tempPos;
+            transform.position = startPosition;
             
         }
         

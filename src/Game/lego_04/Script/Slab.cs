@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class Slab : MonoBehaviour
 {
-    private Vector3 tempPos;
+    private Vector3 startPosition;
 
     private bool interractable = true;
     // Start is called before the first frame update
     void Start()
     {
-        tempPos = transform.position;
+        startPosition = transform.position;
     }
 
     // Update is called once per frame
@@ -19,8 +19,8 @@ public class Slab : MonoBehaviour
 
     private void OnTriggerStay(Collider other)
     {
-        float debug = transform.position.y - tempPos.y;
-        if (interractable && debug > -0.4f)
+        float offset = transform.position.y - startPosition.y;
+        if (interractable && offset > -0.4f)
         {
             transform.position -= new Vector3(0, 0.05f, 0);
 
@@ -28,10 +28,10 @@ public class Slab : MonoBehaviour
     }
     private void OnTriggerExit(Collider other)
     {
-        float debug = transform.position.y - tempPos.y;
-        if (interractable && debug < 0.4f)
+        float offset = transform.position.y - startPosition.y;
+        if (interractable && offset < 0.4f)
         {
-            transform.position = tempPos;
+            transform.position = startPosition;
 
         }
 

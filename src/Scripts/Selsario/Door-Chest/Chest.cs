@@ -54,7 +54,7 @@ public class Chest : MonoBehaviour, IInteractable
             col.center = new Vector3(0f, 1.25f, 0f);
             col.size = new Vector3(1.7f, 2.75f, 1.7f);
 
-            inventory.DropAllItemOnGround(new Vector3(0f, 1f, 0f), Inventory.GetRandomExplosion(new Vector3(6f, 10f, 6f)));
+            inventory.DropAllItemOnGround(Vector3.up, Inventory.GetRandomExplosion(new Vector3(6f, 10f, 6f)));
 
             if(inventory.Money > 0 && audio != null)
             {

@@ -10,8 +10,8 @@ public class Lever : MonoBehaviour, IInteractable, ISaveable
 
     AudioSource audio;
 
-    bool OneAudioUnan = false;
-    bool OneAudioDaou = false;
+    bool OneAudioOn = false;
+    bool OneAudioOff = false;
 
     private bool isActivate = false;
     private bool activateStateSave = false;
@@ -40,7 +40,7 @@ public class Lever : MonoBehaviour, IInteractable, ISaveable
             for (int i = 0; i < DoorLenght; i++)
             {
                 Door[i].SetBool("Open", true);
-                OneAudioUnan = false;
+                OneAudioOn = false;
             }
         }
         else if (isActivate == false)
@@ -48,7 +48,7 @@ public class Lever : MonoBehaviour, IInteractable, ISaveable
             for (int i = 0; i < DoorLenght; i++)
             {
                 Door[i].SetBool("Open", false);
-                OneAudioDaou = false;
+                OneAudioOff = false;
             }
         }
 
@@ -63,21 +63,21 @@ public class Lever : MonoBehaviour, IInteractable, ISaveable
         {
             isActivate = true;
             anim.SetBool("IsActivated", true);
-            if (!OneAudioUnan)
+            if (!OneAudioOn)
             {
                 audio.Play();
             }
-            OneAudioUnan = true;
+            OneAudioOn = true;
         }
         else if (isActivate == true)
         {
             isActivate = false;
             anim.SetBool("IsActivated", false);
-            if(!OneAudioDaou)
+            if(!OneAudioOff)
             {
                 audio.Play();
             }
-            OneAudioDaou = true;
+            OneAudioOff = true;
         }
     }
 

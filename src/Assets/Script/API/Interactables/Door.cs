@@ -5,7 +5,7 @@ public class Door : MonoBehaviour
 
     [SerializeField] private Animator anim = null;
 
-    private bool temp_bool = false;
+    private bool isOpen = false;
 
     // Start is called before the first frame update
     void Start()
@@ -16,7 +16,7 @@ public class Door : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (temp_bool)
+        if (isOpen)
         {
             anim.SetBool("Open", true);
         }

@@ -44,14 +44,14 @@ public class DoorWithMonster : MonoBehaviour, ISaveable
     void Update()
     {
 
-        int X = monsters.Count;
-        for (int i = 0; i < X; i++)
+        int count = monsters.Count;
+        for (int i = 0; i < count; i++)
         {
             if (CheckDeath(monsters[i]))
             {
-                monsters.Remove(monsters[i].gameObject);
+                monsters.Remove(monsters[i]);
                 i = 0;
-                X = monsters.Count;
+                count = monsters.Count;
 
             }
 

@@ -17,18 +17,18 @@ public class DoorWithTorche : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        int a = 0;
+        int wrongTorches = 0;
         if (!isFireDoor)
         {
             for (int i = 0; i < Torches.Count; i++)
             {
                 if (Torches[i].GetComponent<TorcheFireball>().isOn == true)
                 {
-                    a++;
+                    wrongTorches++;
                 }
             }
 
-            if (a == 0)
+            if (wrongTorches == 0)
             {
                 gameObject.GetComponent<Animator>().SetBool("Open", true);
             }
@@ -44,10 +44,10 @@ public class DoorWithTorche : MonoBehaviour
             {
                 if (Torches[i].GetComponent<TorcheFireball>().isOn == false)
                 {
-                    a++;
+                    wrongTorches++;
                 }
             }
-            if (a == 0)
+            if (wrongTorches == 0)
             {
                 gameObject.GetComponent<Animator>().SetBool("Open", true);
             }

@@ -48,19 +48,19 @@ public class GiveKey : MonoBehaviour, IInteractable, ISaveable
 
     private string ParseName(string name)
     {
-        string s = string.Empty;
+        string result = string.Empty;
         foreach (char c in name)
         {
             if (c != '(')
             {
-                s += c;
+                result += c;
             }
             else
             {
-                return s;
+                return result;
             }
         }
-        return s;
+        return result;
     }
 
     bool ISaveable.AutoSave

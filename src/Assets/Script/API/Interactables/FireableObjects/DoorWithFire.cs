@@ -14,7 +14,7 @@ public class DoorWithFire : MonoBehaviour
     void Start()
     {
         goChild = gameObject.transform.GetChild(0).gameObject;
-        goChild.transform.localScale = new Vector3(1, 1, 1);
+        goChild.transform.localScale = Vector3.one;
         mat = gameObject.GetComponent<MeshRenderer>().material;
 
     }

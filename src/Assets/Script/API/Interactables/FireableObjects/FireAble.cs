@@ -94,31 +94,31 @@ public class FireAble : MonoBehaviour {
     void SpreadFire()
     {
         int newIsInFire = 0;
-        string p = System.Convert.ToString(isInFire, 2);
+        string binary = System.Convert.ToString(isInFire, 2);
 
-        char[] charArray1 = p.ToCharArray();
-        System.Array.Reverse(charArray1);
+        char[] bits = binary.ToCharArray();
+        System.Array.Reverse(bits);
 
-        string reversedString1 = new string(charArray1);
-
-
+        string reversedBinary = new string(bits);
 
 
-        string complement = new string(Enumerable.Repeat('0', morceaux.Count- reversedString1.Length ).ToArray());
 
-            reversedString1 = reversedString1.Insert(reversedString1.Length, complement);
 
-        char[] p2 = reversedString1.ToCharArray();
-        char[] predict = new char[p2.Length];
+        string complement = new string(Enumerable.Repeat('0', morceaux.Count- reversedBinary.Length ).ToArray());
 
-        for (int i = 0; i < p2.Length; i++)
+            reversedBinary = reversedBinary.Insert(reversedBinary.Length, complement);
+
+        char[] burning = reversedBinary.ToCharArray();
+        char[] predict = new char[burning.Length];
+
+        for (int i = 0; i < burning.Length; i++)
         {
-            if (p2[i] == '1')
+            if (burning[i] == '1')
             {
                 if(i -1 >=0)
                 predict[i - 1] = '1';
 
-                if(i + 1 < p2.Length)
+                if(i + 1 < burning.Length)
                 predict[i + 1] = '1';
 
                 predict[i] = '1';

@@ -31,7 +31,7 @@ public class IsFireAble : MonoBehaviour
     {
         if (other.CompareTag("FireBall"))
         {
-            transform.parent.GetChild(0).transform.gameObject.SetActive(true);
+            transform.parent.GetChild(0).gameObject.SetActive(true);
             IsOk = true;
         }
     }
