@@ -41,11 +41,11 @@ public class WorldMapDisplay : MonoBehaviour
 
     void Start()
     {
-        Vector2 test;
-        test = new Vector2();
-        test.x = Screen.width / 2;
-        test.y = Screen.height / 2;
-        image.rectTransform.anchoredPosition = test;
+        Vector2 screenCenter;
+        screenCenter = new Vector2();
+        screenCenter.x = Screen.width / 2;
+        screenCenter.y = Screen.height / 2;
+        image.rectTransform.anchoredPosition = screenCenter;
     }
     void OnEnable()
     {

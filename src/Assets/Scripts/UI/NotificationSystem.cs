@@ -71,25 +71,25 @@ public class NotificationSystem : MonoBehaviour
     {
         if(Viewport.childCount < 5)
         {
-            GameObject temp = Instantiate(NotificationPrefab, Viewport);
+            GameObject notification = Instantiate(NotificationPrefab, Viewport);
             Notif current = notifications.Dequeue();
-            temp.GetComponentInChildren<Text>().text = current.Text;
+            notification.GetComponentInChildren<Text>().text = current.Text;
             if(current.Img != null)
             {
-                temp.GetComponentInChildren<Image>().gameObject.SetActive(true);
-                temp.GetComponentInChildren<Image>().sprite = current.Img;
+                notification.GetComponentInChildren<Image>().gameObject.SetActive(true);
+                notification.GetComponentInChildren<Image>().sprite = current.Img;
             }
             else
             {
-                temp.GetComponentInChildren<Image>().gameObject.SetActive(false);
+                notification.GetComponentInChildren<Image>().gameObject.SetActive(false);
             }
-            Destroy(temp, 5f);
+            Destroy(notification, 5f);
         }
     }
 
     public void Notify(string text, Sprite img = null)
     {
-        notifications.Enqueue(new Notif(new string(text.ToCharArray()), img));
+        notifications.Enqueue(new Notif(text, img));
     }
 
     public void DisplayBigHPBar(string NameToDisplay)

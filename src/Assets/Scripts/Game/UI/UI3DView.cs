@@ -83,7 +83,7 @@ public class UI3DView : MonoBehaviour
             if (itemDescription && itemStats)
             {
                 itemDescription.text = itemToDisplay.description;
-                int quantity = PlayerManager.Instance.gameObject.GetComponent<Inventory>().getItemByName((string)itemToDisplay.nom).quantity;
+                int quantity = PlayerManager.Instance.gameObject.GetComponent<Inventory>().getItemByName(itemToDisplay.nom).quantity;
                 itemStats.text = LocalizationManager.getString("InventoryItemDescriptionValue")+itemToDisplay.price + "\n"+
                     LocalizationManager.getString("InventoryItemDescriptionWeight") + ItemToDisplay.weight + "\n"+
                     LocalizationManager.getString("InventoryItemDescriptionQuantity") + quantity;
