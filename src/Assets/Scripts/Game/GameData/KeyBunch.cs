@@ -78,7 +78,7 @@ public class KeyBunch : MonoBehaviour, ISaveable
 
     #region gestion bunch
 
-    public void AddKey(string _name, int _nbrFragment)
+    public void AddKey(string _name, int _nbrMaxFragment)
     {
         bool haveIt = false;
         foreach (Key key in keyBunch)
@@ -91,7 +91,7 @@ public class KeyBunch : MonoBehaviour, ISaveable
         }
         if (!haveIt)
         {
-            keyBunch.Add(new Key(_name, _nbrFragment));
+            keyBunch.Add(new Key(_name, _nbrMaxFragment));
         }
         IsDirty = true;
     }

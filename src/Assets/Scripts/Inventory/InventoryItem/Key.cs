@@ -7,10 +7,10 @@ public class Key {
     public int nbrMaxFragment;
     public string name;
 
-    public Key(string _name, int _nbrFragment)
+    public Key(string _name, int _nbrMaxFragment)
     {
         name = _name;
         nbrFragment = 1;
-        nbrMaxFragment = _nbrFragment;
+        nbrMaxFragment = _nbrMaxFragment;
     }
 }
